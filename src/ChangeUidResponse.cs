@@ -1,0 +1,4 @@
+public class ChangeUidResponse
+{
+    public bool success;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Подарки отправлены.
+/// 
+/// Управляет всплывающим окном "Подарки отправлены".
+/// </summary>
+public class GiftSentPopup : IngamePopup {
+}

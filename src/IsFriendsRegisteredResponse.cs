@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class IsFriendsRegisteredResponse
+{
+    public List<string> uids;
+}

@@ -1,0 +1,7 @@
+using Connection;
+
+public class LobbyGameInfo
+{
+    public string gameId;
+	public string sessionId;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+class MouseDownStub : MonoBehaviour {
+
+    void OnMouseDownManual()
+    {
+    }
+   
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+class NightLight : MonoBehaviour 
+{
+	public UnityEngine.Color FadeColor = UnityEngine.Color.gray;
+}

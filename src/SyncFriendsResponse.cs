@@ -1,0 +1,6 @@
+public class SyncFriendsResponse
+{
+    public string uid;
+    public string name;
+    public string photo;
+}
