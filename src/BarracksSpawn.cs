@@ -42,7 +42,7 @@ public class BarracksSpawn : Spell
     protected internal override void Effect(Vector3 casterPosition, Vector3 targetPosition, Attackable theTarget)
     {
         var gameLogic = The.gameLogic;
-        Monster newMon = gameLogic.AddMonster(player, MonsterKind, barracks.Spawn.slot.Node, level : barracks.level);
+        Monster newMon = gameLogic.AddMonster(player, MonsterKind, barracks.Spawn.slot.Node, forceLevel : barracks.level);
         BarracksMobAI ai = newMon.ai as BarracksMobAI;
         ai.barracks = barracks;
         // pos is taken before Add, so it equals the new unit's index.

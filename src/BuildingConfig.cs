@@ -58,3 +58,47 @@ public class BuildingLevelConfig
 		paramList.Add (new KeyValuePair <string, string> (Localization.Get(paramName), value));
 	}
 }
+
+/// <summary>
+/// Template data for one building kind; per-level values come from MakeLevel.
+/// </summary>
+public class BuildingConfig
+{
+	public BuildingKind BuildingKind;
+	public BuildingRole BuildingRole;
+	public int MaxLevel;
+	public UnitConfig UnitConfig;
+	public Requirements Reqs = new Requirements();
+	public GameResources ConstructionCost = new GameResources();
+	public float ConstructionTime;
+	/// <summary>
+	/// Cost of reaching each level within a mission.
+	/// </summary>
+	public GameResourcesLevel UpgradeIngameCost = new GameResourcesLevel();
+	/// <summary>
+	/// Resources made per ResourceGenerationPeriod seconds; null for buildings that make none.
+	/// </summary>
+	public GameResourcesLevel ResourceGenerationSpeed;
+	public float ResourceGenerationPeriod = 60;
+	public List<SpellConfig> SpellConfig = new List<SpellConfig>();
+
+	/// <summary>
+	/// The upgrade to a level takes the body's ResearchTime; the gold price of unlocking a level
+	/// comes from GoldSetup, and is 0 for kinds it does not list.
+	/// </summary>
+	public BuildingLevelConfig MakeLevel(int level)
+	{
+		GoldSetup.DropConfig drop;
+		if (!GoldSetup.BuildingDrop.TryGetValue(BuildingKind, out drop))
+			drop = new GoldSetup.DropConfig();
+		lfloat unlockCost;
+		int researchUnlockCost = GoldSetup.BuildingResearchUnlockCost.TryGetValue(BuildingKind, out unlockCost) ? unlockCost.GetIntValue(level) : 0;
+		return new BuildingLevelConfig(
+			UnitConfig.MakeLevel(level, MaxLevel, drop),
+			UnitConfig.ResearchTime,
+			ResourceGenerationSpeed != null ? ResourceGenerationSpeed.MakeLevel(level) : new GameResources(),
+			UpgradeIngameCost.MakeLevel(level),
+			BuildingRole,
+			researchUnlockCost);
+	}
+}

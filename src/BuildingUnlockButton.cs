@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Ex;
 
 /// <summary>
 /// Unlock/upgrade button for one building role; its state is recomputed from the session player's

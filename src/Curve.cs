@@ -174,6 +174,15 @@ public class lfloat : System.Collections.Generic.List<Curve> {
     }
 
     /// <summary>
+    /// Adds a curve and returns this lfloat, so curves can be chained onto a constructor.
+    /// </summary>
+    public new lfloat Add(Curve curve)
+    {
+        base.Add(curve);
+        return this;
+    }
+
+    /// <summary>
     /// Gives a constant value at every level with no curves.
     /// </summary>
     public static implicit operator lfloat(float x)

@@ -539,7 +539,7 @@ internal static class Session
 
     #region SESSION MANAGER - OFFLINE & ONLINE SAVE/LOAD MANAGEMENT
 
-    public static SessionPlayer LoadSave(bool exceptions)
+    public static SessionPlayer LoadSave(bool exceptions = false)
     {
         try
         {

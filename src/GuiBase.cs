@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System;
 using Assets.Scripts._EntryPoint;
+using OfferKind = OfferSetup.OfferKind;
 
 public class GuiBase : MonoBehaviour {
 	internal bool pauseOnNGui = true;

@@ -1,11 +1,7 @@
 using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
-using Extensions;
-using DataTypes;
 using System;
-using FacebookWrap;
-using MissionSystem;
 
 public class LevelButtonNewUnity : MonoBehaviour
 {

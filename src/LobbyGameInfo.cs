@@ -1,4 +1,3 @@
-using Connection;
 
 public class LobbyGameInfo
 {

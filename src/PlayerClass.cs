@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using dorlanex;
 
 public class PlayerClass : IGameResources {
 	internal SessionPlayer sessionPlayer;
@@ -444,7 +443,7 @@ public class PlayerClass : IGameResources {
 	/// cost is paid first, and the method fails with nothing changed if the player cannot afford
 	/// it.
 	/// </summary>
-	public bool ResearchSpell(SpellKind spellKind, bool costAndTime)
+	public bool ResearchSpell(SpellKind spellKind, bool costAndTime = false)
 	{
             if (!HeroSpellLevel.ContainsKey(spellKind))
             {

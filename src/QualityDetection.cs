@@ -84,11 +84,70 @@ public static class QualityDetection
 
     public static void SetAutotuneQuality(bool autodetectQuality)
     {
-
+        PlayerPrefs.SetInt("AutotuneQuality", autodetectQuality ? 1 : 0);
+        PlayerPrefs.Save();
     }
 
+    /// <summary>
+    /// Applies the level, clamped to the allowed range, and re-checks the lossless filters. With
+    /// overrideQuality the level is also kept as the player's choice.
+    /// </summary>
     public static void SetQuality(int selectedQualityLevel, bool applyExpensiveChanges = false, bool overrideQuality = true)
     {
+        int level = Mathf.Clamp(selectedQualityLevel, (int)MinQualityLevel, (int)MaxQualityLevel);
+        if (overrideQuality)
+        {
+            PlayerPrefs.SetInt("SelectedQualityLevel", level);
+            PlayerPrefs.Save();
+        }
+        QualitySettings.SetQualityLevel(level, applyExpensiveChanges);
+        QualityFilterLosslessList.RemoveAll(f => f == null);
+        foreach (var filter in QualityFilterLosslessList)
+        {
+            filter.CheckFilter();
+        }
+    }
+
+    /// <summary>
+    /// Applies the stored or detected level without storing it.
+    /// </summary>
+    public static void AutoChooseQualityLevel()
+    {
+        SetQuality(LoadQualityLevel(), false, false);
+    }
+
+    /// <summary>
+    /// Autotuning while a level is played: a level drops one step when the frame rate stayed
+    /// under the low limit for DecreaseInterval seconds, and rises one step when it stayed above
+    /// the high limit for IncreaseInterval seconds, unless it had to drop from there before.
+    /// </summary>
+    public static void ManualUpdate()
+    {
+        if (!AllowAutotuning || !IsAutotuneQuality())
+        {
+            return;
+        }
+        if (timerLow.IsEnded())
+        {
+            fpsLow = (Time.frameCount - lastLowFrameNumber) / Mathf.Max(0.001f, Time.realtimeSinceStartup - lastLowTime);
+            if (fpsLow < LowFpsLimit() && GetLevel() > (int)MinQualityLevel)
+            {
+                IncreaseMigration(GetQualityLevel());
+                SetQuality(GetLevel() - 1, false, false);
+                ResetHighTimer();
+            }
+            ResetLowTimer();
+        }
+        if (timerHigh.IsEnded())
+        {
+            fpsHigh = (Time.frameCount - lastHighFrameNumber) / (float)IncreaseInterval;
+            if (fpsHigh > HighFpsLimit() && GetLevel() < (int)MaxQualityLevel && !Migrations.ContainsKey((Quality)(GetLevel() + 1)))
+            {
+                increaseCount++;
+                SetQuality(GetLevel() + 1, false, false);
+            }
+            ResetHighTimer();
+        }
     }
 
     public static Quality DetectQuality()

@@ -120,7 +120,7 @@ public class SmallUnitInfoPopup : IngamePopup
             description.AppendLine();
         }
 
-        for (int i = 0; i < monsterConfig.SpellConfig.Length; i++)
+        for (int i = 0; i < monsterConfig.SpellConfig.Count; i++)
         {
             SpellConfig sConfig = monsterConfig.SpellConfig[i];
             SpellKind spKind = sConfig.SpellKind;

@@ -131,7 +131,7 @@ public abstract class Spell: MonoBehaviour {
 
 	private float lastCastTime = 0;
 
-	public bool Cast(Attackable target, bool consumeResources=true, bool automatic = false) {
+	public bool Cast(Attackable target = null, bool consumeResources=true, bool automatic = false) {
 		var triggeredCastsCount = 0;
 		//special case for full auto-firing
 		var lastCastTmp = lastCastFrame + 1 == Time.frameCount;

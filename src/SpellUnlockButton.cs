@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Text;
-using Lean.Touch;
 using UnityEngine;
 using System.Linq;
 using System;

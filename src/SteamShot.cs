@@ -1,5 +1,4 @@
 using System.Collections;
-using mfloat;
 using UnityEngine;
 
 public class SteamShot : HeroDefaultSpell

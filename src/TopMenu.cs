@@ -1,5 +1,4 @@
 using UnityEngine;
-using TDE;
 
 /// <summary>
 /// Top tab bar. Exactly one tab is highlighted, and a lamp slides to that tab.

@@ -1,0 +1,99 @@
+// The host's part: plays the Unity player's role for the game in src/. It starts the engine stand-in,
+// builds the root objects of each scene the game loads (Scenes.cs), runs frames, and reads one typed
+// command a line from standard input: click NAME, type TEXT, key NAME, wait SECONDS, show, quit.
+using System;
+using System.Linq;
+using UnityEngine;
+
+public static class Program
+{
+	const float CommandFrames = 0.5f;
+
+	public static int Main(string[] args)
+	{
+		Start();
+		string line;
+		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			if (!Command(line.Trim()))
+				break;
+		}
+		Console.WriteLine("quit");
+		return 0;
+	}
+
+	public static void Start()
+	{
+		EngineHost.SceneExists = Scenes.Exists;
+		EngineHost.BuildScene = Scenes.Build;
+		EngineHost.LoadScene(Scenes.First);
+		EngineHost.Run(CommandFrames);
+	}
+
+	/// <summary>Runs one typed command; false when the host should stop.</summary>
+	public static bool Command(string line)
+	{
+		if (line.Length == 0)
+			return true;
+		int space = line.IndexOf(' ');
+		string verb = space < 0 ? line : line.Substring(0, space);
+		string arg = space < 0 ? "" : line.Substring(space + 1).Trim();
+		switch (verb)
+		{
+			case "click": Click(arg); break;
+			case "type": Type(arg); break;
+			case "key": EngineHost.QueueKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
+			case "wait": EngineHost.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); return true;
+			case "show": Show(); return true;
+			case "quit": return false;
+			default: Console.WriteLine("unknown command: " + verb); return true;
+		}
+		EngineHost.Run(CommandFrames);
+		return true;
+	}
+
+	/// <summary>An NGUI object (by name) gets NGUI's OnClick message; otherwise an IMGUI button with that caption is clicked.</summary>
+	static void Click(string name)
+	{
+		var target = EngineHost.SceneObjects.FirstOrDefault(go => go.activeInHierarchy && go.name == name && Clickable(go));
+		if (target != null)
+		{
+			// As NGUI's own input does: press, release, then click.
+			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		}
+		else
+			EngineHost.QueueClick(name);
+	}
+
+	static bool Clickable(GameObject go)
+	{
+		return go.GetComponent<UIButton>() != null || go.GetComponent<UIEventListener>() != null
+			|| go.GetComponent<UIToggle>() != null || go.GetComponent<Collider>() != null;
+	}
+
+	static void Type(string text)
+	{
+		var input = EngineHost.SceneObjects.Select(go => go.GetComponent<UIInput>())
+			.FirstOrDefault(i => i != null && i.gameObject.activeInHierarchy && i.isSelected);
+		if (input != null)
+			input.value = text;
+		else
+			EngineHost.QueueText(text);
+	}
+
+	static void Show()
+	{
+		foreach (var drawn in EngineHost.Drawn)
+			Console.WriteLine(drawn);
+		foreach (var go in EngineHost.SceneObjects.Where(go => go.activeInHierarchy))
+		{
+			var label = go.GetComponent<UILabel>();
+			if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
+				Console.WriteLine("label: " + label.text);
+			if (go.GetComponent<UIButton>() != null || go.GetComponent<UIEventListener>() != null)
+				Console.WriteLine("button: " + go.name);
+		}
+	}
+}

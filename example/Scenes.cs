@@ -1,0 +1,120 @@
+// The host's scene table: for each scene name the game loads, the root objects with the game's
+// components that Unity would have built from the scene file, and the plainest objects for the
+// public fields the editor would have set (blank art). Level design and art are not written.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Assets.Scripts._EntryPoint;
+using UnityEngine;
+
+public static class Scenes
+{
+	public const string First = "Loader";
+
+	static readonly Dictionary<string, Action> table = new Dictionary<string, Action>
+	{
+		{ "Loader", () => new GameObject("Loader").AddComponent<EntryPoint>() },
+		{ "MainMenu", MainMenu },
+		{ "Loading", () => Loading() },
+		{ "LoadingVersus", () => Wire(Loading().gameObject.AddComponent<VersusScreen>()) },
+	};
+
+	public static bool Exists(string name)
+	{
+		return table.ContainsKey(name);
+	}
+
+	public static void Build(string name)
+	{
+		table[name]();
+	}
+
+	static void MainMenu()
+	{
+		Interface();
+		var go = new GameObject("MainMenu", typeof(ScreenManager), typeof(AudioSource));
+		go.SetActive(false);
+		var menu = go.AddComponent<MainMenu>();
+		menu.ProjectConfig = new ProjectConfig();
+		menu.ButtonPanelPrefab = Prefab<MainMenuButtonPanel>();
+		menu.StartLogo = EngineHost.CreatePrefab("StartLogo");
+		menu.DefaultSkin = new GUISkin();
+		menu.LanguageSelectorPrefab = Prefab<LanguageSelectorSmall>();
+		menu.prefabConfig = new List<PrefabConfig> { Popups() };
+		menu.friendListPrefab = Prefab<FriendList>();
+		menu.clickSound = new AudioClip();
+		go.SetActive(true);
+	}
+
+	static LoadingScene Loading()
+	{
+		Interface();
+		return new GameObject("Loading").AddComponent<LoadingScene>();
+	}
+
+	/// <summary>The camera and the NGUI root with GuiBasePrefabs that every menu and level scene holds.</summary>
+	static void Interface()
+	{
+		var camera = new GameObject("Main Camera").AddComponent<Camera>();
+		camera.tag = "MainCamera";
+		camera.orthographic = true;
+		var prefabs = new GameObject("GuiBasePrefabs");
+		prefabs.SetActive(false);
+		var gui = prefabs.AddComponent<GuiBasePrefabs>();
+		gui.preloadScreen = Prefab<PreloadScreen>();
+		gui.floatingTextPrefab = Prefab<TextAnimation>();
+		gui.floatingTextRedPrefab = Prefab<TextAnimation>();
+		gui.floatingTextPurplePrefab = Prefab<TextAnimation>();
+		gui.floatingTextPurplePrefab.gameObject.AddComponent<AccumulatedNumber>();
+		prefabs.SetActive(true);
+	}
+
+	/// <summary>A PrefabConfig holding a prefab of every popup class the game has.</summary>
+	static PrefabConfig Popups()
+	{
+		var config = Prefab<PrefabConfig>();
+		foreach (var type in typeof(IngamePopup).Assembly.GetTypes()
+			.Where(t => typeof(IngamePopup).IsAssignableFrom(t) && !t.IsAbstract).OrderBy(t => t.Name))
+			config.Popups.Add((IngamePopup)Wire((MonoBehaviour)EngineHost.CreatePrefab(type.Name).AddComponent(type)));
+		return config;
+	}
+
+	static T Prefab<T>() where T : MonoBehaviour
+	{
+		return Wire(EngineHost.CreatePrefab(typeof(T).Name).AddComponent<T>());
+	}
+
+	static readonly Type[] wired = { typeof(UILabel), typeof(UISprite), typeof(UITexture), typeof(UIButton), typeof(UISlider),
+		typeof(UIToggle), typeof(UIInput), typeof(UIPanel), typeof(UIWidget), typeof(UIScrollView), typeof(UIProgressBar),
+		typeof(UITweener), typeof(UITextList), typeof(UIPopupList), typeof(SpriteRenderer), typeof(MeshRenderer), typeof(Renderer),
+		typeof(Collider), typeof(BoxCollider), typeof(TextMesh), typeof(Transform), typeof(GameObject) };
+
+	/// <summary>
+	/// Fills each unset public field of a component that the editor would have set with a child object
+	/// named after the field, carrying the widget or component the field's type asks for.
+	/// </summary>
+	static T Wire<T>(T component) where T : MonoBehaviour
+	{
+		foreach (var field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			var type = field.FieldType;
+			if (!wired.Any(w => w.IsAssignableFrom(type) && (type == w || type.IsSubclassOf(w) || w == type)) || field.GetValue(component) as UnityEngine.Object != null)
+				continue;
+			var child = new GameObject(field.Name);
+			child.transform.parent = component.transform;
+			if (type == typeof(GameObject))
+				field.SetValue(component, child);
+			else if (type == typeof(Transform))
+				field.SetValue(component, child.transform);
+			else
+			{
+				var concrete = type.IsAbstract ? (type == typeof(UITweener) ? typeof(TweenScale) : type == typeof(Renderer) ? typeof(MeshRenderer) : typeof(BoxCollider)) : type;
+				field.SetValue(component, child.AddComponent(concrete));
+				if (typeof(UIButton).IsAssignableFrom(type))
+					child.AddComponent<BoxCollider>();
+			}
+		}
+		return component;
+	}
+}

@@ -1,0 +1,7 @@
+public class BonusPopupArtifact : BonusPopup
+{
+	protected override string Icon
+	{
+		get { return "artifact"; }
+	}
+}

@@ -1,0 +1,7 @@
+public class BonusPopupGold : BonusPopup
+{
+	protected override string Icon
+	{
+		get { return "gold"; }
+	}
+}

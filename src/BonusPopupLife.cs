@@ -1,0 +1,7 @@
+public class BonusPopupLife : BonusPopup
+{
+	protected override string Icon
+	{
+		get { return "life"; }
+	}
+}

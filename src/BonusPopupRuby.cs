@@ -1,0 +1,7 @@
+public class BonusPopupRuby : BonusPopup
+{
+	protected override string Icon
+	{
+		get { return "ruby"; }
+	}
+}

@@ -1,0 +1,7 @@
+public class BonusPopupStars : BonusPopup
+{
+	protected override string Icon
+	{
+		get { return "star"; }
+	}
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Multipliers a DifficultyLevelConfig can change.
+/// </summary>
+public enum DifficultySetting
+{
+	FirstWaveDelay,
+	DelayBetweenWaves,
+	InitialResources,
+	HeroDefaultSpellDelay,
+}

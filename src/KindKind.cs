@@ -1,0 +1,8 @@
+/// <summary>
+/// What a research entry of PlayerClass is about.
+/// </summary>
+public enum KindKind
+{
+	Monster,
+	Spell
+}

@@ -1,0 +1,7 @@
+public enum MonsterState
+{
+	Idle,
+	Walk,
+	Casting,
+	Dead
+}

@@ -1,0 +1,5 @@
+public enum SpellRange
+{
+	Ranged,
+	Melee
+}

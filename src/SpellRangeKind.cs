@@ -1,0 +1,5 @@
+public enum SpellRangeKind
+{
+	CenterToEdge,
+	Center
+}

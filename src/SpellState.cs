@@ -1,0 +1,7 @@
+public enum SpellState
+{
+	Idle,
+	Casting,
+	Cooldown,
+	Researching
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+/// <summary>
+/// Counts game time (Time.time, so it stops while the game is paused). A Timer made without a
+/// duration has already ended.
+/// </summary>
+public class Timer
+{
+	private readonly float start;
+	private readonly float duration;
+
+	public Timer()
+		: this(0)
+	{
+	}
+
+	public Timer(float duration)
+	{
+		start = Time.time;
+		this.duration = duration;
+	}
+
+	public bool IsEnded()
+	{
+		return Time.time >= start + duration;
+	}
+
+	/// <summary>
+	/// Share of the duration that has passed, from 0 to 1.
+	/// </summary>
+	public float GetCompletePercent()
+	{
+		if (duration <= 0)
+		{
+			return 1;
+		}
+		return Mathf.Clamp01((Time.time - start) / duration);
+	}
+}

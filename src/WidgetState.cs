@@ -1,0 +1,5 @@
+public enum WidgetState
+{
+	Normal,
+	Active,
+}

@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.Light (Unity engine, not available here).
+namespace UnityEngine
+{
+	public class Light : Behaviour
+	{
+	}
+}

@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.ScriptableObject (Unity engine, not available here).
+namespace UnityEngine
+{
+	public class ScriptableObject : Object
+	{
+	}
+}
