@@ -8,7 +8,7 @@ using System.Reflection;
 using Assets.Scripts._EntryPoint;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
 	public const string First = "Loader";
 
@@ -18,16 +18,20 @@ public static class Scenes
 		{ "MainMenu", MainMenu },
 		{ "Loading", () => Loading() },
 		{ "LoadingVersus", () => Wire(Loading().gameObject.AddComponent<VersusScreen>()) },
+		{ "UpgradeScreen", UpgradeScreen },
 	};
 
 	public static bool Exists(string name)
 	{
-		return table.ContainsKey(name);
+		return table.ContainsKey(name) || IsLevel(name);
 	}
 
 	public static void Build(string name)
 	{
-		table[name]();
+		if (table.ContainsKey(name))
+			table[name]();
+		else
+			Level(name);
 	}
 
 	static void MainMenu()

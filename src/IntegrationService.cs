@@ -39,6 +39,8 @@ public class IntegrationService : MonoBehaviour
     private bool lifeSpent;
     private bool reporting;
     private bool pinging;
+    private bool savingOnline;
+    private string[] pendingSave;
     internal DuelCommand LastDuelCommand;
 
     public AbstractPaymentService PaymentService
@@ -99,10 +101,6 @@ public class IntegrationService : MonoBehaviour
         {
             paymentService = gameObject.AddComponent<UnibillPurchaseService>();
             paymentService.Init(DefaultPurchaseCallback.PurchaseMade, mainMenu, GlobalSetup.DeviceID);
-        }
-        else if (Ready && LoginData != null)
-        {
-            StartCoroutine(AfterAuthorization(false));
         }
     }
 
@@ -295,7 +293,7 @@ public class IntegrationService : MonoBehaviour
         if (onFail != null) onFail(error);
     }
 
-    private void Send(Request request, Action<WWWRequest> onSuccess = null, Action<string> onFail = null)
+    internal void Send(Request request, Action<WWWRequest> onSuccess = null, Action<string> onFail = null)
     {
         if (!IsAuthorized())
         {
@@ -563,11 +561,20 @@ public class IntegrationService : MonoBehaviour
             EnqueOnlineSave = true;
             return;
         }
+        if (savingOnline)
+        {
+            pendingSave = new[] { data, description, hash, overwrite ? "overwrite" : string.Empty };
+            return;
+        }
         StartCoroutine(SaveProgressCoroutine(data, description, hash, overwrite));
     }
 
+    /// <summary>
+    /// One upload at a time (each follows the one before); the newest save waiting goes next.
+    /// </summary>
     private IEnumerator SaveProgressCoroutine(string data, string description, string hash, bool overwrite)
     {
+        savingOnline = true;
         string lastHash = PlayerPrefs.GetString("save_remote_hash");
         if (overwrite)
         {
@@ -589,10 +596,18 @@ public class IntegrationService : MonoBehaviour
             EnqueOnlineSave = true;
             if (error.Contains("conflict"))
             {
+                pendingSave = null;
                 StartCoroutine(DownloadSave(true, null));
                 if (callback != null) callback.OnLoadFromBackup();
             }
         }));
+        savingOnline = false;
+        if (pendingSave != null)
+        {
+            string[] next = pendingSave;
+            pendingSave = null;
+            SaveProgressOnline(next[0], next[1], next[2], next[3].Length > 0);
+        }
     }
 
     /// <summary>
@@ -609,10 +624,10 @@ public class IntegrationService : MonoBehaviour
         bool hasLocal = !string.IsNullOrEmpty(localHash);
         if (info == null || string.IsNullOrEmpty(info.saveHash))
         {
-            if (hasLocal && !accountChanged)
+            var save = hasLocal && !accountChanged ? Session.LoadSave(false) : null;
+            if (save != null)
             {
-                EnqueOnlineSave = true;
-                Session.SaveProgressToServerIfNeeded();
+                save.SaveProgress(true, false, false, false, false);
             }
             yield break;
         }
@@ -634,7 +649,7 @@ public class IntegrationService : MonoBehaviour
 
     /// <summary>
     /// Fetches the server's save into the current save (the old one becomes a backup) or, with
-    /// asBackup, into a backup only.
+    /// asBackup, into a backup only; the next upload follows it.
     /// </summary>
     private IEnumerator DownloadSave(bool asBackup, Action done)
     {
@@ -645,6 +660,7 @@ public class IntegrationService : MonoBehaviour
             string hash = (string)answer["saveHash"];
             string description = (string)answer["description"];
             if (string.IsNullOrEmpty(data)) return;
+            PlayerPrefs.SetString("save_remote_hash", hash);
             if (asBackup)
             {
                 SessionPlayer.AddBackup(data, hash, "Server: " + description);
@@ -653,7 +669,6 @@ public class IntegrationService : MonoBehaviour
             {
                 SessionPlayer.BackupCurrent();
                 SessionPlayer.StoreRaw("", data, hash, description);
-                PlayerPrefs.SetString("save_remote_hash", hash);
                 Session.Save = null;
                 Session.sessionPlayer = null;
                 Debug.Log("Save taken from the server: " + description);
@@ -686,11 +701,6 @@ public class IntegrationService : MonoBehaviour
         return opponentInfo;
     }
 
-    internal void SetOpponentInfo(FriendInfo info)
-    {
-        opponentInfo = info;
-    }
-
     /// <summary>
     /// Friends are the players the server lists for this account.
     /// </summary>
@@ -702,6 +712,11 @@ public class IntegrationService : MonoBehaviour
     public List<FriendInfo> GetFriends()
     {
         return friends ?? new List<FriendInfo>();
+    }
+
+    public void GetPlayerInfo(Action<PlayerInfoResponse> onResponse)
+    {
+        Send(new PlayerInfoRequest(), request => onResponse(WWWRequestEncoder.DecodeResponse<PlayerInfoResponse>(request)));
     }
 
     public void GetFriendInfoResponse(FriendInfo friend, Action<FriendInfoResponse> onResponse)
@@ -758,6 +773,7 @@ public class IntegrationService : MonoBehaviour
             if (p.command != null && !string.IsNullOrEmpty(p.command.gameId))
             {
                 LastDuelCommand = p.command;
+                opponentInfo = GetFriends().Find(f => f.uid == p.command.friendUid);
                 p.command.DoCommand();
             }
             if (onAnswer != null) onAnswer(p);

@@ -16,7 +16,7 @@ class Account
     public string SaveData, SaveHash, SaveDescription;
     public long SaveCreatedAt;
     public int SaveFormat;
-    public Dictionary<string, int> Wealth = new Dictionary<string, int>();
+    public Dictionary<string, int> Wealth = new Dictionary<string, int> { { "LIVES", 5 } };
     public List<JObject> Transactions = new List<JObject>();
     public List<string> Inventory = new List<string>();
     public List<object> Gifts = new List<object>();
@@ -150,7 +150,6 @@ static class Program
             case "integration/getFriends":
                 return new { friends = accounts.Values.Where(a => a != me).Select(FriendInfo).ToList() };
             case "integration/friendInfo": return FriendInfoResponse(Find(Str(r, "uid")));
-            case "integration/syncFriends": return SyncFriends(me, Str(r, "syncData"));
             case "integration/gift": return Gift(me, r);
             case "integration/unlockStat":
                 me.Stats[Str(r, "stat_name")] = (int?)r["value"] ?? 1;
@@ -321,7 +320,7 @@ static class Program
     static object FriendInfoResponse(Account a)
     {
         int lives;
-        if (!a.Wealth.TryGetValue("LIVES", out lives)) lives = 5;
+        a.Wealth.TryGetValue("LIVES", out lives);
         var levels = a.LastLevel.ToDictionary(kv => kv.Key, kv => (object)new
         {
             lastLevel = kv.Value,
@@ -333,13 +332,6 @@ static class Program
             online = DateTime.UtcNow - a.LastPing < TimeSpan.FromMinutes(1),
             campaigns = new { levels }
         };
-    }
-
-    static object SyncFriends(Account me, string syncData)
-    {
-        var names = (syncData ?? string.Empty).Split(new[] { ',', ';', '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(s => s.Trim()).ToList();
-        return accounts.Values.Where(a => a != me && (names.Contains(a.Uid) || names.Contains(a.Name)))
-                       .Select(a => new { uid = a.Uid, name = a.Name, photo = "" }).ToList();
     }
 
     static object Gift(Account me, JObject r)
