@@ -42,7 +42,8 @@ public static class Program
 		{
 			case "click": Click(arg); break;
 			case "type": Type(arg); break;
-			case "key": EngineHost.QueueKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
+			// Keys held together are joined by '+': key LeftShift+LeftControl+LeftAlt+F2.
+			case "key": foreach (var key in arg.Split('+')) Key((KeyCode)Enum.Parse(typeof(KeyCode), key, true)); break;
 			case "wait": EngineHost.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); return true;
 			case "show": Show(); return true;
 			case "quit": return false;
@@ -56,6 +57,7 @@ public static class Program
 	static void Click(string name)
 	{
 		var target = EngineHost.SceneObjects.FirstOrDefault(go => go.activeInHierarchy && go.name == name && Clickable(go));
+		selected = target;
 		if (target != null)
 		{
 			// As NGUI's own input does: press, release, then click.
@@ -65,6 +67,16 @@ public static class Program
 		}
 		else
 			EngineHost.QueueClick(name);
+	}
+
+	static GameObject selected;
+
+	/// <summary>A key goes to the input and, as NGUI's OnKey, to the object clicked last (a slider steps with the arrows).</summary>
+	static void Key(KeyCode key)
+	{
+		EngineHost.QueueKey(key);
+		if (selected != null && selected.activeInHierarchy)
+			selected.SendMessage("OnKey", key, SendMessageOptions.DontRequireReceiver);
 	}
 
 	static bool Clickable(GameObject go)

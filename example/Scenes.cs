@@ -19,6 +19,7 @@ public static partial class Scenes
 		{ "Loading", () => Loading() },
 		{ "LoadingVersus", () => Wire(Loading().gameObject.AddComponent<VersusScreen>()) },
 		{ "UpgradeScreen", UpgradeScreen },
+		{ "FinalScreen", FinalScreen },
 	};
 
 	public static bool Exists(string name)
@@ -42,13 +43,39 @@ public static partial class Scenes
 		var menu = go.AddComponent<MainMenu>();
 		menu.ProjectConfig = new ProjectConfig();
 		menu.ButtonPanelPrefab = Prefab<MainMenuButtonPanel>();
-		menu.StartLogo = EngineHost.CreatePrefab("StartLogo");
+		menu.StartLogo = StartScreen();
 		menu.DefaultSkin = new GUISkin();
 		menu.LanguageSelectorPrefab = Prefab<LanguageSelectorSmall>();
+		var flag = new GameObject("Language", typeof(BoxCollider));
+		flag.transform.parent = menu.LanguageSelectorPrefab.transform;
+		menu.LanguageSelectorPrefab.languageButton = Wire(flag.AddComponent<CustomLanguageButton>());
 		menu.prefabConfig = new List<PrefabConfig> { Popups() };
 		menu.friendListPrefab = Prefab<FriendList>();
+		Chat(menu.friendListPrefab.gameObject);
 		menu.clickSound = new AudioClip();
 		go.SetActive(true);
+	}
+
+	/// <summary>The friends panel's chat: the window, its text list and the input that CustomChatInput reads.</summary>
+	static void Chat(GameObject panel)
+	{
+		var chat = Wire(Under(panel, "Chat").AddComponent<ChatWindow>());
+		chat.textList.gameObject.AddComponent<UILabel>();
+		var input = Under(chat.gameObject, "ChatInput").AddComponent<CustomChatInput>();
+		input.GetComponent<UIInput>().label = Under(input.gameObject, "Label").AddComponent<UILabel>();
+		input.gameObject.AddComponent<ChatSubmit>();
+		input.chatWindow = chat;
+		input.textList = chat.textList;
+		chat.chatInput = input;
+	}
+
+	/// <summary>The editor's wiring of the input's submit to CustomChatInput.OnSubmit, made in each copy of the panel.</summary>
+	class ChatSubmit : MonoBehaviour
+	{
+		void Awake()
+		{
+			EventDelegate.Add(GetComponent<UIInput>().onSubmit, GetComponent<CustomChatInput>().OnSubmit, false);
+		}
 	}
 
 	static LoadingScene Loading()
@@ -81,6 +108,18 @@ public static partial class Scenes
 		foreach (var type in typeof(IngamePopup).Assembly.GetTypes()
 			.Where(t => typeof(IngamePopup).IsAssignableFrom(t) && !t.IsAbstract).OrderBy(t => t.Name))
 			config.Popups.Add((IngamePopup)Wire((MonoBehaviour)EngineHost.CreatePrefab(type.Name).AddComponent(type)));
+		config.Popups.OfType<LanguagePickerPopup>().Single().LangaugeButtonPrefab = Prefab<LanguageButton>();
+		var menu = config.Popups.OfType<IngameMenu>().Single();
+		foreach (var slider in new[] { menu.volume, menu.genericVolume, menu.Quality })
+			slider.gameObject.AddComponent<BoxCollider>();
+		menu.volume.onChange.Add(new EventDelegate(menu.OnVolumeChange));
+		menu.genericVolume.onChange.Add(new EventDelegate(menu.OnGenericVolumeChange));
+		menu.Quality.onChange.Add(new EventDelegate(menu.OnQualityChange));
+		menu.AutoDetectCheckbox.onChange.Add(new EventDelegate(menu.ToggleAutoDetect));
+		menu.ShortcutsCheckbox.onChange.Add(new EventDelegate(menu.ToggleShortcuts));
+		menu.FullscreenCheckbox.onChange.Add(new EventDelegate(menu.ToggoleFullscreen));
+		var daily = config.Popups.OfType<DailyBonusPopup>().Single();
+		daily.Days = Enumerable.Range(1, 7).Select(day => Under(daily.gameObject, "Day" + day).AddComponent<TextureStates>()).ToList();
 		return config;
 	}
 
@@ -92,7 +131,7 @@ public static partial class Scenes
 	static readonly Type[] wired = { typeof(UILabel), typeof(UISprite), typeof(UITexture), typeof(UIButton), typeof(UISlider),
 		typeof(UIToggle), typeof(UIInput), typeof(UIPanel), typeof(UIWidget), typeof(UIScrollView), typeof(UIProgressBar),
 		typeof(UITweener), typeof(UITextList), typeof(UIPopupList), typeof(SpriteRenderer), typeof(MeshRenderer), typeof(Renderer),
-		typeof(Collider), typeof(BoxCollider), typeof(TextMesh), typeof(Transform), typeof(GameObject) };
+		typeof(Collider), typeof(BoxCollider), typeof(TextMesh), typeof(Transform), typeof(GameObject), typeof(DifficultySelectorButton), typeof(FriendSmallButton) };
 
 	/// <summary>
 	/// Fills each unset public field of a component that the editor would have set with a child object

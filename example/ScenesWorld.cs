@@ -1,4 +1,5 @@
 // The host's scene table, the world map: the UpgradeScreen scene.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Scenes
@@ -6,5 +7,75 @@ public static partial class Scenes
 	static void UpgradeScreen()
 	{
 		Interface();
+		var go = new GameObject("WorldMapLogic", typeof(ScreenManager));
+		go.SetActive(false);
+		var logic = go.AddComponent<WorldMapLogic>();
+
+		// The map; its level buttons are scene content, not written: Levels holds none.
+		var map = Under(go, "CampaignsMap").AddComponent<CampaignMapUnity>();
+		map.Levels = Under(map.gameObject, "Levels");
+		map.Textures = Under(map.gameObject, "Textures");
+		map.mapScrollType = MapScrollType.Vertical;
+		logic.CampaignsMap = map;
+
+		// The tabs: each TopMenuButton's click runs the panel method the editor set on it. Play stands
+		// where Levels stands while the map is shown, and is WorldMapLogic's Play button.
+		var panel = Wire(Under(go, "windowPanelUnlock").AddComponent<WindowPanelUnlock>());
+		var menu = Wire(Under(panel.gameObject, "topMenu").AddComponent<TopMenu>());
+		menu.WeaponsButton = Tab(menu, "WeaponsButton", panel.UpdateUnlockSpellsScreenButtons);
+		menu.BuildingsButton = Tab(menu, "BuildingsButton", panel.UpdateBuildScreenButtons);
+		menu.SkillsButton = Tab(menu, "SkillsButton", panel.OpenSkills);
+		menu.LevelsButton = Tab(menu, "LevelsButton", panel.UpdateLevelsScreenButtons);
+		menu.PlayButton = Tab(menu, "PlayButton", null);
+		menu.SettingTop.onClick.Add(new EventDelegate(panel.OpenSettings));
+		panel.topMenu = menu;
+		logic.PlayButton = menu.PlayButton.IconColor;
+		// Named apart from the popups' Close buttons, which a typed click would otherwise confuse with it.
+		logic.Close = NguiButton(go, "CloseScreen");
+		NguiButton(panel.PanelContentsEquipmentScreen, "HeroButton").onClick.Add(new EventDelegate(panel.MainHeroPopup));
+
+		panel.UnlockScreenMenuPrefab = Prefab<UnlockScreenMenu>();
+		panel.SkillsScreenPrefab = Prefab<SkillInfoScreen>();
+		panel.SpellUnlockButtonPrefab = Prefab<SpellUnlockButton>();
+		Under(panel.SpellUnlockButtonPrefab.gameObject, "SpellDescr").AddComponent<UILabel>();
+		panel.BuildingUnlockButtonPrefab = Prefab<BuildingUnlockButton>();
+		var icons = Under(panel.BuildingUnlockButtonPrefab.gameObject, "OtherIcons");
+		foreach (var name in new[] { "LabelWood", "LabelCrystal", "LabelHealth", "LabelTime" })
+			Under(icons, name).AddComponent<UILabel>();
+		panel.BuildingUnlockButtonPrefab.gameObject.AddComponent<UIButtonScale>();
+		logic.windowPanelUnlock = panel;
+
+		logic.MapFriendPrefab = Prefab<FriendButtonUnity>();
+		logic.MapMePrefab = Prefab<FriendButtonUnity>();
+		logic.prefabConfig = new List<PrefabConfig> { Popups() };
+		Wire(logic);
+		go.SetActive(true);
+	}
+
+	static GameObject Under(GameObject parent, string name)
+	{
+		var child = new GameObject(name);
+		child.transform.parent = parent.transform;
+		return child;
+	}
+
+	static UIButton NguiButton(GameObject parent, string name)
+	{
+		var go = Under(parent, name);
+		go.AddComponent<UISprite>();
+		go.AddComponent<BoxCollider>();
+		var button = go.AddComponent<UIButton>();
+		button.tweenTarget = go;
+		return button;
+	}
+
+	static TopMenuButton Tab(TopMenu menu, string name, EventDelegate.Callback click)
+	{
+		var button = NguiButton(menu.gameObject, name);
+		if (click != null)
+			button.onClick.Add(new EventDelegate(click));
+		var tab = button.gameObject.AddComponent<TopMenuButton>();
+		tab.IconColor = button;
+		return tab;
 	}
 }

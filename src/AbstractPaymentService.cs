@@ -28,7 +28,7 @@ public abstract class AbstractPaymentService : MonoBehaviour
         return service.Authorize(authRequest, GetAuthTimeout(), () => { }, error =>
         {
             Debug.LogWarning("Authorization failed: " + error);
-            if (service.callback != null) service.callback.OnConnectionFailed(error);
+            if (service.ActiveCallback != null) service.ActiveCallback.OnConnectionFailed(error);
         });
     }
 

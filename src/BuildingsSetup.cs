@@ -328,12 +328,11 @@ internal static class BuildingsSetup
             if (race == Race.None) continue;
             BuildingKinds.Add(race, new Dictionary<BuildingRole, BuildingKind>());
 
-            foreach (BuildingKind bk in Enum.GetValues(typeof (BuildingKind)))
+            // Only the configured kinds: GoldSetup names kinds (ChristmasTree, Chest...) that have no
+            // config here, and GetBuildingConfig returns null for them.
+            foreach (BuildingKind bk in Buildings.Keys)
             {
                 if (bk == BuildingKind.None) continue;
-                // Any BuildingKind enum value without a config logs an error and returns null, and
-                // the cfg.UnitConfig read on the next line would then throw inside the static
-                // constructor. So every non-None kind needs a config entry.
                 var cfg = GetBuildingConfig(bk);
                 if (cfg.UnitConfig.Race == race)
                     BuildingKinds[race].Add(cfg.BuildingRole, bk);

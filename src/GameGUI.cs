@@ -74,6 +74,8 @@ public class GameGUI : MonoBehaviour
 		logButton.UpdateVisibility();
 		if (cinematic == null)
 			cinematic = (Cinematic)FindObjectOfType(typeof(Cinematic));
+		if (BottomPanel.GetInstance() != null)
+			BottomPanel.GetInstance().ManualStart();
 		if (hpListener != null)
 			hpListener.setHero();
 		if (energyListener != null)
@@ -176,6 +178,8 @@ public class GameGUI : MonoBehaviour
 			BottomPanel.GetInstance().NotifyResourcesGathered();
 		foreach (SmallUpgradeButton button in smallUpgradeButtons)
 			button.NotifyResourcesGathered();
+		foreach (SmallBuildPanel panel in smallBuildPanels)
+			panel.NotifyResourcesGathered();
 	}
 
 	internal void SetSelectedBuilding(Building building)

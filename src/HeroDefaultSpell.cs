@@ -1,32 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of a hero's own attack: it hits the chosen enemy with GetDamage.
+/// Base of a hero's own attack: a plain attack on the chosen enemy.
 /// </summary>
-public abstract class HeroDefaultSpell : Spell
+public abstract class HeroDefaultSpell : AttackSpell
 {
 	/// <summary>
 	/// How many casts it takes to kill the victim (shown when aiming).
 	/// </summary>
 	public abstract int GetNeededShotCountToKill(Attackable victim);
-
-	public override bool CanBeTargeted(Attackable victim)
-	{
-		return victim != caster && FitCategory(victim);
-	}
-
-	internal override bool IsBetterTarget(Attackable a, Attackable b)
-	{
-		if (DefaultIsBetterTarget(a, b)) {
-			return true;
-		}
-		return !DefaultIsBetterTarget(b, a) && CompareByDistance(a, b);
-	}
-
-	protected internal override void Effect(Vector3 casterPosition, Vector3 targetPosition, Attackable theTarget)
-	{
-		if (Attackable.IsAlive(theTarget)) {
-			theTarget.Hit(GetDamage(theTarget), config.DamageEffects, caster, player);
-		}
-	}
 }

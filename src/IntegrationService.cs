@@ -43,6 +43,18 @@ public class IntegrationService : MonoBehaviour
     private string[] pendingSave;
     internal DuelCommand LastDuelCommand;
 
+    /// <summary>
+    /// The callback, unless its screen is gone.
+    /// </summary>
+    internal IntegrationCallback ActiveCallback
+    {
+        get
+        {
+            var screen = callback as UnityEngine.Object;
+            return callback is UnityEngine.Object && screen == null ? null : callback;
+        }
+    }
+
     public AbstractPaymentService PaymentService
     {
         get { return paymentService; }
@@ -136,6 +148,8 @@ public class IntegrationService : MonoBehaviour
     internal IEnumerator Authorize(AuthRequest auth, float timeout, Action onSuccess, Action<string> onFail)
     {
         var request = new WWWRequest(auth, ServerAddress, null);
+        // A WWW is never done in the frame it was sent: the caller (MainMenu.Start) goes on first.
+        yield return null;
         DateTime start = DateTime.UtcNow;
         while (!request.isDone)
         {
@@ -160,6 +174,10 @@ public class IntegrationService : MonoBehaviour
         PlayerPrefs.SetString("auth_uid", data.uid);
         PlayerPrefs.Save();
         Debug.Log("Authorized as " + data.uid + " " + data.email);
+        // The server's bonuses are taken as a ping's are: credited, reported and queued to be shown.
+        var serverBonuses = data.bonuses ?? new List<BonusResponse>();
+        data.bonuses = new List<BonusResponse>();
+        foreach (var bonus in serverBonuses) ReceiveBonus(bonus);
         if (data.newAccount)
         {
             paymentService.OnFirstRun();
@@ -186,16 +204,16 @@ public class IntegrationService : MonoBehaviour
         {
             var response = WWWRequestEncoder.DecodeResponse<GetFriendsResponse>(request);
             friends = response != null && response.friends != null ? response.friends : new List<FriendInfo>();
-            if (callback != null) callback.OnFriendsReceived();
+            if (ActiveCallback != null) ActiveCallback.OnFriendsReceived();
         }));
         bool conflict = false;
         yield return StartCoroutine(SyncSave(accountChanged, c => conflict = c));
         if (!pinging) StartCoroutine(PingLoop());
-        if (callback != null)
+        if (ActiveCallback != null)
         {
-            callback.OnPaymentSystemInit();
-            callback.OnAuthorizationSuccessSaveReady();
-            if (conflict) callback.OnLoadFromBackup();
+            ActiveCallback.OnPaymentSystemInit();
+            ActiveCallback.OnAuthorizationSuccessSaveReady();
+            if (conflict) ActiveCallback.OnLoadFromBackup();
         }
     }
 
@@ -225,6 +243,8 @@ public class IntegrationService : MonoBehaviour
         if (IsAuthorized())
         {
             StartCoroutine(SendPostRequest(new LogoutRequest(GlobalSetup.DeviceID), request => ReAuthorize(), error => ReAuthorize()));
+            // The credentials go at once, as the menu redraws its screen right away.
+            LoginData = null;
         }
         else
         {
@@ -262,6 +282,8 @@ public class IntegrationService : MonoBehaviour
     internal IEnumerator SendPostRequest(Request request, Action<WWWRequest> onSuccess, Action<string> onFail = null)
     {
         var wwwRequest = new WWWRequest(request, ServerAddress, token);
+        // As in Authorize: the caller (e.g. Session.SaveToServer) goes on before the answer is handled.
+        yield return null;
         DateTime start = DateTime.UtcNow;
         while (!wwwRequest.isDone)
         {
@@ -347,7 +369,7 @@ public class IntegrationService : MonoBehaviour
     {
         wealth[type] = value;
         StoreWealth();
-        if (type == WealthType.RUBIES && callback != null) callback.OnRubiesChanged();
+        if (type == WealthType.RUBIES && ActiveCallback != null) ActiveCallback.OnRubiesChanged();
     }
 
     /// <summary>
@@ -376,9 +398,9 @@ public class IntegrationService : MonoBehaviour
         {
             paymentService.OnWealthChanged(type, newValue, amount, txType, updateTime);
         }
-        if (type == WealthType.RUBIES && callback != null)
+        if (type == WealthType.RUBIES && ActiveCallback != null)
         {
-            callback.OnRubiesChanged();
+            ActiveCallback.OnRubiesChanged();
         }
     }
 
@@ -598,7 +620,7 @@ public class IntegrationService : MonoBehaviour
             {
                 pendingSave = null;
                 StartCoroutine(DownloadSave(true, null));
-                if (callback != null) callback.OnLoadFromBackup();
+                if (ActiveCallback != null) ActiveCallback.OnLoadFromBackup();
             }
         }));
         savingOnline = false;
@@ -729,7 +751,12 @@ public class IntegrationService : MonoBehaviour
     public void SendGift(List<string> uids, GiftType giftType, Action<bool> done = null)
     {
         Send(new GiftRequest(uids, paymentService.GetPartnerName(), giftType),
-             request => { if (done != null) done(true); },
+             request =>
+             {
+                 // Gifts go out once a day: the next try waits for the gift timer.
+                 LoginData.CanGiftsBeSentNow = false;
+                 if (done != null) done(true);
+             },
              error => { if (done != null) done(false); });
     }
 

@@ -2,21 +2,19 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Corner controls of the menus: the language switch (next allowed language), and in the main
-/// menu also the fullscreen and sound toggles.
+/// Corner controls of the menus: the language flag (a CustomLanguageButton, which cycles or opens
+/// the picker), and in the main menu also the fullscreen and sound toggles.
 /// </summary>
 public class LanguageSelectorSmall : MonoBehaviour
 {
-	private Action onLanguageChanged;
+	public CustomLanguageButton languageButton;
 
-	private void Awake()
-	{
-		GuiWidgets.Button(transform, "Language", LanguageConfig.CurrentLanguage.ToString(), ChangeLanguage);
-	}
-
+	/// <summary>
+	/// The action runs after each language change, once the flag shows the new language.
+	/// </summary>
 	public void SetLanguageAction(Action action)
 	{
-		onLanguageChanged = action;
+		languageButton.action = action;
 	}
 
 	public void SetMainMenu()
@@ -32,14 +30,6 @@ public class LanguageSelectorSmall : MonoBehaviour
 		});
 		SyncFullScreen();
 		SyncSound();
-	}
-
-	private void ChangeLanguage()
-	{
-		LanguageUtils.ChangeLanguage();
-		GuiWidgets.Label(transform.FindChild("Language"), "Label", LanguageConfig.CurrentLanguage.ToString());
-		if (onLanguageChanged != null)
-			onLanguageChanged();
 	}
 
 	public void SyncFullScreen()

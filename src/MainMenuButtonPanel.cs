@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The main menu's NGUI panel. MainMenu adds its screen's buttons here; each is named after its
 /// caption once MainMenu has localized it, so it can be clicked by name. The panel also keeps its
-/// own buttons to the screens no menu state links to: Options, Skirmish, and Login or Logout.
+/// own buttons to the screens no menu state links to: Options, Skirmish, and Login or Logout
+/// (named LoginButton/LogoutButton, apart from the menus' own Login and Logout buttons).
 /// A Loading label shows until the first button arrives.
 /// </summary>
 public class MainMenuButtonPanel : MonoBehaviour
@@ -65,13 +66,13 @@ public class MainMenuButtonPanel : MonoBehaviour
 	public void SyncLoginButtons()
 	{
 		bool loggedIn = Session.IntegrationServiceExists() && Session.IntegrationService.HasCredintials();
-		GuiWidgets.Show(transform, loggedIn ? "Login" : "Logout", false);
+		GuiWidgets.Show(transform, loggedIn ? "LoginButton" : "LogoutButton", false);
 		GameObject button = loggedIn
-			? GuiWidgets.Button(transform, "Logout", Localization.Get("Logout"), () => {
+			? GuiWidgets.Button(transform, "LogoutButton", Localization.Get("Logout"), () => {
 				mainMenu.Logout();
 				SyncLoginButtons();
 			})
-			: GuiWidgets.Button(transform, "Login", Localization.Get("Login"), () => mainMenu.SetState(MainMenu.MainMenuState.Login));
+			: GuiWidgets.Button(transform, "LoginButton", Localization.Get("Login"), () => mainMenu.SetState(MainMenu.MainMenuState.Login));
 		NGUITools.SetActive(button, Session.IntegrationServiceExists());
 		PlaceCorner(button, 2);
 	}

@@ -12,7 +12,10 @@ public class SendGiftPopup : IngamePopup
 		friendInfo = info;
 		SetLabel("Header", string.Format(Localization.Get("SendGiftTo"), info.GetFullName()));
 		SetButton("Send", Localization.Get("SendGift"), () => {
-			Session.IntegrationService.SendGift(new List<string> { friendInfo.uid }, GiftType.Life);
+			Session.IntegrationService.SendGift(new List<string> { friendInfo.uid }, GiftType.Life, sent => {
+				if (sent)
+					GuiBase.ShowDefaultIngamePopup(null, typeof(GiftSentPopup));
+			});
 			Close();
 		});
 	}

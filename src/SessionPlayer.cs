@@ -1289,7 +1289,7 @@ public class SessionPlayer
         Session.sessionPlayer = null;
         if (Session.Save != null)
         {
-            Session.Save.SaveProgress(true, true, false, true, false);
+            Session.Save.SaveProgress(true, true, true, true, false);
         }
     }
 

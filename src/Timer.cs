@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Counts game time (Time.time, so it stops while the game is paused). A Timer made without a
-/// duration has already ended.
+/// duration has ended from the next frame on.
 /// </summary>
 public class Timer
 {
@@ -20,9 +20,13 @@ public class Timer
 		this.duration = duration;
 	}
 
+	/// <summary>
+	/// A timer ends after the frame it started in at the earliest, so a process of zero length still
+	/// runs its loop once (Building's construction adds its hp that way).
+	/// </summary>
 	public bool IsEnded()
 	{
-		return Time.time >= start + duration;
+		return Time.time > start + duration;
 	}
 
 	/// <summary>

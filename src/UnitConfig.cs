@@ -9,7 +9,8 @@ public class UnitConfig
 	public UnitCategory Category;
 	public DamageEffect DamageEffects;
 
-	public float MaxHP;
+	/// <summary>Buildings' bodies leave it unset: they get the main building's 1000 (CampaignConfig.ComputerMainHP).</summary>
+	public float MaxHP = 1000;
 	/// <summary>Hit points added per level, as a part of the level 1 value (lfloat.ApplyKoef).</summary>
 	public float MaxHPKoef = 0.05f;
 	public int Armor;

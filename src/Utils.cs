@@ -31,9 +31,24 @@ public static class Utils
 		return Screen.fullScreen;
 	}
 
+	private static int windowWidth, windowHeight;
+
+	/// <summary>
+	/// Fullscreen takes the display's resolution; windowed goes back to the window size that
+	/// fullscreen was entered from. The ScreenManager then rescales the interface.
+	/// </summary>
 	public static void SetFullscreen(bool fullscreen)
 	{
-		Screen.fullScreen = fullscreen;
+		if (fullscreen == Screen.fullScreen)
+			return;
+		if (fullscreen)
+		{
+			windowWidth = Screen.width;
+			windowHeight = Screen.height;
+			Screen.SetResolution(Screen.currentResolution.width, Screen.currentResolution.height, true);
+		}
+		else
+			Screen.SetResolution(windowWidth, windowHeight, false);
 	}
 
 	public static void ToggleFullscreen()

@@ -28,6 +28,8 @@ class Account
     public int Rating = 1200;
     public DateTime LastPing = DateTime.MinValue;
     public DateTime LastGiftSent = DateTime.MinValue;
+    public DateTime LastDailyBonus = DateTime.MinValue;
+    public int DailyBonusDay;
 }
 
 class Duel
@@ -202,13 +204,31 @@ static class Program
     static object LoginData(Account a, bool newAccount)
     {
         bool hasFriends = accounts.Count > 1;
+        GrantDailyBonus(a);
         return new
         {
             uid = a.Uid, token = NewToken(a), email = a.Email, name = a.Name, photo = "", newAccount,
-            CanGiftsBeSentNow = hasFriends && DateTime.UtcNow - a.LastGiftSent > TimeSpan.FromDays(1),
+            CanGiftsBeSentNow = hasFriends && CanSendGifts(a),
             CanGiftsBeSentInGeneral = hasFriends,
             bonuses = a.Bonuses
         };
+    }
+
+    /// <summary>
+    /// The day's login bonus, once a (UTC) day: rubies that grow while the player comes back day
+    /// after day; a day missed starts the chain over.
+    /// </summary>
+    static void GrantDailyBonus(Account a)
+    {
+        DateTime today = DateTime.UtcNow.Date;
+        if (a.LastDailyBonus == today) return;
+        a.DailyBonusDay = a.LastDailyBonus == today.AddDays(-1) ? a.DailyBonusDay + 1 : 0;
+        a.LastDailyBonus = today;
+        a.Bonuses.Add(new JObject
+        {
+            ["id"] = "daily-" + a.Uid + "-" + today.ToString("yyyyMMdd"), ["bonusType"] = "PER_DAY_CHAINED", ["rewardType"] = "RUBIES",
+            ["amount"] = 5 * (Math.Min(a.DailyBonusDay, 6) + 1), ["day"] = a.DailyBonusDay
+        });
     }
 
     static object DeviceAuth(string deviceId)
@@ -334,12 +354,26 @@ static class Program
         };
     }
 
+    /// <summary>
+    /// Gifts go out once a (UTC) day, as the game's gift timer counts down to the next day.
+    /// </summary>
+    static bool CanSendGifts(Account a)
+    {
+        return a.LastGiftSent.Date < DateTime.UtcNow.Date;
+    }
+
+    /// <summary>
+    /// A life gift is counted on the receiver's balance here and handed to the receiver at the next ping.
+    /// </summary>
     static object Gift(Account me, JObject r)
     {
+        if (!CanSendGifts(me)) throw new ServerError(409, "gifts can be sent again tomorrow");
         var uids = (r["uids"] as JArray ?? new JArray()).Select(t => (string)t).ToList();
         foreach (string uid in uids)
         {
-            Find(uid).Gifts.Add(new { sender = me.Name, uid = me.Uid, type = Str(r, "giftType") });
+            Account friend = Find(uid);
+            friend.Gifts.Add(new { sender = me.Name, uid = me.Uid, type = Str(r, "giftType") });
+            if (Str(r, "giftType") == "Life") friend.Wealth["LIVES"] = friend.Wealth.GetValueOrDefault("LIVES") + 1;
         }
         me.LastGiftSent = DateTime.UtcNow;
         return new { };

@@ -26,11 +26,17 @@ namespace UnityEngine
 		// A click queued before this frame goes to the first button with its caption.
 		internal static bool Clicked(string caption) { return clicks.Remove(caption); }
 
-		// The first text field drawn after the host queued a text receives it.
+		// Typed text goes to the focused field, and typing moves the focus on to the next field, as Tab
+		// does; a screen that draws another number of fields starts again at its first field.
+		static int field, focus, fieldCount;
 		internal static string Field(string text, bool masked)
 		{
-			if (queuedTexts.Count > 0)
+			if (queuedTexts.Count > 0 && field == focus)
+			{
 				text = queuedTexts.Dequeue();
+				focus++;
+			}
+			field++;
 			Record("field", masked ? new string('*', text.Length) : text);
 			return text;
 		}
@@ -45,6 +51,10 @@ namespace UnityEngine
 		// Clicks that met no button this frame are dropped.
 		internal static List<string> EndFrame()
 		{
+			if (field != fieldCount || focus >= field)
+				focus = 0;
+			fieldCount = field;
+			field = 0;
 			clicks.Clear();
 			return drawn;
 		}
@@ -55,6 +65,7 @@ namespace UnityEngine
 			matrix = Matrix4x4.identity;
 			queuedClicks = new List<string>();
 			queuedTexts = new Queue<string>();
+			field = focus = fieldCount = 0;
 			clicks = new List<string>();
 			drawn = new List<string>();
 		}

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Resources (Unity engine, not available here). There are no asset files:
-// a path gives a blank prefab named after its last segment (made by EngineHost.CreatePrefab), or
+// a path gives a blank prefab named after its last segment (made by EngineHost.CreatePrefab, with a
+// blank MeshRenderer, as the game's resource prefabs are drawn quads), or
 // a blank texture, sprite, clip, material, font or text asset. The same path gives the same asset.
 using System;
 using System.Collections.Generic;
@@ -20,11 +21,13 @@ namespace UnityEngine
 			bool prefab = systemTypeInstance == typeof(GameObject) || typeof(Component).IsAssignableFrom(systemTypeInstance);
 			string key = prefab ? path : path + "|" + systemTypeInstance.FullName;
 			Object asset;
-			if (!s_Assets.TryGetValue(key, out asset))
+			if (!s_Assets.TryGetValue(key, out asset) || asset == null)
 			{
 				asset = prefab ? EngineHost.CreatePrefab(path.Substring(path.LastIndexOf('/') + 1)) : CreateBlank(systemTypeInstance);
 				if (asset == null)
 					return null;
+				if (prefab)
+					((GameObject)asset).AddComponent<MeshRenderer>();
 				asset.name = path.Substring(path.LastIndexOf('/') + 1);
 				s_Assets[key] = asset;
 			}

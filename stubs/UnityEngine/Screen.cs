@@ -1,6 +1,14 @@
-// Stand-in for UnityEngine.Screen (Unity engine, not available here): a window of the size the host sets.
+// Stand-in for UnityEngine.Screen and Resolution (Unity engine, not available here): a window of the size the
+// host sets, on a display of the resolution the host sets.
 namespace UnityEngine
 {
+	public struct Resolution
+	{
+		public int width;
+		public int height;
+		public int refreshRate;
+	}
+
 	public static class Screen
 	{
 		public static int width { get; set; }
@@ -8,6 +16,7 @@ namespace UnityEngine
 		public static float dpi { get; set; }
 		public static bool fullScreen { get; set; }
 		public static int sleepTimeout { get; set; }
+		public static Resolution currentResolution { get; set; }
 
 		static Screen() { Reset(); }
 
@@ -24,6 +33,7 @@ namespace UnityEngine
 			height = 720;
 			dpi = 96f;
 			fullScreen = false;
+			currentResolution = new Resolution { width = 1920, height = 1080, refreshRate = 60 };
 			sleepTimeout = SleepTimeout.SystemSetting;
 		}
 	}

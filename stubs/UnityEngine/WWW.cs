@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -13,6 +14,7 @@ namespace UnityEngine
 
 		readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
 		volatile bool m_Done;
+		Task m_Task;
 		byte[] m_Bytes = new byte[0];
 		string m_Error;
 
@@ -43,10 +45,10 @@ namespace UnityEngine
 					else
 						request.Headers.TryAddWithoutValidation(h.Key, h.Value);
 				}
-			Send(request);
+			m_Task = Send(request);
 		}
 
-		async void Send(HttpRequestMessage request)
+		async Task Send(HttpRequestMessage request)
 		{
 			try
 			{
@@ -65,9 +67,18 @@ namespace UnityEngine
 			m_Done = true;
 		}
 
-		internal override bool KeepWaiting { get { return !m_Done; } }
+		// Frames run as fast as they can here, so a look at an unfinished request waits (ten seconds at
+		// the most) for its answer: runs against a local server stay repeatable.
+		bool Done()
+		{
+			if (!m_Done)
+				m_Task.Wait(10000);
+			return m_Done;
+		}
 
-		public bool isDone { get { return m_Done; } }
+		internal override bool KeepWaiting { get { return !Done(); } }
+
+		public bool isDone { get { return Done(); } }
 
 		// Null until done, and when the request succeeded.
 		public string error { get { return m_Done ? m_Error : null; } }

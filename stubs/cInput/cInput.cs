@@ -13,11 +13,13 @@ public static class cInput
 	}
 
 	static Dictionary<string, Binding> bindings = new Dictionary<string, Binding>();
+	internal static List<string> Actions = new List<string>();
 	static List<KeyCode> modifiers = new List<KeyCode>();
 
 	public static void Init()
 	{
 		bindings.Clear();
+		Actions.Clear();
 		modifiers.Clear();
 	}
 
@@ -37,7 +39,24 @@ public static class cInput
 		binding.secondary = Parse(names[1]);
 		binding.primaryModifier = Parse(names[2]);
 		binding.secondaryModifier = Parse(names[3]);
+		if (!bindings.ContainsKey(action)) Actions.Add(action);
 		bindings[action] = binding;
+	}
+
+	/// <summary>Binds a new primary key to the action and saves it.</summary>
+	public static void ChangeKey(string action, KeyCode primary)
+	{
+		Binding b = bindings[action];
+		b.primary = primary;
+		PlayerPrefs.SetString("cInput_" + action, b.primary + "|" + b.secondary + "|" + b.primaryModifier + "|" + b.secondaryModifier);
+		PlayerPrefs.Save();
+	}
+
+	/// <summary>The name of the action's primary (input 1) or secondary (input 2) key.</summary>
+	public static string GetText(string action, int input = 1)
+	{
+		Binding b = bindings[action];
+		return (input == 2 ? b.secondary : b.primary).ToString();
 	}
 
 	/// <summary>Marks a key as a modifier: keys bound without a modifier do not fire while it is held.</summary>

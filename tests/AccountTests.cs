@@ -1,0 +1,178 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Starts of the game against the server stand-in, and the account screens' typed input.</summary>
+static class Accounts
+{
+	/// <summary>The game as a new process starts it: in a data folder of its own (a new device) unless
+	/// keepData, with a device id given when one is, and its log to the callback given.</summary>
+	public static void Start(bool keepData = false, string device = null, Application.LogCallback log = null)
+	{
+		Session.Save = Session.sessionPlayer = null;
+		Session.CurrentLevel = null;
+		Session.GameType = GameType.None;
+		if (keepData)
+			EngineHost.Reset();
+		else
+			Host.Reset();
+		if (device != null)
+			PlayerPrefs.SetString("DeviceID", device);
+		Application.RegisterLogCallback(log);
+		Program.Start();
+		Host.Run("wait 3");
+	}
+
+	/// <summary>Profile → Register, the three fields typed in turn, then Register.</summary>
+	public static void Register(string email, string password, string retyped)
+	{
+		Host.Run("click Profile", "click Register", "type " + email, "type " + password, "type " + retyped, "click Register");
+	}
+
+	public static bool Drawn(string line)
+	{
+		return EngineHost.Drawn.Contains(line);
+	}
+
+	public static LevelConfig Level(string name)
+	{
+		return CampaignSetup.Campaigns[Campaign.HumanCampaign].Levels.First(l => l.Name == name);
+	}
+}
+
+public class AccountTests
+{
+	[Fact]
+	public void WithTheServerTheMenuGoesFromInitializationToMainAfterTheDeviceSignsIn()
+	{
+		using (new Server())
+		{
+			var states = new List<string>();
+			Accounts.Start(log: (text, trace, type) => { if (text.StartsWith("New State:")) states.Add(text); });
+			Assert.Equal(new[] { "New State:Initialization old state:Main", "New State:Main old state:Initialization" }, states);
+			var service = Session.IntegrationService;
+			Assert.True(service.Ready);
+			Assert.True(service.IsAuthorized());
+			Assert.True(Host.Shown("Singleplayer"));
+			Assert.True(Host.Shown("Quit"));
+			// Signed in without an e-mail: the profile offers to register.
+			Host.Run("click Profile");
+			Assert.True(Host.Shown("Register"));
+		}
+	}
+
+	[Fact]
+	public void RegisterRefusesMistakesAndCreatesTheAccountOnTheServer()
+	{
+		using (new Server())
+		{
+			Accounts.Start();
+			Accounts.Register("bob.example.com", "secret", "secret");
+			Assert.True(Accounts.Drawn("label: Illegal email"));
+			Host.Run("click Back", "type bob@example.com", "type secret", "type secreT", "click Register");
+			Assert.True(Accounts.Drawn("label: Password do not match"));
+			Assert.False(Session.IntegrationService.HasCredintials());
+
+			Host.Run("click Back", "type bob@example.com", "type secret", "type secret", "click Register");
+			Assert.True(Host.Shown("Logout"));
+			Assert.True(Host.Shown("SwitchAccount"));
+			Assert.Equal("bob@example.com", Session.IntegrationService.LoginData.email);
+
+			// The server knows the account: logging in with it answers this player's uid.
+			var login = new WWWRequest(new LoginRequest("bob@example.com", "secret", "another-device"), IntegrationService.ServerAddress, null);
+			Assert.True(login.isDone);
+			Assert.Null(login.error);
+			Assert.Equal(Session.IntegrationService.LoginData.uid, WWWRequestEncoder.DecodeResponse<LoginData>(login).uid);
+		}
+	}
+
+	[Fact]
+	public void LogoutClearsTheCredentialsAndOnlyTheRightPasswordLogsIn()
+	{
+		using (new Server())
+		{
+			Accounts.Start();
+			Accounts.Register("ann@example.com", "pass", "pass");
+			string uid = Session.IntegrationService.GetClientUid();
+
+			Host.Run("click Logout");
+			Assert.False(Session.IntegrationService.HasCredintials());
+			Assert.NotEqual(uid, Session.IntegrationService.GetClientUid());
+			Assert.False(Host.Shown("Logout"));
+
+			Host.Run("click SwitchAccount", "type ann@example.com", "type wrong", "click Login");
+			Assert.True(Accounts.Drawn("label: Login or password is incorrect"));
+			Host.Run("click Back");
+			Assert.True(Host.Shown("Singleplayer"));
+			Assert.NotEqual(uid, Session.IntegrationService.GetClientUid());
+
+			Host.Run("click Profile", "click Login", "type ann@example.com", "type pass", "click Login");
+			Assert.Equal(uid, Session.IntegrationService.GetClientUid());
+			Assert.True(Session.IntegrationService.HasCredintials());
+			Assert.True(Host.Shown("Logout"));
+		}
+	}
+
+	[Fact]
+	public void ResetProfileAfterConfirmingStartsTheCampaignAnew()
+	{
+		using (new Server())
+		{
+			Accounts.Start();
+			Host.Run("click Singleplayer", "click Close");
+			var level01 = Accounts.Level("level01");
+			Session.LoadSave().CompleteLevel(level01);
+			Session.SaveToServer();
+			Assert.True(SessionPlayer.LoadProgress().IsLevelCompleted(level01));
+
+			Host.Run("click Options", "click Reset profile", "click Yes");
+			var fresh = Session.LoadSave();
+			Assert.False(fresh.IsLevelCompleted(level01));
+			Assert.Same(fresh, Session.sessionPlayer);
+			Assert.False(SessionPlayer.LoadProgress().IsLevelCompleted(level01));
+			// The new campaign offers its first level.
+			Assert.Equal("level01", Object.FindObjectOfType<DifficultySelectorPopupNew>().currentLevel.Name);
+		}
+	}
+
+	[Fact]
+	public void RestoringABackupBringsBackItsProgress()
+	{
+		using (new Server())
+		{
+			Accounts.Start();
+			Host.Run("click Singleplayer", "click Close");
+			var save = Session.LoadSave();
+			save.CompleteLevel(Accounts.Level("level01"));
+			save.AddGold(777);
+			int gold = save.CurrentGold;
+			Session.SoftSave();
+			save.CompleteLevel(Accounts.Level("level02"));
+			Session.SoftSave();
+			string label = PlayerPrefs.GetString(SessionPlayer.SaveFileName(SessionPlayer.GetSaveBackups()[0], SessionPlayer.RWMode.Read));
+
+			// Developer mode (Ctrl+Alt+Shift+F2) shows the list of backups under Profile.
+			try
+			{
+				foreach (var key in new[] { KeyCode.LeftShift, KeyCode.LeftControl, KeyCode.LeftAlt, KeyCode.F2 })
+					EngineHost.QueueKey(key);
+				Host.Run("wait 0.5", "click Profile", "click Restore old save", "click " + label);
+			}
+			finally
+			{
+				GlobalSetup.Developer = GlobalSetup.Cheats = false;
+			}
+			var restored = Session.LoadSave();
+			Assert.True(restored.IsLevelCompleted(Accounts.Level("level01")));
+			Assert.False(restored.IsLevelCompleted(Accounts.Level("level02")));
+			Assert.Equal(gold, restored.CurrentGold);
+			Assert.True(Host.Shown("Singleplayer"));
+
+			// The restored save is the server's too: the next start finds no conflict to list.
+			Accounts.Start(keepData: true);
+			Assert.True(Host.Shown("Singleplayer"));
+			Assert.Equal(gold, Session.LoadSave().CurrentGold);
+		}
+	}
+}

@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests
+{
+	[Fact]
+	public void QuitAsksToConfirmDecliningKeepsTheMenuAndConfirmingEndsTheProgram()
+	{
+		World.Menu();
+		Host.Run("click Quit");
+		Assert.NotNull(World.Open<ConfirmPopup>());
+		Host.Run("click Close");
+		Assert.Null(World.Open<ConfirmPopup>());
+		Assert.False(EngineHost.QuitRequested);
+		Assert.True(Host.Shown("Singleplayer"));
+
+		Host.Run("click Quit", "click Yes");
+		Assert.True(EngineHost.QuitRequested);
+	}
+
+	[Fact]
+	public void ASceneLoadGoesThroughLoadingToTheSceneAsked()
+	{
+		World.Menu();
+		Host.Run("click Singleplayer");
+		Session.sessionPlayer.CompleteLevel(World.Level("level01"));
+		var built = new List<string>();
+		var build = EngineHost.BuildScene;
+		EngineHost.BuildScene = name => { built.Add(name); build(name); };
+		Session.LoadScene("UpgradeScreen");
+		Assert.Equal(new[] { "Loading" }, built);
+		Host.Run("wait 1");
+		Assert.Equal(new[] { "Loading", "UpgradeScreen" }, built);
+		Assert.Equal("UpgradeScreen", Application.loadedLevelName);
+	}
+}
