@@ -53,10 +53,13 @@ public static class Program
 		return true;
 	}
 
-	/// <summary>An NGUI object (by name) gets NGUI's OnClick message; otherwise an IMGUI button with that caption is clicked.</summary>
+	/// <summary>
+	/// An NGUI object (by name; the newest of that name, as the top popup covers those below) gets
+	/// NGUI's OnClick message; otherwise an IMGUI button with that caption is clicked.
+	/// </summary>
 	static void Click(string name)
 	{
-		var target = EngineHost.SceneObjects.FirstOrDefault(go => go.activeInHierarchy && go.name == name && Clickable(go));
+		var target = EngineHost.SceneObjects.LastOrDefault(go => go.activeInHierarchy && go.name == name && Clickable(go));
 		selected = target;
 		if (target != null)
 		{

@@ -46,7 +46,7 @@ public static partial class Scenes
 		menu.StartLogo = StartScreen();
 		menu.DefaultSkin = new GUISkin();
 		menu.LanguageSelectorPrefab = Prefab<LanguageSelectorSmall>();
-		var flag = new GameObject("Language", typeof(BoxCollider));
+		var flag = new GameObject("Language", typeof(BoxCollider), typeof(UIButton));
 		flag.transform.parent = menu.LanguageSelectorPrefab.transform;
 		menu.LanguageSelectorPrefab.languageButton = Wire(flag.AddComponent<CustomLanguageButton>());
 		menu.prefabConfig = new List<PrefabConfig> { Popups() };
@@ -63,19 +63,10 @@ public static partial class Scenes
 		chat.textList.gameObject.AddComponent<UILabel>();
 		var input = Under(chat.gameObject, "ChatInput").AddComponent<CustomChatInput>();
 		input.GetComponent<UIInput>().label = Under(input.gameObject, "Label").AddComponent<UILabel>();
-		input.gameObject.AddComponent<ChatSubmit>();
+		input.GetComponent<UIInput>().onSubmit.Add(new EventDelegate(input.OnSubmit));
 		input.chatWindow = chat;
 		input.textList = chat.textList;
 		chat.chatInput = input;
-	}
-
-	/// <summary>The editor's wiring of the input's submit to CustomChatInput.OnSubmit, made in each copy of the panel.</summary>
-	class ChatSubmit : MonoBehaviour
-	{
-		void Awake()
-		{
-			EventDelegate.Add(GetComponent<UIInput>().onSubmit, GetComponent<CustomChatInput>().OnSubmit, false);
-		}
 	}
 
 	static LoadingScene Loading()
@@ -105,6 +96,12 @@ public static partial class Scenes
 	static PrefabConfig Popups()
 	{
 		var config = Prefab<PrefabConfig>();
+		// The rank icons of the four leagues.
+		for (int i = 0; i < 4; i++)
+		{
+			config.HumanRanks.Add(new Texture2D(1, 1));
+			config.NatureRanks.Add(new Texture2D(1, 1));
+		}
 		foreach (var type in typeof(IngamePopup).Assembly.GetTypes()
 			.Where(t => typeof(IngamePopup).IsAssignableFrom(t) && !t.IsAbstract).OrderBy(t => t.Name))
 			config.Popups.Add((IngamePopup)Wire((MonoBehaviour)EngineHost.CreatePrefab(type.Name).AddComponent(type)));
@@ -120,6 +117,13 @@ public static partial class Scenes
 		menu.FullscreenCheckbox.onChange.Add(new EventDelegate(menu.ToggoleFullscreen));
 		var daily = config.Popups.OfType<DailyBonusPopup>().Single();
 		daily.Days = Enumerable.Range(1, 7).Select(day => Under(daily.gameObject, "Day" + day).AddComponent<TextureStates>()).ToList();
+		var giftWait = config.Popups.OfType<GiftNotSentTimerPopup>().Single();
+		giftWait.timer = Wire(Under(giftWait.gameObject, "timer").AddComponent<GiftTimer>());
+		config.Popups.OfType<InviteFriendsPopup>().Single().extistingFriendButtonPrefab = Prefab<FriendButton>();
+		var offer = config.Popups.OfType<SpecialOfferPopup>().Single();
+		offer.BuyButton.AddComponent<BoxCollider>();
+		offer.BuyButton.AddComponent<UIButton>().onClick.Add(new EventDelegate(offer.Buy));
+		offer.iconParticles = Under(offer.gameObject, "iconParticles").AddComponent<ParticleSystem>();
 		return config;
 	}
 

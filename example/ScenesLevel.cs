@@ -67,6 +67,7 @@ public static partial class Scenes
 		foreach (var button in new[] { panel.ConfigButton, panel.MaximizeMinimizeButton, panel.SoundOnOffButton })
 			button.gameObject.AddComponent<UISprite>();
 		Child<UISprite>(panel.MaximizeMinimizeButton, "BackgroundMinMax");
+		Child<UISprite>(panel.goalPanel, "BackgroundGoalNgui");
 		for (int i = 1; i <= 7; i++)
 		{
 			var ability = Child<AbilityButtonXml>(panel, "Ability" + i);
@@ -90,7 +91,7 @@ public static partial class Scenes
 
 	static Node PathNode(string name, float x)
 	{
-		var node = new GameObject(name).AddComponent<Node>();
+		var node = new GameObject(name, typeof(NetworkView)).AddComponent<Node>();
 		node.transform.position = new Vector3(x, 0, 0);
 		node.Next = new List<Node>();
 		return node;
@@ -150,7 +151,7 @@ public static partial class Scenes
 	{
 		{ SpellKind.SpawnHero, "SpawnHeroSpell" }, { SpellKind.TeleportHero, "TeleportHeroSpell" }, { SpellKind.Reinforce, "ReinforceSpell" },
 		{ SpellKind.SteamShot, "SteamShot" }, { SpellKind.SteamReload, "ReloadSpell" }, { SpellKind.Barracks, "BarracksSpawn" },
-		{ SpellKind.BuildUnit, "SpawnUnitSpell" }, { SpellKind.CustomSpell, "CustomSpell" },
+		{ SpellKind.BuildUnit, "UnitBuildNormalSpell" }, { SpellKind.CustomSpell, "CustomSpell" },
 	};
 
 	static Type GameType(string name)

@@ -11,9 +11,20 @@ public static partial class Scenes
 		go.SetActive(false);
 		var logic = go.AddComponent<WorldMapLogic>();
 
-		// The map; its level buttons are scene content, not written: Levels holds none.
+		// The map: a loader for each level of the campaign, holding the button the editor spawned on it (no art).
 		var map = Under(go, "CampaignsMap").AddComponent<CampaignMapUnity>();
 		map.Levels = Under(map.gameObject, "Levels");
+		map.prefabsLoaded = true;
+		foreach (var level in CampaignSetup.Campaigns[Campaign.HumanCampaign].Levels)
+		{
+			var loader = Under(map.Levels, "Level").AddComponent<LevelButtonNewLoaderUnity>();
+			loader.campaign = level.Campaign;
+			loader.levelIndex = level.Index;
+			var button = loader.levelButton = Wire(Under(loader.gameObject, "LevelButton").AddComponent<LevelButtonNewUnity>());
+			button.campaign = level.Campaign;
+			button.levelIndex = level.Index;
+			button.levelLabel = Under(button.gameObject, "levelLabel").AddComponent<TextLabel>();
+		}
 		map.Textures = Under(map.gameObject, "Textures");
 		map.mapScrollType = MapScrollType.Vertical;
 		logic.CampaignsMap = map;

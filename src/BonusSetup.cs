@@ -31,14 +31,10 @@ public static class BonusSetup
 	}
 
 	/// <summary>
-	/// Once a day (UTC). A day missed starts the chain over. None when the server granted the day's.
+	/// Once a day (UTC). A day missed starts the chain over.
 	/// </summary>
 	public static void GrantChainedBonusIfAvailable(IntegrationService service)
 	{
-		if (service.LoginData != null && service.LoginData.bonuses.Exists(b => b.bonusType == BonusType.PER_DAY_CHAINED))
-		{
-			return;
-		}
 		string account = AccountKey(service);
 		string today = DateTime.UtcNow.ToString("yyyy-MM-dd");
 		string yesterday = DateTime.UtcNow.AddDays(-1).ToString("yyyy-MM-dd");

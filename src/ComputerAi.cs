@@ -59,7 +59,10 @@ public class ComputerAi : MonoBehaviour
 		foreach (MonsterKind kind in computer.sessionPlayer.MonsterLevel.Keys.OrderBy(k => PlayerClass.NormResource(computer.GetMonsterResearchCost(k))))
 		{
 			bool inTier = !TiersSetup.Monsters.ContainsKey(computer.Race) || TiersSetup.GetMonsterTier(computer.Race, kind) <= computer.GetCurrentTier();
-			if (inTier && !computer.GetResearchedMonsters().Contains(kind) && computer.Fits(computer.GetMonsterResearchCost(kind)))
+			// Only what leaves enough to build one of them.
+			var cost = new GameResources(computer.GetMonsterResearchCost(kind));
+			cost.Increase(computer.GetMonsterBuyCost(kind));
+			if (inTier && !computer.GetResearchedMonsters().Contains(kind) && computer.Fits(cost))
 				computer.ResearchMonster(kind, true);
 		}
 

@@ -945,6 +945,12 @@ public class GameLogic : Script
 
     void Lose()
     {
+        // A network game ends for both through the server.
+        if (NetworkLogic.IsNetworkGame())
+        {
+            networkLogic.SetLoser(The.Players.Local);
+            return;
+        }
         Session.FinishLevel(FinishState.Lose, false);
     }
 

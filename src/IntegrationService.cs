@@ -174,10 +174,6 @@ public class IntegrationService : MonoBehaviour
         PlayerPrefs.SetString("auth_uid", data.uid);
         PlayerPrefs.Save();
         Debug.Log("Authorized as " + data.uid + " " + data.email);
-        // The server's bonuses are taken as a ping's are: credited, reported and queued to be shown.
-        var serverBonuses = data.bonuses ?? new List<BonusResponse>();
-        data.bonuses = new List<BonusResponse>();
-        foreach (var bonus in serverBonuses) ReceiveBonus(bonus);
         if (data.newAccount)
         {
             paymentService.OnFirstRun();
@@ -547,7 +543,7 @@ public class IntegrationService : MonoBehaviour
     {
         var rate = RubySetup.GoldExchangeRatesDict[goldPack];
         var save = Session.sessionPlayer ?? Session.LoadSave(false);
-        if (save == null || !Consume(WealthType.RUBIES, rate.Ruby, TransactionType.PurchaseRubies)) return false;
+        if (save == null || !Consume(WealthType.RUBIES, rate.Ruby, TransactionType.SpendRubies)) return false;
         save.AddGold(rate.Gold);
         save.NotifyGoldAndRubies();
         Session.SoftSave();
@@ -561,7 +557,7 @@ public class IntegrationService : MonoBehaviour
     public bool ConvertRubiesToStars(int rubies)
     {
         var save = Session.sessionPlayer ?? Session.LoadSave(false);
-        if (save == null || rubies <= 0 || !Consume(WealthType.RUBIES, rubies, TransactionType.PurchaseRubies)) return false;
+        if (save == null || rubies <= 0 || !Consume(WealthType.RUBIES, rubies, TransactionType.SpendRubies)) return false;
         save.AddBoughtStars(save.CurrentCampaign, Mathf.Max(1, rubies / RubySetup.StarToRubyRatio));
         Session.SoftSave();
         SaveCurrentState();
@@ -656,6 +652,16 @@ public class IntegrationService : MonoBehaviour
         if (info.saveHash == localHash)
         {
             PlayerPrefs.SetString("save_remote_hash", info.saveHash);
+            yield break;
+        }
+        // The server still holds this device's last upload: the local changes since then go up.
+        if (info.saveHash == lastRemote && hasLocal && !accountChanged)
+        {
+            var save = Session.LoadSave(false);
+            if (save != null)
+            {
+                save.SaveProgress(true, false, false, false, false);
+            }
             yield break;
         }
         if (!hasLocal || accountChanged || localHash == lastRemote)

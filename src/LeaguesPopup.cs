@@ -1,5 +1,6 @@
 /// <summary>
-/// Explains the multiplayer leagues and shows the rank icons of the player's race.
+/// Explains the multiplayer leagues, shows the rank icons of the player's race and the player's
+/// own rating, league and division as the server's player info gives them.
 /// </summary>
 public class LeaguesPopup : IngamePopup
 {
@@ -11,5 +12,16 @@ public class LeaguesPopup : IngamePopup
 		Race race = player != null ? player.Race : Race.Human;
 		for (int league = 0; league < 4; league++)
 			GuiWidgets.Child<UITexture>(transform, "League" + league).mainTexture = PrefabLibrary.GetRankIcon(race, league * 4 + 1);
+		if (Session.IntegrationServiceExists())
+			Session.IntegrationService.GetPlayerInfo(ShowPlayerInfo);
+	}
+
+	void ShowPlayerInfo(PlayerInfoResponse info)
+	{
+		if (this == null || info == null)
+			return;
+		SetLabel("Rating", Localization.Get("Rating") + ": " + info.rating);
+		SetLabel("League", Localization.Get("League") + ": " + info.leagueId);
+		SetLabel("Division", Localization.Get("Division") + ": " + info.division);
 	}
 }

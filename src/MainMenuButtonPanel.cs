@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The main menu's NGUI panel. MainMenu adds its screen's buttons here; each is named after its
 /// caption once MainMenu has localized it, so it can be clicked by name. The panel also keeps its
-/// own buttons to the screens no menu state links to: Options, Skirmish, and Login or Logout
+/// own buttons to the screens no menu state links to: Options, Skirmish, Leagues, and Login or Logout
 /// (named LoginButton/LogoutButton, apart from the menus' own Login and Logout buttons).
 /// A Loading label shows until the first button arrives.
 /// </summary>
@@ -19,6 +19,7 @@ public class MainMenuButtonPanel : MonoBehaviour
 		GuiWidgets.Label(transform, "Loading", Localization.Get("Loading"));
 		PlaceCorner(GuiWidgets.Button(transform, "Options", Localization.Get("Options"), () => mainMenu.SetState(MainMenu.MainMenuState.Options)), 0);
 		PlaceCorner(GuiWidgets.Button(transform, "Skirmish", Localization.Get("Skirmish"), GuiBase.ShowSkirmishPopup), 1);
+		PlaceCorner(GuiWidgets.Button(transform, "Leagues", Localization.Get("Leagues"), GuiBase.ShowLeaguesPopup), 3);
 	}
 
 	/// <summary>

@@ -594,7 +594,7 @@ public class SessionPlayer
         if (rubyCost <= 0) return ConsumeGold(goldCost);
         var service = Session.IntegrationService;
         if (service == null || service.Get(WealthType.RUBIES) < rubyCost) return false;
-        service.Consume(WealthType.RUBIES, rubyCost, TransactionType.PurchaseRubies);
+        service.Consume(WealthType.RUBIES, rubyCost, TransactionType.SpendRubies);
         ConsumedRubies += rubyCost;
         service.SaveCurrentState();
         return true;

@@ -22,6 +22,14 @@ static class Accounts
 		Application.RegisterLogCallback(log);
 		Program.Start();
 		Host.Run("wait 3");
+		ClosePopups();
+	}
+
+	/// <summary>Closes what the server's answers opened over the menu (the day's bonus for each account).</summary>
+	public static void ClosePopups()
+	{
+		for (int i = 0; i < 5 && IngamePopup.PopupsShown(); i++)
+			Host.Run("click Close");
 	}
 
 	/// <summary>Profile → Register, the three fields typed in turn, then Register.</summary>
@@ -97,6 +105,7 @@ public class AccountTests
 			string uid = Session.IntegrationService.GetClientUid();
 
 			Host.Run("click Logout");
+			Accounts.ClosePopups();
 			Assert.False(Session.IntegrationService.HasCredintials());
 			Assert.NotEqual(uid, Session.IntegrationService.GetClientUid());
 			Assert.False(Host.Shown("Logout"));

@@ -3,21 +3,268 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
+/// <summary>Multiplayer (jobs H1 to H5): skirmish, versus screen, leagues, duels and the network match.</summary>
 public class MultiplayerTests
 {
-	[Fact]
-	public void Scratch()
+	static void RunUntil(Func<bool> done, float seconds)
+	{
+		for (float t = 0; t < seconds && !done(); t += 0.5f)
+			Host.Run("wait 0.5");
+		Assert.True(done());
+	}
+
+	static string Label(string name)
+	{
+		var go = EngineHost.SceneObjects.FirstOrDefault(o => o.activeInHierarchy && o.name == name && o.GetComponentInChildren<UILabel>() != null);
+		return go != null ? go.GetComponentInChildren<UILabel>().text : null;
+	}
+
+	/// <summary>Skirmish popup: Human against Nature (random, Human, Nature) on Hard, map Small.</summary>
+	static void StartSkirmish()
 	{
 		Host.Start();
-		Host.Run("click Skirmish", "click Small", "wait 5");
-		var c = The.Players.Computer;
-		var h = The.Players.Local;
-		foreach (var k in TiersSetup.GetMonsters(c.Race, 1)) Console.WriteLine("t1 " + k + " avail " + c.IsAvailableForResearch(k) + " tierres " + c.IsInResearchedTier(k) + " cost " + c.GetMonsterResearchCost(k) + " buy " + c.GetMonsterBuyCost(k));
-		Console.WriteLine("t levels " + string.Join(",", c.sessionPlayer.MonsterLevel.Keys));
-		for (int i = 0; i < 24; i++) {
-		Host.Run("wait 5");
-		Console.WriteLine("t " + Time.time + " HP " + The.gameLogic.HP + " ended " + The.gameLogic.GameEnded + " tier " + c.GetCurrentTier() + " res " + c.Resources[ResourceType.Wood] + "/" + c.Resources[ResourceType.Crystal]
-		 + " researched " + string.Join(",", c.GetResearchedMonsters()) + " mobs " + UnityEngine.Object.FindObjectsOfType<Monster>().Count(m => m.IsAlive() && m.attackable.player == c) + " hero " + (c.Hero != null));
+		Host.Run("click Skirmish", "click ComputerRace", "click ComputerRace", "click NextDifficulty");
+		Assert.Equal("Nature", Label("ComputerRace"));
+		Assert.Equal("Hard", Label("DifficultyName"));
+		Host.Run("click Small");
+	}
+
+	[Fact]
+	public void H1_ASkirmishWithTheChosenSidesIsPlayedByTheComputerUntilItSurrenders()
+	{
+		StartSkirmish();
+		Host.Run("wait 4");
+		Assert.Equal("Small", Application.loadedLevelName);
+		Assert.Equal(GameType.Skirmish, Session.GameType);
+		var computer = The.Players.Computer;
+		Assert.Equal(PlayerControl.Computer, computer.Control);
+		Assert.Equal(Race.Nature, computer.Race);
+		Assert.Equal(Race.Human, The.Players.Local.Race);
+		Assert.Equal(DifficultyLevel.Hard, The.Players.Local.sessionPlayer.DifficultyLevel);
+		// The computer researches what it can field, builds it, and its units cost base HP at the finish.
+		RunUntil(() => computer.GetResearchedMonsters().Count > 0, 5);
+		RunUntil(() => The.gameLogic.HP < 20, 30);
+		// With its wood spent, no army and the weaker economy it gives up: a win for the player.
+		RunUntil(() => The.gameLogic.GameEnded, 60);
+		Assert.Equal("Victory", Label("Header"));
+		Host.Run("click Close", "wait 1");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void H1_TheComputersUnitsAtTheFinishLoseTheSkirmish()
+	{
+		StartSkirmish();
+		Host.Run("wait 4");
+		The.gameLogic.HP = 1;
+		RunUntil(() => The.gameLogic.GameEnded, 30);
+		Assert.Equal("Defeat", Label("Header"));
+	}
+
+	[Fact]
+	public void H4_TheVersusScreenShowsBothSidesThenLoadsTheMap()
+	{
+		StartSkirmish();
+		Assert.Equal("LoadingVersus", Application.loadedLevelName);
+		var versus = UnityEngine.Object.FindObjectOfType<VersusScreen>();
+		Assert.False(string.IsNullOrEmpty(versus.LeftPersName.text));
+		Assert.False(string.IsNullOrEmpty(versus.RightPersName.text));
+		Assert.NotEqual(versus.LeftPersName.text, versus.RightPersName.text);
+		// Without the opponent's info the right card shows the enemy hero's name.
+		Assert.Equal(versus.RightPersName.text, versus.RightPlayer.transform.FindChild("Name").GetComponent<UILabel>().text);
+		Assert.False(versus.LoadingProgress.gameObject.activeSelf);
+		// One second to the animation, two more to the loading bar, then the load.
+		bool barShown = false;
+		for (int i = 0; i < 50 && Application.loadedLevelName == "LoadingVersus"; i++)
+		{
+			Host.Run("wait 0.1");
+			barShown |= versus != null && versus.LoadingProgress.gameObject.activeSelf;
+		}
+		Assert.True(barShown);
+		Assert.Equal("Small", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void H5_TheLeaguesPopupShowsTheRatingLeagueAndDivisionFromTheServer()
+	{
+		using (new Server())
+		{
+			Accounts.Start();
+			Host.Run("click Leagues", "wait 1");
+			Assert.Equal("Rating: 1200", Label("Rating"));
+			Assert.Equal("League: 0", Label("League"));
+			Assert.Equal("Division: 3", Label("Division"));
+		}
+	}
+
+	/// <summary>Frames until done, each half second of game time also letting real time pass for the server's answers.</summary>
+	static void Until(Func<bool> done, float seconds)
+	{
+		for (float t = 0; t < seconds && !done(); t += 0.5f)
+		{
+			Host.Run("wait 0.5");
+			System.Threading.Thread.Sleep(20);
+		}
+		Assert.True(done());
+	}
+
+	/// <summary>The friend's device signs in first; then the challenger's, who sees it among its friends and challenges it.</summary>
+	static void Challenge()
+	{
+		Session.MessageBoxes.Clear();
+		Accounts.Start(device: "duel-friend");
+		Accounts.Start(device: "duel-challenger");
+		var friend = Session.IntegrationService.GetFriends().Single();
+		Host.Run("click Duel " + friend.name);
+		Until(() => EngineHost.Drawn.Contains("label: DuelWaiting"), 5);
+		// The friend's next ping brings the invite.
+		Accounts.Start(device: "duel-friend");
+		Until(() => EngineHost.Drawn.Contains("button: Accept"), 30);
+		Assert.Contains("label: DuelInvite", EngineHost.Drawn);
+	}
+
+	[Fact]
+	public void H3_AFriendWhoDeniesTheDuelHasTheChallengerTold()
+	{
+		using (new Server())
+		{
+			Challenge();
+			Host.Run("click Deny", "wait 1");
+			Assert.DoesNotContain("button: Accept", EngineHost.Drawn);
+			Accounts.Start(device: "duel-challenger");
+			Until(() => Session.MessageBoxes.Contains("DuelDenied"), 30);
+			Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
+		}
+	}
+
+	[Fact]
+	public void H3_AFriendWhoAcceptsTheDuelHasTheChallengerOpenTheGame()
+	{
+		using (new Server())
+		{
+			Challenge();
+			Host.Run("click Accept", "wait 1");
+			Accounts.Start(device: "duel-challenger");
+			Until(() => Network.peerType == NetworkPeerType.Server, 30);
+			Assert.Equal(DuelStatus.Accepted, Session.IntegrationService.LastDuelCommand.duelStatus);
+			Assert.Empty(Session.MessageBoxes);
+		}
+	}
+
+	static int FreePort()
+	{
+		var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
+	}
+
+	/// <summary>
+	/// A second game: the example program as a child process on its own data folder, the same server
+	/// and game port; it runs frames all the time (wait 0.5 every 0.2 s) and takes typed commands.
+	/// </summary>
+	sealed class Peer : IDisposable
+	{
+		readonly System.Diagnostics.Process process;
+		readonly System.Text.StringBuilder output = new System.Text.StringBuilder();
+		volatile bool running = true;
+
+		public Peer()
+		{
+			var start = new System.Diagnostics.ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
+			start.ArgumentList.Add(System.IO.Path.Combine(AppContext.BaseDirectory, "Example.dll"));
+			start.Environment["PROGRAM_DATA"] = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
+			start.Environment["PROGRAM_SERVER_PORT"] = new Uri(IntegrationService.ServerAddress).Port.ToString();
+			process = System.Diagnostics.Process.Start(start);
+			System.Diagnostics.DataReceivedEventHandler collect = (sender, line) => { lock (output) output.AppendLine(line.Data); };
+			process.OutputDataReceived += collect;
+			process.ErrorDataReceived += collect;
+			process.BeginOutputReadLine();
+			process.BeginErrorReadLine();
+			new System.Threading.Thread(() => {
+				while (running)
+				{
+					Type("wait 0.5");
+					System.Threading.Thread.Sleep(200);
+				}
+			}) { IsBackground = true }.Start();
+		}
+
+		public void Type(string command)
+		{
+			lock (process)
+			{
+				try { process.StandardInput.WriteLine(command); } catch (System.IO.IOException) { }
+			}
+		}
+
+		public bool Saw(string text) { lock (output) return output.ToString().Contains(text); }
+
+		public void Clear() { lock (output) output.Clear(); }
+
+		/// <summary>Asks it to show its screen each second until the text is seen.</summary>
+		public void Until(string text, int seconds)
+		{
+			for (int i = 0; i < seconds * 2 && !Saw(text); i++)
+			{
+				Type("show");
+				System.Threading.Thread.Sleep(500);
+			}
+			Assert.True(Saw(text), "the second game did not show " + text);
+		}
+
+		public void Dispose()
+		{
+			running = false;
+			Type("quit");
+			if (!process.WaitForExit(10000))
+				process.Kill();
+			process.Dispose();
+		}
+	}
+
+	[Fact]
+	public void H2_ADuelIsPlayedBetweenTwoGamesUntilABaseFalls()
+	{
+		using (new Server())
+		{
+			Environment.SetEnvironmentVariable("PROGRAM_NETWORK_PORT", FreePort().ToString());
+			using (var friend = new Peer())
+			{
+				friend.Until("Authorized as", 30);
+				friend.Type("click Close");
+				// This game challenges the other, which accepts; this one opens the game server.
+				Accounts.Start(device: "h2-challenger");
+				Host.Run("click Duel " + Session.IntegrationService.GetFriends().Single().name);
+				friend.Until("button: Accept", 60);
+				friend.Type("click Accept");
+				Until(() => Network.peerType == NetworkPeerType.Server, 600);
+				// The friend connects; both load the duel map and the game starts on both.
+				Until(() => The.gameLogic != null && The.gameLogic.GameStarted, 60);
+				string scene = Application.loadedLevelName;
+				Assert.Contains(scene, MultiplayerSetup.ScenesSets[MultiplayerKind.DuelHuman]);
+				Assert.Equal(GameType.Network, Session.GameType);
+				Assert.Equal(Network.connections.Single(), The.Players.RemotePlayer.NetworkPlayer);
+				friend.Until("No waves for " + scene, 30);
+				// Pausing here pauses there, and so does going on.
+				Host.Run("key Escape");
+				friend.Until("label: Paused", 10);
+				Host.Run("key Escape");
+				friend.Clear();
+				friend.Until("button: ChangeSpeed", 10);
+				Assert.False(friend.Saw("label: Paused"));
+				// This base falls: the match ends for both, and the server gets the result.
+				The.gameLogic.HP = 0;
+				Until(() => The.gameLogic.GameEnded, 10);
+				Assert.Equal("Defeat", Label("Header"));
+				friend.Until("label: Victory", 10);
+				Assert.Equal(GameType.AfterNetwork, Session.GameType);
+				long rating = 0;
+				Session.IntegrationService.GetPlayerInfo(info => rating = info.rating);
+				Until(() => rating != 0, 10);
+				Assert.Equal(1175, rating);
+			}
 		}
 	}
 }

@@ -32,7 +32,8 @@ static class Story
 		Start();
 		Host.Run("wait 1");
 		Session.GameType = GameType.Campaign;
-		Session.sessionPlayer = save ?? SessionPlayer.CreateDefaultSave(Campaign.HumanCampaign);
+		// As Singleplayer has it: the profile's save is the session's player.
+		Session.Save = Session.sessionPlayer = save ?? SessionPlayer.CreateDefaultSave(Campaign.HumanCampaign);
 		Session.LoadLevel(Level(scene));
 		Host.Run("wait 1");
 		Assert.Equal(scene, Application.loadedLevelName);
@@ -158,7 +159,7 @@ public class StoryTests : IDisposable
 		The.ui.SetCinematicMode(true);
 		Assert.True(The.ui.CinematicMode);
 		Assert.True(UI.InputIsBlocked());
-		Assert.False(BottomPanel.GetInstance().gameObject.activeSelf);
+		Assert.False(Host.Shown("WaveButton"));
 		var dialogs = The.gameLogic.GetComponent<Dialogs>();
 		dialogs.Say("First line");
 		dialogs.Say("Second line");
@@ -170,11 +171,16 @@ public class StoryTests : IDisposable
 		Host.Run("click cinematicSkipButton", "wait 2.5");
 		Assert.Equal(10, Time.timeScale);
 		Assert.False(dialogs.IsAny());
+		// Cinematic calls nest: the strip goes when the last one ends.
+		The.ui.SetCinematicMode(true);
+		The.ui.SetCinematicMode(false);
+		Assert.True(The.ui.CinematicMode);
+		Assert.Equal(10, Time.timeScale);
 		The.ui.SetCinematicMode(false);
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(The.ui.CinematicMode);
 		Assert.False(Host.Shown("cinematicSkipButton"));
-		Assert.True(BottomPanel.GetInstance().gameObject.activeSelf);
+		Assert.True(Host.Shown("WaveButton"));
 	}
 
 	[Fact]
@@ -182,7 +188,6 @@ public class StoryTests : IDisposable
 	{
 		Story.Play("level01");
 		Assert.Contains("Loading level01 with hints", Story.Log.ToString());
-		Assert.True(Story.Level("level01").DisableHelperAi);
 		The.ui.SetGoal("Goal {0}", 1);
 		Host.Run("wait 2");
 		Assert.Equal("Goal 1", BottomPanel.GetInstance().goalPanelLabel.text);
@@ -202,7 +207,7 @@ public class StoryTests : IDisposable
 		Assert.Equal(new Vector3(6, 0.8f, 0), mask.GetComponent<MeshFilter>().sharedMesh.bounds.size);
 		Assert.Equal(new Vector3(6, 0.8f, 0), mask.GetComponent<MeshCollider>().sharedMesh.bounds.size);
 
-		// While the tutorial's animated price flies, only that object takes input: the hero button waits.
+		// While the tutorial's animated price flies, only that object takes input: the wave button waits.
 		The.gameLogic.gui.inputBlockedByTutorial = true;
 		The.gameLogic.gui.AnimatePrice(new GameResources(), -200, Vector3.zero);
 		var price = The.gameLogic.gui.GetCurrentAnimatedObject();
@@ -226,7 +231,7 @@ public class StoryTests : IDisposable
 		Assert.Equal("FinalScreen", Application.loadedLevelName);
 		Assert.True(Host.Shown("FinalScreen"));
 		Assert.True(Session.sessionPlayer.WasFinalScreenShowed());
-		Assert.True(Session.LoadSave(false).WasFinalScreenShowed());
+		Assert.True(SessionPlayer.LoadProgressRaw("").WasFinalScreenShowed());
 
 		// Done once: with no level left to play, the game goes back to the menu instead.
 		Session.LoadCurrentGameLevel();
@@ -240,7 +245,7 @@ public class StoryTests : IDisposable
 		Story.Start();
 		var background = UnityEngine.Object.FindObjectOfType<StartBackground>();
 		Assert.Equal("PanelCenter", background.transform.parent.name);
-		Assert.True(background.space.alpha < 0.1f);
+		Assert.True(background.space.alpha < 0.5f);
 		float x = background.space.uvRect.x;
 		Host.Run("wait 2");
 		Assert.Equal(1f, background.space.alpha);

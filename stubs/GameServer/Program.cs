@@ -205,12 +205,15 @@ static class Program
     {
         bool hasFriends = accounts.Count > 1;
         GrantDailyBonus(a);
+        // The bonuses are handed out here, to be shown; their rubies wait as BONUS_RUBIES for the game to take.
+        var bonuses = a.Bonuses.ToList();
+        a.Bonuses.Clear();
         return new
         {
             uid = a.Uid, token = NewToken(a), email = a.Email, name = a.Name, photo = "", newAccount,
             CanGiftsBeSentNow = hasFriends && CanSendGifts(a),
             CanGiftsBeSentInGeneral = hasFriends,
-            bonuses = a.Bonuses
+            bonuses
         };
     }
 
@@ -224,11 +227,13 @@ static class Program
         if (a.LastDailyBonus == today) return;
         a.DailyBonusDay = a.LastDailyBonus == today.AddDays(-1) ? a.DailyBonusDay + 1 : 0;
         a.LastDailyBonus = today;
+        int amount = 5 * (Math.Min(a.DailyBonusDay, 6) + 1);
         a.Bonuses.Add(new JObject
         {
             ["id"] = "daily-" + a.Uid + "-" + today.ToString("yyyyMMdd"), ["bonusType"] = "PER_DAY_CHAINED", ["rewardType"] = "RUBIES",
-            ["amount"] = 5 * (Math.Min(a.DailyBonusDay, 6) + 1), ["day"] = a.DailyBonusDay
+            ["amount"] = amount, ["day"] = a.DailyBonusDay
         });
+        a.Wealth["BONUS_RUBIES"] = a.Wealth.GetValueOrDefault("BONUS_RUBIES") + amount;
     }
 
     static object DeviceAuth(string deviceId)

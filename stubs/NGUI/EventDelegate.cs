@@ -1,17 +1,34 @@
 // Stand-in for NGUI's EventDelegate (NGUI 3.x UI toolkit, not available here): a list entry that calls a callback.
+// As in NGUI, a method of a MonoBehaviour is kept as target and method name, so a copied prefab calls its own copy;
+// other callbacks are not copied.
+using System;
 using System.Collections.Generic;
+using UnityEngine;
 
+[Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
 
 	public bool oneShot;
-	Callback mCallback;
+	[SerializeField] MonoBehaviour mTarget;
+	[SerializeField] string mMethodName;
+	[NonSerialized] Callback mCallback;
 
-	public EventDelegate(Callback call) { mCallback = call; }
+	public EventDelegate() { }
+
+	public EventDelegate(Callback call)
+	{
+		mCallback = call;
+		mTarget = call == null ? null : call.Target as MonoBehaviour;
+		if (mTarget != null) mMethodName = call.Method.Name;
+	}
 
 	public bool Execute()
 	{
+		if (mCallback == null && mTarget != null)
+			mCallback = (Callback)Delegate.CreateDelegate(typeof(Callback), mTarget, mTarget.GetType().GetMethod(mMethodName,
+				System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null));
 		if (mCallback == null) return false;
 		mCallback();
 		return true;

@@ -56,6 +56,7 @@ namespace UnityEngine
 		{
 			inFrame = true;
 			Input.NextFrame();
+			Network.Poll();
 			foreach (var b in Behaviours())
 				if (b.onEnableCalled && !b.started && !b.destroyed)
 				{
@@ -129,6 +130,7 @@ namespace UnityEngine
 			Screen.Reset();
 			Application.Reset();
 			PlayerPrefs.Reset();
+			Network.Reset();
 		}
 
 		// Sends a message to every live behaviour of the scene (quit, network events).

@@ -1,7 +1,14 @@
-// Stand-in for Unity 4's legacy networking: Network, NetworkPeerType, NetworkDisconnection, RPCMode,
-// NetworkPlayer, NetworkViewID and the [RPC] attribute (Unity engine, not available here). No peer
-// is connected yet, so RPCs reach only the copies on this machine that Unity would call here.
+// Stand-in for Unity 4's legacy networking: Network, NetworkPeerType, NetworkDisconnection,
+// NetworkConnectionError, RPCMode, NetworkPlayer, NetworkViewID and the [RPC] attribute (Unity
+// engine, not available here). Two games join over TCP on this machine (NetworkTransport.cs): the
+// server is player 0, its client player 1. Incoming RPCs, instantiations, destructions and the
+// connection messages (OnServerInitialized, OnPlayerConnected, OnConnectedToServer,
+// OnFailedToConnect, OnPlayerDisconnected, OnDisconnectedFromServer) are handled at the start of
+// each frame, and while connected a frame takes at least its time step of real time, as in Unity.
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -9,6 +16,8 @@ namespace UnityEngine
 	public enum NetworkPeerType { Disconnected, Server, Client, Connecting }
 
 	public enum NetworkDisconnection { LostConnection = 20, Disconnected = 19 }
+
+	public enum NetworkConnectionError { NoError = 0, CreateSocketOrThreadFailure = -2, AlreadyConnectedToAnotherServer = -1, ConnectionFailed = 15 }
 
 	public enum RPCMode { Server, Others, OthersBuffered, All, AllBuffered }
 
@@ -23,7 +32,7 @@ namespace UnityEngine
 
 		internal NetworkPlayer(int index) { this.index = index; }
 
-		// Servers are on this machine.
+		// Both games are on this machine.
 		public string ipAddress { get { return "127.0.0.1"; } }
 
 		public static bool operator ==(NetworkPlayer a, NetworkPlayer b) { return a.index == b.index; }
@@ -49,32 +58,162 @@ namespace UnityEngine
 	public static class Network
 	{
 		static int s_LastViewID;
+		static int s_PlayerIndex;
+		static readonly Stopwatch s_Clock = new Stopwatch();
+		static float s_ClockStart;
 
 		public static NetworkPeerType peerType { get; private set; }
 
-		public static NetworkPlayer player { get { return new NetworkPlayer(0); } }
+		public static bool isServer { get { return peerType == NetworkPeerType.Server; } }
 
+		public static bool isClient { get { return peerType == NetworkPeerType.Client; } }
+
+		public static NetworkPlayer player { get { return new NetworkPlayer(s_PlayerIndex); } }
+
+		/// <summary>The peers connected: the clients on the server, the server on a client.</summary>
+		public static NetworkPlayer[] connections { get { return NetworkTransport.Peers().Select(i => new NetworkPlayer(i)).ToArray(); } }
+
+		public static NetworkConnectionError InitializeServer(int connections, int listenPort, bool useNat)
+		{
+			if (peerType != NetworkPeerType.Disconnected)
+				return NetworkConnectionError.AlreadyConnectedToAnotherServer;
+			if (!NetworkTransport.Listen(listenPort))
+				return NetworkConnectionError.CreateSocketOrThreadFailure;
+			s_PlayerIndex = 0;
+			peerType = NetworkPeerType.Server;
+			StartClock();
+			EngineHost.BroadcastAll("OnServerInitialized", null, false);
+			return NetworkConnectionError.NoError;
+		}
+
+		/// <summary>Connecting goes on in the background; OnConnectedToServer or OnFailedToConnect tells how it went.</summary>
+		public static NetworkConnectionError Connect(string IP, int remotePort)
+		{
+			if (peerType != NetworkPeerType.Disconnected)
+				return NetworkConnectionError.AlreadyConnectedToAnotherServer;
+			peerType = NetworkPeerType.Connecting;
+			NetworkTransport.Connect(IP, remotePort);
+			return NetworkConnectionError.NoError;
+		}
+
+		public static void Disconnect()
+		{
+			NetworkPeerType was = peerType;
+			NetworkTransport.Close(true);
+			peerType = NetworkPeerType.Disconnected;
+			s_Clock.Reset();
+			if (was == NetworkPeerType.Server || was == NetworkPeerType.Client)
+				EngineHost.BroadcastAll("OnDisconnectedFromServer", NetworkDisconnection.Disconnected, true);
+		}
+
+		/// <summary>A blank engine has no connection (EngineHost.Reset).</summary>
+		internal static void Reset()
+		{
+			NetworkTransport.Close(false);
+			peerType = NetworkPeerType.Disconnected;
+			s_PlayerIndex = 0;
+			s_Clock.Reset();
+		}
+
+		/// <summary>IDs are drawn from a range of the allocating player's own, so peers never clash.</summary>
 		public static NetworkViewID AllocateViewID()
 		{
 			NetworkViewID id;
-			id.id = ++s_LastViewID;
+			id.id = (s_PlayerIndex + 1) * 1000000 + ++s_LastViewID;
 			return id;
 		}
 
-		public static void Destroy(GameObject gameObject) { Object.Destroy(gameObject); }
+		/// <summary>Destroys the object here and its copies on the peers.</summary>
+		public static void Destroy(GameObject gameObject)
+		{
+			NetworkView view = gameObject.GetComponent<NetworkView>();
+			if (view != null && IsConnected())
+				NetworkTransport.SendDestroy(view.Key);
+			Object.Destroy(gameObject);
+		}
 
-		// Buffered RPCs would be kept for peers joining later; none are kept without peers.
+		// Buffered RPCs are not kept: a game of two has no late joiners.
 		public static void RemoveRPCs(NetworkPlayer playerToRemove) { }
 
-		public static void Disconnect() { peerType = NetworkPeerType.Disconnected; }
-
 		// The one place every RPC goes through: the sender's own copy is called when the mode
-		// includes this machine; copies on peers would be reached from here.
+		// includes this machine, the peers' copies through the connection.
 		internal static void SendRPC(NetworkView view, string name, RPCMode mode, object[] args)
 		{
 			bool local = mode == RPCMode.All || mode == RPCMode.AllBuffered || (mode == RPCMode.Server && peerType == NetworkPeerType.Server);
+			bool remote = IsConnected() && (mode != RPCMode.Server || peerType == NetworkPeerType.Client);
+			if (remote)
+				NetworkTransport.SendRPC(view.Key, name, args);
 			if (local)
 				Invoke(view, name, args);
+		}
+
+		static bool IsConnected()
+		{
+			return (peerType == NetworkPeerType.Server || peerType == NetworkPeerType.Client) && NetworkTransport.Peers().Any();
+		}
+
+		static void StartClock()
+		{
+			s_Clock.Restart();
+			s_ClockStart = Time.realtimeSinceStartup;
+		}
+
+		/// <summary>Called by the frame loop: handles what came in, then keeps the frame to real time while connected.</summary>
+		internal static void Poll()
+		{
+			NetworkTransport.Message message;
+			while (NetworkTransport.Receive(out message))
+				Handle(message);
+			if (peerType != NetworkPeerType.Disconnected && s_Clock.IsRunning)
+			{
+				double ahead = Time.realtimeSinceStartup - s_ClockStart - s_Clock.Elapsed.TotalSeconds;
+				if (ahead > 0)
+					System.Threading.Thread.Sleep((int)Math.Ceiling(ahead * 1000));
+			}
+		}
+
+		static void Handle(NetworkTransport.Message message)
+		{
+			switch (message.kind)
+			{
+				case NetworkTransport.Kind.Connected:
+					// On the server a client came in; on a client the server gave it its player number.
+					if (peerType == NetworkPeerType.Server)
+						EngineHost.BroadcastAll("OnPlayerConnected", new NetworkPlayer(message.player), true);
+					else if (peerType == NetworkPeerType.Connecting)
+					{
+						s_PlayerIndex = message.player;
+						peerType = NetworkPeerType.Client;
+						StartClock();
+						EngineHost.BroadcastAll("OnConnectedToServer", null, false);
+					}
+					break;
+				case NetworkTransport.Kind.Failed:
+					peerType = NetworkPeerType.Disconnected;
+					EngineHost.BroadcastAll("OnFailedToConnect", NetworkConnectionError.ConnectionFailed, true);
+					break;
+				case NetworkTransport.Kind.Closed:
+					if (peerType == NetworkPeerType.Server)
+						EngineHost.BroadcastAll("OnPlayerDisconnected", new NetworkPlayer(message.player), true);
+					else if (peerType == NetworkPeerType.Client)
+					{
+						NetworkTransport.Close(false);
+						peerType = NetworkPeerType.Disconnected;
+						s_Clock.Reset();
+						EngineHost.BroadcastAll("OnDisconnectedFromServer", message.bye ? NetworkDisconnection.Disconnected : NetworkDisconnection.LostConnection, true);
+					}
+					break;
+				case NetworkTransport.Kind.RPC:
+					NetworkView view = NetworkView.FindByKey(message.view);
+					if (view != null)
+						Invoke(view, message.name, message.args);
+					break;
+				case NetworkTransport.Kind.Destroy:
+					NetworkView doomed = NetworkView.FindByKey(message.view);
+					if (doomed != null)
+						Object.Destroy(doomed.gameObject);
+					break;
+			}
 		}
 
 		// Calls the [RPC] method of that name on each script of the view's object.

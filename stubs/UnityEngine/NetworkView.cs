@@ -1,4 +1,6 @@
 // Stand-in for UnityEngine.NetworkView (Unity engine, legacy networking, not available here).
+// A view made by Network.AllocateViewID is known to the peers by its ID; a view placed in the
+// scene (ID unassigned) by its object's path in the scene, which both games build alike.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -33,5 +35,29 @@ namespace UnityEngine
 		}
 
 		public void RPC(string name, RPCMode mode, params object[] args) { Network.SendRPC(this, name, mode, args); }
+
+		internal string Key
+		{
+			get
+			{
+				if (m_ViewID != NetworkViewID.unassigned)
+					return "#" + m_ViewID.id;
+				string path = gameObject.name;
+				for (Transform t = transform.parent; t != null; t = t.parent)
+					path = t.gameObject.name + "/" + path;
+				return path;
+			}
+		}
+
+		internal static NetworkView FindByKey(string key)
+		{
+			if (key.StartsWith("#"))
+				return Find(new NetworkViewID { id = int.Parse(key.Substring(1)) });
+			foreach (NetworkView view in Object.FindObjectsOfType<NetworkView>())
+				if (view.m_ViewID == NetworkViewID.unassigned && view.Key == key)
+					return view;
+			Debug.LogError("View " + key + " not found during lookup. Strange behaviour may occur");
+			return null;
+		}
 	}
 }

@@ -49,7 +49,6 @@ public static class cInput
 		Binding b = bindings[action];
 		b.primary = primary;
 		PlayerPrefs.SetString("cInput_" + action, b.primary + "|" + b.secondary + "|" + b.primaryModifier + "|" + b.secondaryModifier);
-		PlayerPrefs.Save();
 	}
 
 	/// <summary>The name of the action's primary (input 1) or secondary (input 2) key.</summary>

@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Settings (jobs I1 to I5), from the main menu's corner buttons and Options, and the in-game menu.</summary>
+public class SettingsTests : IDisposable
+{
+	/// <summary>The once-per-run state back as a new process has it, so the next test starts from its own data.</summary>
+	public void Dispose()
+	{
+		LanguageUtils.SetLanguage(Language.English);
+		Localization.language = "English";
+		KeysInitialized(false);
+	}
+
+	static void KeysInitialized(bool value)
+	{
+		typeof(MainMenu).GetField("keysInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+	}
+
+	/// <summary>The program started again on the same data folder: a new process sets up its key bindings again.</summary>
+	static void NextRun()
+	{
+		KeysInitialized(false);
+		World.Menu(false);
+	}
+
+	/// <summary>level01 as a new profile reaches it from the menu: Singleplayer, then Play in the difficulty popup.</summary>
+	static void Level()
+	{
+		Host.Run("click Singleplayer", "click playButton", "wait 3");
+		Assert.Equal("level01", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void I1_ThePickerOffersOnlyAllowedLanguagesAndTheChoiceIsFollowed()
+	{
+		World.Menu();
+		int relocalized = 0;
+		GuiBase.OnLanguageChange count = () => relocalized++;
+		GuiBase.onLanguageChange += count;
+		try
+		{
+			Host.Run("click Language");
+			Assert.True(Host.Shown("English") && Host.Shown("Russian") && Host.Shown("Latvian"));
+			Assert.False(Host.Shown("Chinese"));
+			Host.Run("click Latvian");
+		}
+		finally
+		{
+			GuiBase.onLanguageChange -= count;
+		}
+		Assert.Null(World.Open<LanguagePickerPopup>());
+		Assert.Equal(Language.Latvian, Session.CurrentLanguage);
+		// Latvian has no voices in the build: the audio falls back to Russian.
+		Assert.Equal(Language.Russian, Session.CurrentAudioLanguage);
+		Assert.Equal("Latvian", Localization.language);
+		Assert.Equal(1, relocalized);
+		Assert.Equal("Latvian", World.Open<CustomLanguageButton>().icon.spriteName);
+	}
+
+	[Fact]
+	public void WithTwoAllowedLanguagesTheFlagCyclesWithoutThePickerAndWrapsAround()
+	{
+		var allowed = GlobalSetup.AllowedLanguages;
+		GlobalSetup.AllowedLanguages = new List<Language> { Language.English, Language.Russian };
+		try
+		{
+			World.Menu();
+			Host.Run("click Language");
+			Assert.Null(World.Open<LanguagePickerPopup>());
+			Assert.Equal(Language.Russian, Session.CurrentLanguage);
+			Assert.Equal(Language.Russian, Session.CurrentAudioLanguage);
+			Host.Run("click Language");
+			Assert.Equal(Language.English, Session.CurrentLanguage);
+			Assert.Equal("English", World.Open<CustomLanguageButton>().icon.spriteName);
+		}
+		finally
+		{
+			GlobalSetup.AllowedLanguages = allowed;
+		}
+	}
+
+	[Fact]
+	public void I2_TheQualityChoiceAndAutodetectAreAppliedAndKept()
+	{
+		World.Menu();
+		Assert.True(QualityDetection.IsAutotuneQuality());
+		QualitySettings.SetQualityLevel(0, false);
+		Host.Run("click Options", "click Quality", "click AutodetectQuality", "click Highest", "click AcceptQuality");
+		Assert.Equal((int)Quality.Highest, QualitySettings.GetQualityLevel());
+		Assert.False(QualityDetection.IsAutotuneQuality());
+
+		QualitySettings.SetQualityLevel(0, false);
+		NextRun();
+		Assert.Equal((int)Quality.Highest, QualitySettings.GetQualityLevel());
+		Host.Run("click Options", "click Quality");
+		Assert.Contains("toggle: [ ] AutodetectQuality", EngineHost.Drawn);
+		Assert.Contains("selected: Highest", EngineHost.Drawn);
+	}
+
+	[Fact]
+	public void I3_AReboundKeyHoldsInTheNextRunAndTheShortcutsSettingIsKept()
+	{
+		World.Menu();
+		Host.Run("click Options", "click Key bindings", "click Spell1: Alpha1", "key Q", "click Done");
+		Assert.Null(World.Open<KeyboardSettingsPopup>());
+		Assert.Equal("Q", cInput.GetText("Spell1"));
+
+		NextRun();
+		Assert.Equal("Q", cInput.GetText("Spell1"));
+		Assert.Equal("Alpha2", cInput.GetText("Spell2"));
+
+		Level();
+		Assert.True(GuiBase.ShowShortcuts);
+		Host.Run("click ConfigButton", "click ShortcutsCheckbox", "click Close");
+		Assert.False(GuiBase.ShowShortcuts);
+		NextRun();
+		Assert.False(GuiBase.ShowShortcuts);
+	}
+
+	[Fact]
+	public void I4_VolumesAndMuteApplyAndAreKept()
+	{
+		World.Menu();
+		Level();
+		Host.Run("click ConfigButton", "click volume", "key LeftArrow", "key LeftArrow", "click genericVolume", "key LeftArrow", "click Close");
+		Assert.Equal(0.75f, UIUtils.GetMusicVolume());
+		Assert.Equal(0.875f, UIUtils.GetSoundsVolume());
+		Assert.Equal(0.875f, AudioListener.volume);
+		Assert.Equal(0.75f, UnityEngine.Object.FindObjectsOfType<AudioSource>().Single(s => s.name == "Music").volume);
+
+		var sound = UnityEngine.Object.FindObjectOfType<BottomPanel>().SoundOnOffButton;
+		Host.Run("click SoundOnOffButton");
+		Assert.True(UIUtils.IsSoundMuted());
+		Assert.Equal(0f, AudioListener.volume);
+		Assert.Equal("sound-off", sound.tweenTarget.GetComponent<UISprite>().spriteName);
+
+		NextRun();
+		Assert.True(UIUtils.IsSoundMuted());
+		Assert.Equal(0f, AudioListener.volume);
+		Host.Run("click Sound");
+		Assert.False(UIUtils.IsSoundMuted());
+		Assert.Equal(0.875f, AudioListener.volume);
+		Assert.Equal(0.75f, UIUtils.GetMusicVolume());
+	}
+
+	[Fact]
+	public void I5_FullscreenTakesTheDisplaySizeAndTheInterfaceRescales()
+	{
+		World.Menu();
+		Assert.Equal(1f, GuiBase.resizeKoef);
+		Host.Run("click Fullscreen");
+		Assert.True(Utils.IsFullscreen());
+		Assert.Equal(1920, Screen.width);
+		Assert.Equal(1.5f, GuiBase.resizeKoef);
+		Assert.Equal(1.5f, GuiBase.PanelCenter.transform.localScale.x);
+		Assert.Equal("Windowed", GameObject.Find("Fullscreen").GetComponentInChildren<UILabel>().text);
+
+		Host.Run("click Fullscreen");
+		Assert.False(Utils.IsFullscreen());
+		Assert.Equal(1280, Screen.width);
+		Assert.Equal(1f, GuiBase.resizeKoef);
+	}
+}

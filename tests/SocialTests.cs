@@ -1,0 +1,214 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Two accounts (two device ids) on one server stand-in, started in turn in one test process.</summary>
+static class Social
+{
+	/// <summary>The game started as the account of a device (in a new data folder unless keepData), the
+	/// popups the server's answers opened left open only when asked; its log is returned.</summary>
+	public static List<string> Start(string device, bool keepData = false, bool keepPopups = false)
+	{
+		var log = new List<string>();
+		Session.Save = Session.sessionPlayer = null;
+		Session.CurrentLevel = null;
+		Session.GameType = GameType.None;
+		if (keepData)
+			EngineHost.Reset();
+		else
+			Host.Reset();
+		PlayerPrefs.SetString("DeviceID", device);
+		Application.RegisterLogCallback((text, trace, type) => log.Add(text));
+		Program.Start();
+		Host.Run("wait 3");
+		if (!keepPopups)
+			Accounts.ClosePopups();
+		return log;
+	}
+
+	/// <summary>The account of device "a" (Player 1, u1) wins level01: the game reports it as a finished level.</summary>
+	public static void FirstWins()
+	{
+		Start("a");
+		Host.Run("click Singleplayer");
+		Session.CurrentLevel = Accounts.Level("level01");
+		Session.sessionPlayer.WinLevel();
+		Host.Run("wait 1");
+	}
+
+	public static T Shown<T>() where T : Component
+	{
+		return Object.FindObjectsOfType<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy);
+	}
+}
+
+public class SocialTests
+{
+	[Fact]
+	public void G1_TheFriendsTheServerKnowsAreInTheMenuPanelAndOnTheWorldMap()
+	{
+		using (new Server())
+		{
+			Social.FirstWins();
+			Social.Start("b");
+			Assert.Equal("Player 1", Social.Shown<FriendButton>().friendInfo.name);
+			Assert.True(Host.Shown("u1"));
+
+			Host.Run("click Singleplayer");
+			Session.sessionPlayer.CompleteLevel(Accounts.Level("level01"));
+			Session.SaveToServer();
+			var log = Social.Start("b", true);
+			Host.Run("click Singleplayer", "wait 1", "click LevelsButton");
+			Assert.Equal("UpgradeScreen", Application.loadedLevelName);
+			Assert.Contains("trying to add 1 friends on map", log);
+			// Player 1 stands on the level after the last one finished, as Player 2 does.
+			var markers = Object.FindObjectsOfType<FriendButtonUnity>()
+				.ToDictionary(marker => marker.friendInfo.name, marker => marker.GetComponentInParent<LevelButtonNewUnity>().levelIndex);
+			Assert.Equal(new Dictionary<string, int> { { "Player 1", 2 }, { "Player 2", 2 } }, markers);
+		}
+	}
+
+	[Fact]
+	public void G2_AFriendsProfileShowsNameProgressAndLives()
+	{
+		using (new Server())
+		{
+			Social.FirstWins();
+			Social.Start("b");
+			Host.Run("click u1");
+			var profile = Social.Shown<FriendProfilePopup>();
+			Assert.Equal("Player 1", profile.FriendNameLabel.text);
+			Assert.Equal("Player 1\n\nu1\nHumanCampaign=>1\n5\n\nPlayer 1\n1200\n", profile.StatsLabel.text);
+			Assert.True(Host.Shown("SendGiftButton"));
+		}
+	}
+
+	[Fact]
+	public void G3_ALifeSentToAFriendArrivesAtTheirNextPingAndTheNextSendingWaitsForTheTimer()
+	{
+		using (new Server())
+		{
+			Social.Start("a");
+			Social.Start("b");
+			Host.Run("click u1", "click SendGiftButton", "click Send");
+			Assert.NotNull(Social.Shown<GiftSentPopup>());
+			Host.Run("click SendGiftButton");
+			Assert.Null(Social.Shown<SendGiftPopup>());
+			Assert.NotNull(Social.Shown<GiftNotSentTimerPopup>());
+			// The server refuses a second sending the same day too.
+			bool? sent = null;
+			Session.IntegrationService.SendGift(new List<string> { "u1" }, GiftType.Life, ok => sent = ok);
+			Host.Run("wait 1");
+			Assert.False(sent);
+
+			Social.Start("a");
+			Assert.Equal(RubySetup.MaxLives + 1, Session.IntegrationService.Get(WealthType.LIVES));
+		}
+	}
+
+	[Fact]
+	public void G4_WithoutFriendsTheGiftPopupInvitesAndTheInvitePopupHandsOnTheCheckedFriends()
+	{
+		using (new Server())
+		{
+			var log = Social.Start("a");
+			Assert.False(Session.IntegrationService.LoginData.CanGiftsBeSentInGeneral);
+			GuiBase.SendGiftPopup(null, Session.IntegrationService.GetMyInfo());
+			Host.Run("wait 0.5", "click inviteButton");
+			Assert.Contains("Inviting friends:DUA", log);
+
+			Social.Start("b");
+			List<FriendInfo> invited = null;
+			GuiBase.ShowFriendActionPanel(Session.IntegrationService.GetFriends(), friends => invited = friends.ToList());
+			Host.Run("wait 0.5", "click sendGiftsButton");
+			Assert.Equal(new[] { "u1" }, invited.Select(f => f.uid));
+		}
+	}
+
+	[Fact]
+	public void G5_TheServersDailyBonusIsShownAndItsRubiesAreTakenAndReported()
+	{
+		using (new Server())
+		{
+			Social.Start("a", keepPopups: true);
+			var popup = Social.Shown<DailyBonusPopup>();
+			Assert.Equal("5 [ruby]", popup.RewardLabel.text);
+			Assert.Equal(Vector3.one * 1.15f, popup.Days[0].transform.localScale);
+			Assert.Equal(5, Session.IntegrationService.Get(WealthType.RUBIES));
+			Host.Run("click Close");
+			Assert.False(IngamePopup.PopupsShown());
+
+			// Started again the same day: no bonus, and the server holds the rubies as taken.
+			Social.Start("a", true, true);
+			Assert.False(IngamePopup.PopupsShown());
+			var balance = new Dictionary<string, int>();
+			Session.IntegrationService.Send(new GetWealthRequest(), request =>
+				balance = WWWRequestEncoder.DecodeResponseArray<W>(request).ToDictionary(w => w.type, w => w.balance));
+			Host.Run("wait 1");
+			Assert.Equal(5, balance["RUBIES"]);
+			Assert.Equal(0, balance["BONUS_RUBIES"]);
+		}
+	}
+
+	[Fact]
+	public void G6_ASharePostIsBuiltAndThisBuildsPartnerTakesNone()
+	{
+		using (new Server())
+		{
+			var log = Social.Start("a", keepPopups: true);
+			var popup = Social.Shown<DailyBonusPopup>();
+			Assert.False(Session.IntegrationService.CanShare());
+			Assert.False(popup.ShareButtons.activeSelf);
+			Assert.True(popup.CloseButtons.activeSelf);
+
+			var share = ShareFunctions.GetShareObjectBonus(new BonusResponse { bonusType = BonusType.PER_DAY_CHAINED, rewardType = RewardType.RUBIES, amount = 5, day = 2 });
+			Assert.Equal(ShareActionTypes.BonusDaily, share.type);
+			Assert.Equal("5 RUBIES", share.GetArrData("bonusAmount"));
+			Assert.Equal("3", share.GetArrData("day"));
+			Assert.EndsWith("/images/wallImages50x50/Bonus/RUBIES.png", share.imageUrl);
+			Assert.Equal(IntegrationService.ServerAddress, share.actionHref);
+			Assert.StartsWith("?type=steamdefense:bonus&image=http%3a%2f%2f", share.GetOgJson().ToLower());
+			popup.Share();
+			Assert.DoesNotContain(log, line => line.StartsWith("Share "));
+			Assert.False(IngamePopup.PopupsShown());
+		}
+	}
+
+	[Fact]
+	public void G7_AChatMessageReachesEveryAccountInTheRoomAndAnEmptyOneIsNotSent()
+	{
+		using (new Server())
+		{
+			Social.Start("a");
+			Host.Run("click JoinChat", "wait 2", "key Return", "type hello all", "key Return", "key Return", "key Return", "wait 2");
+			Social.Start("b");
+			Host.Run("click JoinChat", "wait 2");
+			var lines = Social.Shown<ChatWindow>().textList.GetComponent<UILabel>().text.Split('\n');
+			Assert.Equal(3, lines.Length);
+			Assert.Equal("PlayerJoined", lines[0]);
+			Assert.EndsWith("[-] hello all", lines[1]);
+		}
+	}
+
+	[Fact]
+	public void G8_AFinishedLevelAndAnUnlockedStatReachTheServer()
+	{
+		using (new Server())
+		{
+			Social.FirstWins();
+			// A loss of the next level keeps the last level reached.
+			Session.IntegrationService.UpdateLastLevel(2, Campaign.HumanCampaign, false);
+			bool stat = false;
+			Session.IntegrationService.Send(new UnlockAchievementRequest("first_win"), request => stat = true);
+			Host.Run("wait 1");
+			Assert.True(stat);
+
+			Social.Start("b");
+			FriendInfoResponse info = null;
+			Session.IntegrationService.GetFriendInfoResponse(Session.IntegrationService.GetFriends()[0], response => info = response);
+			Host.Run("wait 1");
+			Assert.Equal(1, info.campaigns.levels[Campaign.HumanCampaign].lastLevel);
+		}
+	}
+}
