@@ -63,6 +63,7 @@ public static partial class Scenes
 		wave.countdown.gameObject.AddComponent<UILabel>();
 		Wire(wave).lifeIcon.gameObject.AddComponent<TweenScale>();
 		panel.WaveButton = wave;
+		panel.ExpBar = Child<ExpProgressListener>(panel, "ExpBar");
 		Wire(panel);
 		foreach (var button in new[] { panel.ConfigButton, panel.MaximizeMinimizeButton, panel.SoundOnOffButton })
 			button.gameObject.AddComponent<UISprite>();
@@ -115,14 +116,22 @@ public static partial class Scenes
 				: kind == MonsterKind.Hammer ? GameType("BarracksMobAI") : GameType("SimpleMobAI"));
 			var prefab = unit.AddComponent<UnitPrefabConfig>();
 			prefab.MonsterKind = kind;
+			prefab.SpawnSounds = unit.AddComponent<SoundPool>();
 			content.Monsters.Add(prefab);
 		}
+		// The panel a tap on a building opens: its upgrade and rally point buttons.
+		var panel = Prefab<BuildingPanel>();
+		foreach (var button in new[] { panel.UpgradeButton, panel.SetRallyPointButton })
+			button.AddComponent<BoxCollider>();
+		panel.UpgradeButton.AddComponent<UIButton>().onClick.Add(new EventDelegate(panel.Upgrade));
+		panel.SetRallyPointButton.AddComponent<UIButton>().onClick.Add(new EventDelegate(panel.SetRallyPoint));
 		foreach (BuildingKind kind in Enum.GetValues(typeof(BuildingKind)))
 		{
 			if (kind == BuildingKind.None)
 				continue;
 			var building = EngineHost.CreatePrefab(kind.ToString());
-			Wire(kind == BuildingKind.Barracks ? building.AddComponent<Barracks>() : building.AddComponent<Building>());
+			building.AddComponent<BoxCollider>();
+			Wire(kind == BuildingKind.Barracks ? building.AddComponent<Barracks>() : building.AddComponent<Building>()).BarracksBuildingPanelPrefab = panel;
 			building.AddComponent<HealthBar>();
 			building.AddComponent<GraphTraveler>();
 			building.AddComponent<NetworkView>();

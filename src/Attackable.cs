@@ -324,7 +324,12 @@ public class Attackable : LivingCreature
 			drop.DropAbsolute.TryGetValue(chance.Key, out absolute);
 			int amount = Mathf.RoundToInt(paid * lfloat.GetValue(percent, config.Level) + lfloat.GetValue(absolute, config.Level));
 			if (amount <= 0) continue;
-			if (chance.Key == ResourceType.Gold && !receiver.DropGold(amount)) continue;
+			if (chance.Key == ResourceType.Gold) {
+				// DropGold counts what is left under the limit; only that much drops.
+				int dropped = receiver.GoldDropped;
+				if (!receiver.DropGold(amount)) continue;
+				amount = receiver.GoldDropped - dropped;
+			}
 			The.gameLogic.DropResource(chance.Key, amount, graphTraveler != null ? graphTraveler.graphPosition : default(GraphPosition), dropIndex++);
 		}
 	}

@@ -55,8 +55,12 @@ public class ComputerAi : MonoBehaviour
 			}
 		}
 
-		// The units the computer's save unlocks, cheapest research first, within its tier where its race has tiers.
-		foreach (MonsterKind kind in computer.sessionPlayer.MonsterLevel.Keys.OrderBy(k => PlayerClass.NormResource(computer.GetMonsterResearchCost(k))))
+		Monster[] monsters = FindObjectsOfType<Monster>().Where(m => m.IsAlive() && !m.IsHero).ToArray();
+		float enemyAir = Power(monsters.Where(m => m.attackable.player == computer.Enemy && (m.attackable.Category & UnitCategory.Flying) != 0));
+		float army = Power(monsters.Where(m => m.attackable.player == computer));
+		// The units the computer's save unlocks, within its tier where its race has tiers: an answer
+		// the enemy's air force calls for first, then the cheapest research.
+		foreach (MonsterKind kind in computer.sessionPlayer.MonsterLevel.Keys.OrderBy(k => Answers(k, enemyAir) ? 0 : 1).ThenBy(k => PlayerClass.NormResource(computer.GetMonsterResearchCost(k))))
 		{
 			bool inTier = !TiersSetup.Monsters.ContainsKey(computer.Race) || TiersSetup.GetMonsterTier(computer.Race, kind) <= computer.GetCurrentTier();
 			// Only what leaves enough to build one of them.
@@ -66,13 +70,10 @@ public class ComputerAi : MonoBehaviour
 				computer.ResearchMonster(kind, true);
 		}
 
-		Monster[] monsters = FindObjectsOfType<Monster>().Where(m => m.IsAlive() && !m.IsHero).ToArray();
-		float enemyAir = Power(monsters.Where(m => m.attackable.player == computer.Enemy && (m.attackable.Category & UnitCategory.Flying) != 0));
-		float army = Power(monsters.Where(m => m.attackable.player == computer));
 		var researched = computer.GetResearchedMonsters().Where(k => computer.CanBuildMonsterWithoutMoney(k)).ToList();
 		var affordable = researched.Where(k => computer.Fits(computer.GetMonsterBuyCost(k))).ToList();
 
-		MonsterKind choice = affordable.Where(k => TacticSetup.AntiAirUnits.ContainsKey(k) && TacticSetup.AntiAirUnits[k] <= enemyAir)
+		MonsterKind choice = affordable.Where(k => Answers(k, enemyAir))
 			.Concat(affordable.Where(k => TacticSetup.SupportUnits.ContainsKey(k) && TacticSetup.SupportUnits[k] <= army))
 			.Concat(affordable.OrderByDescending(k => PlayerClass.NormResource(computer.GetMonsterBuyCost(k))))
 			.FirstOrDefault();
@@ -81,6 +82,11 @@ public class ComputerAi : MonoBehaviour
 		else if (playTime >= SurrenderAfter && army == 0 && computer.LosingEconomics
 			&& !researched.Any(k => computer.Fits(computer.GetMonsterBuyCost(k))))
 			computer.Surrender();
+	}
+
+	static bool Answers(MonsterKind kind, float enemyAir)
+	{
+		return TacticSetup.AntiAirUnits.ContainsKey(kind) && TacticSetup.AntiAirUnits[kind] <= enemyAir;
 	}
 
 	/// <summary>Army power: what the units cost, crystal counting double.</summary>

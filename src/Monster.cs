@@ -283,6 +283,24 @@ public class Monster : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The copy of a peer's unit, sent by AddMonster on the owner's side: set up as the owner set it
+	/// up, it walks to its target; the owner decides its fights and its death.
+	/// </summary>
+	[RPC]
+	void ConfigureMonsterRPC(NetworkPlayer owner, int monsterKind, int unitLevel, string unitName, Vector3 offset, bool hero)
+	{
+		PlayerClass player = The.Players.GetPlayer(owner);
+		MonsterKind kind = (MonsterKind)monsterKind;
+		Debug.Log("Configure remote " + unitName);
+		ConfigureComponents(player, kind, MonstersSetup.GetMonsterLevelConfig(kind, unitLevel), unitName, unitLevel, hero, null, false);
+		graphTraveler.SetOfffset(offset);
+		if (hero) {
+			player.Hero = this;
+		}
+		MoveToDefaultTarget();
+	}
+
+	/// <summary>
 	/// Removes the unit with its spells; outside network games it is only hidden, so ObjectPool can
 	/// hand it out again.
 	/// </summary>

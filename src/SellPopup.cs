@@ -10,6 +10,7 @@ public class SellPopup : IngamePopup
 			if (artifact.CanSell(currentPlayer))
 			{
 				currentPlayer.AddGold(artifact.GetSellPrice());
+				currentPlayer.RemoveArtifact(artifact.Serial);
 				artifact.Destroy();
 				Session.SoftSave();
 				GuiBase.UpdateResourceListeners();

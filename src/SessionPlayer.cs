@@ -803,6 +803,12 @@ public class SessionPlayer
         {
             HeroLevel[HeroMonster] = 1;
         }
+        // A hero with a level has experience and skill point entries too (CampaignBarSmall reads them).
+        if (HeroMonster != MonsterKind.None)
+        {
+            RaiseTo(Experience, HeroMonster, 0);
+            RaiseTo(SkillPoints, HeroMonster, 0);
+        }
     }
 
     public void SetCurrentHeroLevel(int level)
@@ -815,9 +821,12 @@ public class SessionPlayer
         CurrentHeroSkillLevel[kind] = level;
     }
 
+    /// <summary>
+    /// Experience is the hero's total; ExpForLevel gives the total at which each level starts.
+    /// </summary>
     private int GetExpForLevelup()
     {
-        return Math.Max(1, ExpSetup.ExpForLevel.GetIntValue(CurrentHeroLevel));
+        return ExpSetup.ExpForLevel.GetIntValue(CurrentHeroLevel + 1);
     }
 
     public int GetLeftExpTillLevelup()
@@ -826,30 +835,38 @@ public class SessionPlayer
     }
 
     /// <summary>
-    /// Adds experience to the hero; every full bar is a hero level and a skill point.
+    /// Adds experience to the hero; every level reached is a skill point.
     /// </summary>
     public void AddExpUsingWisdom(int exp)
     {
         if (HeroMonster == MonsterKind.None) return;
         int experience = GetValue(Experience, HeroMonster) + exp;
         int maxLevel = MonstersSetup.GetMaxLevel(HeroMonster);
+        int levelBefore = CurrentHeroLevel;
         while (experience >= GetExpForLevelup() && CurrentHeroLevel < maxLevel)
         {
-            experience -= GetExpForLevelup();
             HeroLevel[HeroMonster] = CurrentHeroLevel + 1;
             StatisticCollector.GenericEvent("hero_level_" + CurrentHeroLevel);
         }
         Experience[HeroMonster] = experience;
         RecalculateSkills();
         UpdateExpirience();
-        if (player != null) player.ApplySkills();
+        if (player != null)
+        {
+            player.ApplySkills();
+            if (CurrentHeroLevel > levelBefore) player.OnHeroLevelUp();
+        }
     }
 
+    /// <summary>
+    /// The bar shows the way from the start of the hero's level to the next one.
+    /// </summary>
     public void UpdateExpirience()
     {
         if (expListener != null)
         {
-            expListener.updateExp((float)GetValue(Experience, HeroMonster) / GetExpForLevelup(), CurrentHeroLevel);
+            int start = ExpSetup.ExpForLevel.GetIntValue(CurrentHeroLevel);
+            expListener.updateExp((float)(GetValue(Experience, HeroMonster) - start) / Math.Max(1, GetExpForLevelup() - start), CurrentHeroLevel);
         }
     }
 
@@ -1008,9 +1025,11 @@ public class SessionPlayer
     /// <summary>
     /// Puts the artifact at a place of the slot. An artifact already there swaps to the moved
     /// artifact's old place with swap, or with replace goes to another free place (or off).
+    /// None is no place: a shop buy with no wanted place keeps where collecting put it.
     /// </summary>
     public void MoveArtifactToSlotPos(Artifact artifact, ArtifactSlot slot, int position, bool swap, bool replace)
     {
+        if (slot == ArtifactSlot.None) return;
         int[] positions = GetSlotPositions(slot);
         if (position < 0 || position >= positions.Length) return;
         int occupant = positions[position];
@@ -1086,14 +1105,19 @@ public class SessionPlayer
         {
             if (kv.Value.CanExpire() && kv.Value.IsExpired()) expired.Add(kv.Key);
         }
-        foreach (int serial in expired)
+        foreach (int serial in expired) RemoveArtifact(serial);
+    }
+
+    /// <summary>
+    /// Takes an artifact (by serial) from the player and out of the slots, e.g. when sold.
+    /// </summary>
+    public void RemoveArtifact(int serial)
+    {
+        Artifacts.Remove(serial);
+        foreach (var slot in GetEquipment().Values)
         {
-            Artifacts.Remove(serial);
-            foreach (var slot in GetEquipment().Values)
-            {
-                int index = Array.IndexOf(slot, serial);
-                if (index >= 0) slot[index] = 0;
-            }
+            int index = Array.IndexOf(slot, serial);
+            if (index >= 0) slot[index] = 0;
         }
     }
 

@@ -8,7 +8,9 @@ public class StatisticsPopup : IngamePopup
 {
 	public void SetFinishState(StatisticsFinishState finishState)
 	{
-		bool win = finishState == StatisticsFinishState.WinOrLoseSkirmish && The.gameLogic != null && The.gameLogic.finishState == FinishState.Win;
+		// The peer leaving a network game counts as a win (Session.FinishLevel reports it so).
+		bool win = finishState == StatisticsFinishState.WinOrLoseSkirmish && The.gameLogic != null
+			&& (The.gameLogic.finishState == FinishState.Win || The.gameLogic.finishState == FinishState.Disconnected);
 		SetLabel("Header", Localization.Get(win ? "Victory" : "Defeat"));
 		if (The.gameLogic != null)
 		{

@@ -12,7 +12,7 @@ public class LevelTests : IDisposable
 	}
 
 	/// <summary>A campaign level loaded as the menus load it: a campaign game with the profile's save, then Session.LoadLevel.</summary>
-	static PlayerClass Campaign(string scene)
+	internal static PlayerClass Campaign(string scene, Action<SessionPlayer> save = null)
 	{
 		log = new System.IO.StringWriter();
 		Console.SetError(log);
@@ -22,6 +22,8 @@ public class LevelTests : IDisposable
 		var level = CampaignSetup.Campaigns.Values.SelectMany(c => c.Levels).First(l => l.Scene == scene);
 		Session.GameType = GameType.Campaign;
 		Session.sessionPlayer = SessionPlayer.CreateDefaultSave(level.Campaign);
+		if (save != null)
+			save(Session.sessionPlayer);
 		Session.LoadLevel(level);
 		Host.Run("wait 1");
 		Assert.Equal(scene, Application.loadedLevelName);
@@ -31,7 +33,7 @@ public class LevelTests : IDisposable
 	static int livesBefore;
 	static System.IO.StringWriter log;
 
-	static void RunUntil(Func<bool> done, float seconds)
+	internal static void RunUntil(Func<bool> done, float seconds)
 	{
 		for (float t = 0; t < seconds && !done(); t += 0.5f)
 			Host.Run("wait 0.5");

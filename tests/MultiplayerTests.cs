@@ -112,6 +112,7 @@ public class MultiplayerTests
 	static void Challenge()
 	{
 		Session.MessageBoxes.Clear();
+		Environment.SetEnvironmentVariable("PROGRAM_NETWORK_PORT", FreePort().ToString());
 		Accounts.Start(device: "duel-friend");
 		Accounts.Start(device: "duel-challenger");
 		var friend = Session.IntegrationService.GetFriends().Single();
@@ -162,7 +163,7 @@ public class MultiplayerTests
 
 	/// <summary>
 	/// A second game: the example program as a child process on its own data folder, the same server
-	/// and game port; it runs frames all the time (wait 0.5 every 0.2 s) and takes typed commands.
+	/// and game port; it runs frames all the time (a wait every 0.2 s) and takes typed commands.
 	/// </summary>
 	sealed class Peer : IDisposable
 	{
@@ -185,7 +186,8 @@ public class MultiplayerTests
 			new System.Threading.Thread(() => {
 				while (running)
 				{
-					Type("wait 0.5");
+					// Once connected its frames take real time, so it is fed no faster than that.
+					Type(Saw("CreateNetworkPlayers") ? "wait 0.2" : "wait 1");
 					System.Threading.Thread.Sleep(200);
 				}
 			}) { IsBackground = true }.Start();
@@ -224,6 +226,35 @@ public class MultiplayerTests
 		}
 	}
 
+	/// <summary>
+	/// This game challenges the other, which accepts; this one opens the game server, the other
+	/// connects, both load the duel map and the game starts on both.
+	/// </summary>
+	static void StartDuel(Peer friend)
+	{
+		friend.Until("Authorized as", 30);
+		friend.Type("click Close");
+		Accounts.Start(device: "h2-challenger");
+		Host.Run("click Duel " + Session.IntegrationService.GetFriends().Single().name);
+		friend.Until("button: Accept", 60);
+		friend.Type("click Accept");
+		Until(() => Network.peerType == NetworkPeerType.Server, 600);
+		Until(() => The.gameLogic != null && The.gameLogic.GameStarted, 60);
+		Assert.Contains(Application.loadedLevelName, MultiplayerSetup.ScenesSets[MultiplayerKind.DuelHuman]);
+		Assert.Equal(GameType.Network, Session.GameType);
+		Assert.Equal(Network.connections.Single(), The.Players.RemotePlayer.NetworkPlayer);
+		friend.Until("No waves for " + Application.loadedLevelName, 30);
+	}
+
+	/// <summary>This player's rating on the server, which the game results move.</summary>
+	static long Rating()
+	{
+		long rating = 0;
+		Session.IntegrationService.GetPlayerInfo(info => rating = info.rating);
+		Until(() => rating != 0, 10);
+		return rating;
+	}
+
 	[Fact]
 	public void H2_ADuelIsPlayedBetweenTwoGamesUntilABaseFalls()
 	{
@@ -232,39 +263,54 @@ public class MultiplayerTests
 			Environment.SetEnvironmentVariable("PROGRAM_NETWORK_PORT", FreePort().ToString());
 			using (var friend = new Peer())
 			{
-				friend.Until("Authorized as", 30);
-				friend.Type("click Close");
-				// This game challenges the other, which accepts; this one opens the game server.
-				Accounts.Start(device: "h2-challenger");
-				Host.Run("click Duel " + Session.IntegrationService.GetFriends().Single().name);
-				friend.Until("button: Accept", 60);
-				friend.Type("click Accept");
-				Until(() => Network.peerType == NetworkPeerType.Server, 600);
-				// The friend connects; both load the duel map and the game starts on both.
-				Until(() => The.gameLogic != null && The.gameLogic.GameStarted, 60);
-				string scene = Application.loadedLevelName;
-				Assert.Contains(scene, MultiplayerSetup.ScenesSets[MultiplayerKind.DuelHuman]);
-				Assert.Equal(GameType.Network, Session.GameType);
-				Assert.Equal(Network.connections.Single(), The.Players.RemotePlayer.NetworkPlayer);
-				friend.Until("No waves for " + scene, 30);
-				// Pausing here pauses there, and so does going on.
+				StartDuel(friend);
+				// The in-game menu's pause here pauses there, and closing it goes on there too.
 				Host.Run("key Escape");
 				friend.Until("label: Paused", 10);
-				Host.Run("key Escape");
+				Host.Run("click Close");
 				friend.Clear();
 				friend.Until("button: ChangeSpeed", 10);
 				Assert.False(friend.Saw("label: Paused"));
+				// A unit made here is made there too, for this player.
+				var unit = The.gameLogic.AddMonster(The.Players.Local, MonsterKind.Hammer, null, null, false, 1);
+				friend.Until("Configure remote " + unit.name, 10);
 				// This base falls: the match ends for both, and the server gets the result.
 				The.gameLogic.HP = 0;
 				Until(() => The.gameLogic.GameEnded, 10);
 				Assert.Equal("Defeat", Label("Header"));
 				friend.Until("label: Victory", 10);
-				Assert.Equal(GameType.AfterNetwork, Session.GameType);
-				long rating = 0;
-				Session.IntegrationService.GetPlayerInfo(info => rating = info.rating);
-				Until(() => rating != 0, 10);
-				Assert.Equal(1175, rating);
+				Assert.Equal(1175, Rating());
 			}
+		}
+	}
+
+	[Fact]
+	public void H2_WhenThePeerLeavesTheMatchEndsAsAWinAndTheConnectionCloses()
+	{
+		using (new Server())
+		{
+			Environment.SetEnvironmentVariable("PROGRAM_NETWORK_PORT", FreePort().ToString());
+			var friend = new Peer();
+			StartDuel(friend);
+			friend.Dispose();
+			Until(() => The.gameLogic.GameEnded, 20);
+			Assert.Equal(FinishState.Disconnected, The.gameLogic.finishState);
+			Assert.Equal("Victory", Label("Header"));
+			Assert.Equal(GameType.AfterNetwork, Session.GameType);
+			Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
+			Assert.Equal(1225, Rating());
+		}
+	}
+
+	[Fact]
+	public void ScratchCosts()
+	{
+		Host.Start();
+		Host.Run("wait 1");
+		foreach (var k in new[] { MonsterKind.ElfArcher, MonsterKind.Scorpion, MonsterKind.GiantAnt, MonsterKind.Mastadont, MonsterKind.Eagle, MonsterKind.Ent, MonsterKind.Druid, MonsterKind.Dragon, MonsterKind.SteamoCopter, MonsterKind.Airship, MonsterKind.RevoGirl })
+		{
+			var c = MonstersSetup.GetMonsterConfig(k);
+			Console.WriteLine("COST " + k + " buy " + c.BuyCost + " research " + c.ResearchCost + " cat " + c.UnitConfig.Category);
 		}
 	}
 }

@@ -1,0 +1,102 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>A player's own buildings in a campaign level (jobs D3, D4, D5): upgrade, destroy, rally point.</summary>
+public class BuildingTests : IDisposable
+{
+	public void Dispose()
+	{
+		Console.SetError(new System.IO.StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
+	}
+
+	static int Crystal { get { return The.Players.Local.Resources[ResourceType.Crystal]; } }
+
+	/// <summary>Builds the role on the level's slot with the build buttons (two taps) and waits until it works.</summary>
+	static Building Build(BuildingRole role)
+	{
+		Host.Run("click Slot");
+		var spawn = UnityEngine.Object.FindObjectOfType<BuildingSpawn>();
+		var button = spawn.listener.GetSmallBuildButton(role);
+		button.Activate(button.gameObject);
+		button.Activate(button.gameObject);
+		LevelTests.RunUntil(() => spawn.building != null && spawn.building.state == Building.State.Working, 5);
+		return spawn.building;
+	}
+
+	[Fact]
+	public void D3_TheBuildingPanelUpgradesForItsCostAfterTheUpgradeTime()
+	{
+		LevelTests.Campaign("level06", save => save.BuildingLevel[BuildingKind.AntiGroundSingle] = 2);
+		var tower = Build(BuildingRole.GroundSingle);
+		int crystal = Crystal;
+		int cost = tower.GetIngameUpgradeCost()[ResourceType.Crystal];
+		Host.Run("click " + tower.name);
+		var panel = UnityEngine.Object.FindObjectOfType<BuildingPanel>();
+		Assert.Equal("1[right][b]2[/b]\n[b][crystal] " + cost, panel.UpgradeLabel.text);
+		Host.Run("click UpgradeButton");
+		Assert.Equal(1, tower.level);
+		Assert.Equal(crystal, Crystal);
+		Host.Run("click UpgradeButton");
+		Assert.Equal(2, tower.level);
+		Assert.Equal(Building.State.Working, tower.state);
+		Assert.Equal(crystal - cost, Crystal);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<BuildingPanel>());
+	}
+
+	[Fact]
+	public void D3_AnUpgradeThePlayerCannotPayShowsItsCostInRedAndIsRefused()
+	{
+		var local = LevelTests.Campaign("level06", save => save.BuildingLevel[BuildingKind.AntiGroundSingle] = 2);
+		var tower = Build(BuildingRole.GroundSingle);
+		Assert.True(local.Consume(new GameResources(0, Crystal - 10, 0)));
+		Host.Run("click " + tower.name);
+		Assert.Contains("[ff0000]", UnityEngine.Object.FindObjectOfType<BuildingPanel>().UpgradeLabel.text);
+		Host.Run("click UpgradeButton", "click UpgradeButton", "wait 1");
+		Assert.Equal(1, tower.level);
+		Assert.Equal(10, Crystal);
+	}
+
+	[Fact]
+	public void D4_DestroyingInThePopupFreesTheSlotAndCountsTheLoss()
+	{
+		LevelTests.Campaign("level06");
+		var tower = Build(BuildingRole.GroundSingle);
+		int crystal = Crystal;
+		GuiBase.DestroyConfirmPopup(tower);
+		Host.Run("wait 0.5");
+		Assert.Equal("1", UnityEngine.Object.FindObjectOfType<DestroyConfirmPopup>().lvlLabel.text);
+		Host.Run("click DestroyButton");
+		var spawn = UnityEngine.Object.FindObjectOfType<BuildingSpawn>();
+		Assert.Null(spawn.building);
+		Assert.False(tower != null);
+		Assert.Equal(1, The.Players.Local.gameInfo.BuildingsLost);
+		// The campaign's buildings drop nothing (GoldSetup.BuildingDrop is empty).
+		Assert.Equal(crystal, Crystal);
+		// A tap on the free slot opens its ring of build buttons again.
+		var button = spawn.listener.GetSmallBuildButton(BuildingRole.GroundSingle);
+		Assert.False(button.gameObject.activeInHierarchy);
+		Host.Run("click Slot");
+		Assert.True(button.gameObject.activeInHierarchy);
+	}
+
+	[Fact]
+	public void D5_TheRallyPointButtonAndATouchMoveTheBarracksUnits()
+	{
+		var local = LevelTests.Campaign("level06", save => save.BuildingLevel[BuildingKind.Barracks] = 1);
+		var barracks = (Barracks)Build(BuildingRole.Barracks);
+		LevelTests.RunUntil(() => barracks.units.Count == 2, 5);
+		// The first wave's monster is taken away, so the squad has nobody to fight.
+		foreach (var enemy in UnityEngine.Object.FindObjectsOfType<Monster>().Where(m => m.attackable.player == The.Players.Computer))
+			enemy.attackable.Hit(100000, DamageEffect.None, null, local);
+		Host.Run("click " + barracks.name, "click SetRallyPointButton");
+		Assert.Equal(UIStatus.SetRallyPoint, The.ui.uiStatus);
+		EngineHost.MousePosition = The.camera.WorldToScreenPoint(new Vector3(4, 0, 0));
+		Host.Run("key Mouse0");
+		Assert.Equal(UIStatus.Normal, The.ui.uiStatus);
+		Assert.Equal(4, barracks.RallyPoint.GetRealPosition().x, 1);
+		Host.Run("wait 2");
+		Assert.All(barracks.units, unit => Assert.Equal(4, unit.transform.position.x, 1));
+	}
+}
