@@ -27,6 +27,9 @@ public static partial class Scenes
 		slot.gameObject.AddComponent<Slot>();
 		slot.gameObject.AddComponent<BoxCollider>();
 		var spawn = slot.gameObject.AddComponent<BuildingSpawn>();
+		// On a network map the slot is the server player's.
+		if (NetworkLogic.IsNetworkGame())
+			spawn.Owner = Player.Network1;
 		spawn.smallBuildPanelPrefab = Prefab<SmallBuildPanel>();
 		spawn.smallBuildPanelPrefab.smallBuildButtonPrefab = Prefab<SmallBuildButton>();
 

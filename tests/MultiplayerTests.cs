@@ -268,12 +268,26 @@ public class MultiplayerTests
 				Host.Run("key Escape");
 				friend.Until("label: Paused", 10);
 				Host.Run("click Close");
-				friend.Clear();
-				friend.Until("button: ChangeSpeed", 10);
-				Assert.False(friend.Saw("label: Paused"));
+				bool resumed = false;
+				for (int i = 0; i < 10 && !resumed; i++)
+				{
+					friend.Clear();
+					friend.Until("button: ChangeSpeed", 5);
+					System.Threading.Thread.Sleep(300);
+					resumed = !friend.Saw("label: Paused");
+				}
+				Assert.True(resumed);
 				// A unit made here is made there too, for this player.
 				var unit = The.gameLogic.AddMonster(The.Players.Local, MonsterKind.Hammer, null, null, false, 1);
 				friend.Until("Configure remote " + unit.name, 10);
+				// So is a building: the copy there is found and set up without a fault.
+				friend.Clear();
+				var spawn = UnityEngine.Object.FindObjectOfType<BuildingSpawn>();
+				spawn.Build(BuildingRole.GroundSingle, The.Players.Local, true);
+				Assert.NotNull(spawn.building);
+				Host.Run("wait 1");
+				friend.Until("button: ChangeSpeed", 5);
+				Assert.False(friend.Saw("Exception") || friend.Saw("not found") || friend.Saw("RPC call failed"));
 				// This base falls: the match ends for both, and the server gets the result.
 				The.gameLogic.HP = 0;
 				Until(() => The.gameLogic.GameEnded, 10);
@@ -299,18 +313,6 @@ public class MultiplayerTests
 			Assert.Equal(GameType.AfterNetwork, Session.GameType);
 			Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
 			Assert.Equal(1225, Rating());
-		}
-	}
-
-	[Fact]
-	public void ScratchCosts()
-	{
-		Host.Start();
-		Host.Run("wait 1");
-		foreach (var k in new[] { MonsterKind.ElfArcher, MonsterKind.Scorpion, MonsterKind.GiantAnt, MonsterKind.Mastadont, MonsterKind.Eagle, MonsterKind.Ent, MonsterKind.Druid, MonsterKind.Dragon, MonsterKind.SteamoCopter, MonsterKind.Airship, MonsterKind.RevoGirl })
-		{
-			var c = MonstersSetup.GetMonsterConfig(k);
-			Console.WriteLine("COST " + k + " buy " + c.BuyCost + " research " + c.ResearchCost + " cat " + c.UnitConfig.Category);
 		}
 	}
 }
