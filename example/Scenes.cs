@@ -132,10 +132,10 @@ public static partial class Scenes
 		return Wire(EngineHost.CreatePrefab(typeof(T).Name).AddComponent<T>());
 	}
 
-	static readonly Type[] wired = { typeof(UILabel), typeof(UISprite), typeof(UITexture), typeof(UIButton), typeof(UISlider),
-		typeof(UIToggle), typeof(UIInput), typeof(UIPanel), typeof(UIWidget), typeof(UIScrollView), typeof(UIProgressBar),
-		typeof(UITweener), typeof(UITextList), typeof(UIPopupList), typeof(SpriteRenderer), typeof(MeshRenderer), typeof(Renderer),
-		typeof(Collider), typeof(BoxCollider), typeof(TextMesh), typeof(Transform), typeof(GameObject), typeof(DifficultySelectorButton), typeof(FriendSmallButton) };
+	// With their subclasses.
+	static readonly Type[] wired = { typeof(UIWidget), typeof(UIButton), typeof(UIToggle), typeof(UIInput), typeof(UIPanel), typeof(UIScrollView),
+		typeof(UIProgressBar), typeof(UITweener), typeof(UITextList), typeof(UIPopupList), typeof(Renderer), typeof(Collider), typeof(TextMesh),
+		typeof(Transform), typeof(GameObject), typeof(DifficultySelectorButton), typeof(FriendSmallButton) };
 
 	/// <summary>
 	/// Fills each unset public field of a component that the editor would have set with a child object
@@ -146,7 +146,7 @@ public static partial class Scenes
 		foreach (var field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
 			var type = field.FieldType;
-			if (!wired.Any(w => w.IsAssignableFrom(type) && (type == w || type.IsSubclassOf(w) || w == type)) || field.GetValue(component) as UnityEngine.Object != null)
+			if (!wired.Any(w => w.IsAssignableFrom(type)) || field.GetValue(component) as UnityEngine.Object != null)
 				continue;
 			var child = new GameObject(field.Name);
 			child.transform.parent = component.transform;

@@ -9,13 +9,11 @@ using UnityEngine;
 public abstract class AbstractPaymentService : MonoBehaviour
 {
     protected PurchaseCallback purchaseCallback;
-    protected string userId;
 
     public virtual void Init(PurchaseCallback anPurchaseCallback, IntegrationCallback aCallback, string userid)
     {
         purchaseCallback = anPurchaseCallback;
         Session.IntegrationService.callback = aCallback;
-        userId = userid;
         ParseParams(userid);
     }
 

@@ -2,13 +2,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// An inventory or equipment slot showing one artifact; a click opens the artifact's menu. The
-/// artifact picked up for sharpening or repairing follows the cursor until UpdateCursor clears it.
+/// An inventory or equipment slot showing one artifact; a click opens the artifact's menu.
 /// </summary>
 public class ArtifactItemSlot : MonoBehaviour
 {
 	internal static readonly List<ArtifactItemSlot> slots = new List<ArtifactItemSlot>();
-	internal static Artifact cursorArtifact;
 
 	internal Artifact artifact;
 
@@ -50,12 +48,10 @@ public class ArtifactItemSlot : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Clearing drops the artifact held by the cursor; otherwise the cursor sprite follows it.
+	/// Redraws every slot. No artifact follows the cursor in this build, so there is nothing to clear.
 	/// </summary>
 	public static void UpdateCursor(bool clear)
 	{
-		if (clear)
-			cursorArtifact = null;
 		foreach (ArtifactItemSlot slot in slots)
 			slot.Refresh();
 	}

@@ -11,8 +11,6 @@ public static class ArtifactItemSlots
 		foreach (ArtifactItemSlot slot in ArtifactItemSlot.slots)
 			if (slot.artifact == artifact)
 				slot.SetArtifact(null);
-		if (ArtifactItemSlot.cursorArtifact == artifact)
-			ArtifactItemSlot.cursorArtifact = null;
 	}
 
 	/// <summary>

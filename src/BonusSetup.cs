@@ -57,7 +57,7 @@ public static class BonusSetup
 	public static List<BonusResponse> ProcessAndGetPremiumBonuses()
 	{
 		var bonus = new BonusResponse { id = "premium", bonusType = BonusType.VIP, rewardType = RewardType.RUBIES, amount = PremiumBonusRubies };
-		Credit(Session.IntegrationService, bonus);
+		Session.IntegrationService.Add(WealthType.RUBIES, bonus.amount, TransactionType.BonusIncome);
 		return new List<BonusResponse> { bonus };
 	}
 
@@ -69,26 +69,10 @@ public static class BonusSetup
 	private static void Grant(IntegrationService service, BonusResponse bonus)
 	{
 		Debug.Log("Bonus granted: " + bonus);
-		Credit(service, bonus);
+		service.Add(WealthType.RUBIES, bonus.amount, TransactionType.BonusIncome);
 		if (service.LoginData != null)
 		{
 			service.LoginData.bonuses.Add(bonus);
-		}
-	}
-
-	private static void Credit(IntegrationService service, BonusResponse bonus)
-	{
-		switch (bonus.rewardType)
-		{
-			case RewardType.RUBIES:
-				service.Add(WealthType.RUBIES, bonus.amount, TransactionType.BonusIncome);
-				break;
-			case RewardType.LIFE:
-				service.Add(WealthType.LIVES, bonus.amount, TransactionType.BonusIncome);
-				break;
-			default:
-				Debug.LogError("Bonus reward not granted by the game: " + bonus);
-				break;
 		}
 	}
 }

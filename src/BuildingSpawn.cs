@@ -87,8 +87,8 @@ public class BuildingSpawn : MonoBehaviour
 			listener.SetBuildingSpawn(this);
 		}
 
-		PlayerClass owner;
-		if (InitialBuilding != BuildingRole.None && building == null && The.Players.players.TryGetValue(Owner, out owner)
+		PlayerClass owner = GetOwner();
+		if (InitialBuilding != BuildingRole.None && building == null && owner != null
 			&& (!NetworkLogic.IsNetworkGame() || owner == The.Players.Local))
 		{
 			Build(InitialBuilding, owner, true, InitialLevel);

@@ -9,7 +9,6 @@ using UnityEngine;
 public class BuyGoldScreenNew : IngamePopup
 {
 	public Action onConvert;
-	private int neededGold;
 
 	protected override void ManualAwake()
 	{
@@ -25,9 +24,8 @@ public class BuyGoldScreenNew : IngamePopup
 
 	public void SetGold(int gold)
 	{
-		neededGold = gold;
 		SessionPlayer player = Session.GetPlayer();
-		SetLabel("Gold", string.Format(Localization.Get("NeededGold"), neededGold, player != null ? player.CurrentGold : 0));
+		SetLabel("Gold", string.Format(Localization.Get("NeededGold"), gold, player != null ? player.CurrentGold : 0));
 	}
 
 	public void SetDescrKey(string descrKey)

@@ -8,18 +8,12 @@ public class FriendSmallButton : MonoBehaviour
 {
 	public void SetFriendInfo(FriendInfo info, MonsterKind face)
 	{
-		if (info == null)
-		{
-			SetFriendInfo(face);
-			return;
-		}
-		GuiWidgets.Label(transform, "Name", info.GetFullName());
-		info.GetPhoto(GuiWidgets.Child<UISprite>(transform, "Loading").gameObject, GuiWidgets.Child<UITexture>(transform, "Photo").gameObject, face, 100, 100);
+		GuiWidgets.Label(transform, "Name", info != null ? info.GetFullName() : Localization.Get(face.ToString()));
+		(info ?? new FriendInfo()).GetPhoto(GuiWidgets.Child<UISprite>(transform, "Loading").gameObject, GuiWidgets.Child<UITexture>(transform, "Photo").gameObject, face, 100, 100);
 	}
 
 	public void SetFriendInfo(MonsterKind face)
 	{
-		GuiWidgets.Label(transform, "Name", Localization.Get(face.ToString()));
-		new FriendInfo().GetPhoto(GuiWidgets.Child<UISprite>(transform, "Loading").gameObject, GuiWidgets.Child<UITexture>(transform, "Photo").gameObject, face, 100, 100);
+		SetFriendInfo(null, face);
 	}
 }

@@ -52,9 +52,7 @@ public class GuiBasePrefabs : MonoBehaviour
 
 	private static GameObject Panel(GameObject panel, UIRoot root, string name)
 	{
-		if (panel != null)
-			return panel;
-		return GuiWidgets.Child<UIPanel>(root.transform, name).gameObject;
+		return panel != null ? panel : GuiWidgets.Child<UIPanel>(root.transform, name).gameObject;
 	}
 
 	/// <summary>

@@ -92,12 +92,13 @@ public class IngamePopup : MonoBehaviour
 	{
 		shownPopups.Remove(this);
 		Action action = onClose;
-		if (!persistent)
-			onClose = null;
 		if (persistent)
 			NGUITools.SetActive(gameObject, false);
 		else
+		{
+			onClose = null;
 			Destroy(gameObject);
+		}
 		if (action != null)
 			action();
 	}

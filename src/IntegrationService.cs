@@ -40,7 +40,7 @@ public class IntegrationService : MonoBehaviour
     private bool reporting;
     private bool pinging;
     private bool savingOnline;
-    private string[] pendingSave;
+    private Action pendingSave;
     internal DuelCommand LastDuelCommand;
 
     /// <summary>
@@ -581,7 +581,7 @@ public class IntegrationService : MonoBehaviour
         }
         if (savingOnline)
         {
-            pendingSave = new[] { data, description, hash, overwrite ? "overwrite" : string.Empty };
+            pendingSave = () => SaveProgressOnline(data, description, hash, overwrite);
             return;
         }
         StartCoroutine(SaveProgressCoroutine(data, description, hash, overwrite));
@@ -615,16 +615,16 @@ public class IntegrationService : MonoBehaviour
             if (error.Contains("conflict"))
             {
                 pendingSave = null;
-                StartCoroutine(DownloadSave(true, null));
+                StartCoroutine(DownloadSave(true));
                 if (ActiveCallback != null) ActiveCallback.OnLoadFromBackup();
             }
         }));
         savingOnline = false;
         if (pendingSave != null)
         {
-            string[] next = pendingSave;
+            Action next = pendingSave;
             pendingSave = null;
-            SaveProgressOnline(next[0], next[1], next[2], next[3].Length > 0);
+            next();
         }
     }
 
@@ -640,7 +640,14 @@ public class IntegrationService : MonoBehaviour
         string localHash = SessionPlayer.GetLocalHash("");
         string lastRemote = PlayerPrefs.GetString("save_remote_hash");
         bool hasLocal = !string.IsNullOrEmpty(localHash);
-        if (info == null || string.IsNullOrEmpty(info.saveHash))
+        bool serverEmpty = info == null || string.IsNullOrEmpty(info.saveHash);
+        if (!serverEmpty && info.saveHash == localHash)
+        {
+            PlayerPrefs.SetString("save_remote_hash", info.saveHash);
+            yield break;
+        }
+        // The server has none or still holds this device's last upload: the local changes go up.
+        if (serverEmpty || info.saveHash == lastRemote && hasLocal && !accountChanged)
         {
             var save = hasLocal && !accountChanged ? Session.LoadSave(false) : null;
             if (save != null)
@@ -649,28 +656,13 @@ public class IntegrationService : MonoBehaviour
             }
             yield break;
         }
-        if (info.saveHash == localHash)
-        {
-            PlayerPrefs.SetString("save_remote_hash", info.saveHash);
-            yield break;
-        }
-        // The server still holds this device's last upload: the local changes since then go up.
-        if (info.saveHash == lastRemote && hasLocal && !accountChanged)
-        {
-            var save = Session.LoadSave(false);
-            if (save != null)
-            {
-                save.SaveProgress(true, false, false, false, false);
-            }
-            yield break;
-        }
         if (!hasLocal || accountChanged || localHash == lastRemote)
         {
-            yield return StartCoroutine(DownloadSave(false, null));
+            yield return StartCoroutine(DownloadSave(false));
         }
         else
         {
-            yield return StartCoroutine(DownloadSave(true, null));
+            yield return StartCoroutine(DownloadSave(true));
             conflict(true);
         }
     }
@@ -679,7 +671,7 @@ public class IntegrationService : MonoBehaviour
     /// Fetches the server's save into the current save (the old one becomes a backup) or, with
     /// asBackup, into a backup only; the next upload follows it.
     /// </summary>
-    private IEnumerator DownloadSave(bool asBackup, Action done)
+    private IEnumerator DownloadSave(bool asBackup)
     {
         yield return StartCoroutine(SendPostRequest(new LoadSaveRequest(), request =>
         {
@@ -701,7 +693,6 @@ public class IntegrationService : MonoBehaviour
                 Session.sessionPlayer = null;
                 Debug.Log("Save taken from the server: " + description);
             }
-            if (done != null) done();
         }));
     }
 

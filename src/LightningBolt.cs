@@ -29,8 +29,14 @@ public class LightningBolt : MonoBehaviour
 	void Draw()
 	{
 		if (line == null || target == null) return;
-		Vector3 from = transform.position;
-		Vector3 to = target.position + offset;
+		DrawJagged(line, transform.position, target.position + offset, segments, jitter);
+	}
+
+	/// <summary>
+	/// Also draws LightningEffect's line.
+	/// </summary>
+	internal static void DrawJagged(LineRenderer line, Vector3 from, Vector3 to, int segments, float jitter)
+	{
 		line.SetVertexCount(segments + 1);
 		for (int i = 0; i <= segments; i++) {
 			Vector3 point = Vector3.Lerp(from, to, i / (float)segments);

@@ -37,15 +37,6 @@ public class LightningEffect : MonoBehaviour
 			line.SetVertexCount(0);
 			return;
 		}
-		Vector3 a = from.position;
-		Vector3 b = to.position + toOffset;
-		line.SetVertexCount(segments + 1);
-		for (int i = 0; i <= segments; i++) {
-			Vector3 point = Vector3.Lerp(a, b, i / (float)segments);
-			if (i > 0 && i < segments) {
-				point += Random.insideUnitSphere * jitter;
-			}
-			line.SetPosition(i, point);
-		}
+		LightningBolt.DrawJagged(line, from.position, to.position + toOffset, segments, jitter);
 	}
 }

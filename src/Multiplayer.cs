@@ -15,8 +15,6 @@ public class Multiplayer : MonoBehaviour
     /// <summary>Both games of a duel must speak the same protocol.</summary>
     const int Protocol = 1;
 
-    public MultiplayerState State;
-
     private DuelInvite invite;
     private string challenged;
     private string handledCommand;

@@ -64,16 +64,7 @@ public class SessionPlayer
     [JsonIgnore]
     public SessionProgress Progress
     {
-        get
-        {
-            SessionProgress progress;
-            if (!SessionProgress.TryGetValue(CurrentCampaignGroup, out progress))
-            {
-                progress = new SessionProgress();
-                SessionProgress.Add(CurrentCampaignGroup, progress);
-            }
-            return progress;
-        }
+        get { return GetOrAdd(SessionProgress, CurrentCampaignGroup); }
     }
 
     [JsonIgnore] public Dictionary<MonsterKind, pint> HeroLevel { get { return Progress.HeroLevel; } }
@@ -87,16 +78,7 @@ public class SessionPlayer
     [JsonIgnore]
     public Dictionary<SkillKind, pint> CurrentHeroSkillLevel
     {
-        get
-        {
-            Dictionary<SkillKind, pint> skills;
-            if (!Progress.HeroSkillLevel.TryGetValue(HeroMonster, out skills))
-            {
-                skills = new Dictionary<SkillKind, pint>();
-                Progress.HeroSkillLevel[HeroMonster] = skills;
-            }
-            return skills;
-        }
+        get { return GetOrAdd(Progress.HeroSkillLevel, HeroMonster); }
     }
 
     [JsonIgnore]
@@ -141,6 +123,17 @@ public class SessionPlayer
     {
         int value;
         return dict.TryGetValue(key, out value) ? value : 0;
+    }
+
+    private static V GetOrAdd<K, V>(Dictionary<K, V> dict, K key) where V : new()
+    {
+        V value;
+        if (!dict.TryGetValue(key, out value))
+        {
+            value = new V();
+            dict[key] = value;
+        }
+        return value;
     }
 
     private static void RaiseTo<K>(Dictionary<K, pint> dict, K key, int level)
@@ -290,13 +283,7 @@ public class SessionPlayer
 
     private CampaignProgress GetCampaignProgress(Campaign campaign)
     {
-        CampaignProgress progress;
-        if (!CampaignsProgress.TryGetValue(campaign, out progress))
-        {
-            progress = new CampaignProgress();
-            CampaignsProgress.Add(campaign, progress);
-        }
-        return progress;
+        return GetOrAdd(CampaignsProgress, campaign);
     }
 
     public void UnlockLevel(LevelConfig level)
@@ -387,9 +374,7 @@ public class SessionPlayer
 
     public int GetWinGoldEveryWin(DifficultyLevel difficultyLevel, LevelConfig level)
     {
-        lfloat reward;
-        if (!GoldSetup.GoldRewardForMissionEveryWin.TryGetValue(level.Campaign, out reward)) return 0;
-        return reward.GetIntValue(level.Index, difficultyLevel);
+        return GetReward(GoldSetup.GoldRewardForMissionEveryWin, difficultyLevel, level);
     }
 
     /// <summary>
@@ -397,16 +382,18 @@ public class SessionPlayer
     /// </summary>
     public int GetLeftWinGoldOnce(DifficultyLevel difficultyLevel, LevelConfig level)
     {
-        lfloat reward;
-        if (!GoldSetup.GoldRewardForMissionOnce.TryGetValue(level.Campaign, out reward)) return 0;
-        return GetNewStars(difficultyLevel, level) * reward.GetIntValue(level.Index, difficultyLevel);
+        return GetNewStars(difficultyLevel, level) * GetReward(GoldSetup.GoldRewardForMissionOnce, difficultyLevel, level);
     }
 
     public int GetLeftWinExpOnce(DifficultyLevel difficultyLevel, LevelConfig level)
     {
+        return GetNewStars(difficultyLevel, level) * GetReward(ExpSetup.ExpRewardForMissionOnce, difficultyLevel, level);
+    }
+
+    private static int GetReward(Dictionary<Campaign, lfloat> rewards, DifficultyLevel difficultyLevel, LevelConfig level)
+    {
         lfloat reward;
-        if (!ExpSetup.ExpRewardForMissionOnce.TryGetValue(level.Campaign, out reward)) return 0;
-        return GetNewStars(difficultyLevel, level) * reward.GetIntValue(level.Index, difficultyLevel);
+        return rewards.TryGetValue(level.Campaign, out reward) ? reward.GetIntValue(level.Index, difficultyLevel) : 0;
     }
 
     private int GetNewStars(DifficultyLevel difficultyLevel, LevelConfig level)
@@ -728,13 +715,7 @@ public class SessionPlayer
         MergeLevels(from.BackpackSize, to.BackpackSize);
         foreach (var kv in from.HeroSkillLevel)
         {
-            Dictionary<SkillKind, pint> skills;
-            if (!to.HeroSkillLevel.TryGetValue(kv.Key, out skills))
-            {
-                skills = new Dictionary<SkillKind, pint>();
-                to.HeroSkillLevel[kv.Key] = skills;
-            }
-            MergeLevels(kv.Value, skills);
+            MergeLevels(kv.Value, GetOrAdd(to.HeroSkillLevel, kv.Key));
         }
     }
 
@@ -799,13 +780,10 @@ public class SessionPlayer
         {
             HeroMonster = hero;
         }
-        if (HeroMonster != MonsterKind.None && GetValue(HeroLevel, HeroMonster) < 1)
-        {
-            HeroLevel[HeroMonster] = 1;
-        }
-        // A hero with a level has experience and skill point entries too (CampaignBarSmall reads them).
         if (HeroMonster != MonsterKind.None)
         {
+            RaiseTo(HeroLevel, HeroMonster, 1);
+            // Experience and skill point entries too, as CampaignBarSmall reads them.
             RaiseTo(Experience, HeroMonster, 0);
             RaiseTo(SkillPoints, HeroMonster, 0);
         }
@@ -980,13 +958,7 @@ public class SessionPlayer
 
     private Dictionary<ArtifactSlot, int[]> GetEquipment()
     {
-        Dictionary<ArtifactSlot, int[]> equipment;
-        if (!Progress.EquippedArtifacts.TryGetValue(HeroMonster, out equipment))
-        {
-            equipment = new Dictionary<ArtifactSlot, int[]>();
-            Progress.EquippedArtifacts[HeroMonster] = equipment;
-        }
-        return equipment;
+        return GetOrAdd(Progress.EquippedArtifacts, HeroMonster);
     }
 
     private int[] GetSlotPositions(ArtifactSlot slot)
@@ -1133,12 +1105,7 @@ public class SessionPlayer
 
     public void SetOfferShown(OfferEvent offerEvent, OfferId offerId)
     {
-        List<OfferId> shown;
-        if (!ShownOffers.TryGetValue(offerEvent, out shown))
-        {
-            shown = new List<OfferId>();
-            ShownOffers[offerEvent] = shown;
-        }
+        List<OfferId> shown = GetOrAdd(ShownOffers, offerEvent);
         if (!shown.Contains(offerId)) shown.Add(offerId);
     }
 

@@ -23,10 +23,8 @@ public class SkillInfoScreen : MonoBehaviour
 
 	internal static int GetSkillLevel(SessionPlayer player, SkillKind kind)
 	{
-		foreach (var pair in player.CurrentHeroSkillLevel)
-			if (pair.Key == kind)
-				return pair.Value.GetValue();
-		return 0;
+		pint level;
+		return player.CurrentHeroSkillLevel.TryGetValue(kind, out level) ? level.GetValue() : 0;
 	}
 
 	/// <summary>

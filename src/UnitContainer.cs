@@ -23,24 +23,12 @@ public class UnitContainer
 
 	public IEnumerable<Attackable> GetAllUnits()
 	{
-		var result = new List<Attackable>(units.Count);
-		foreach (var unit in units) {
-			if (Attackable.IsAlive(unit)) {
-				result.Add(unit);
-			}
-		}
-		return result;
+		return FindAlive(unit => true);
 	}
 
 	public IEnumerable<Attackable> GetAllUnitsForPlayer(PlayerClass player)
 	{
-		var result = new List<Attackable>();
-		foreach (var unit in units) {
-			if (Attackable.IsAlive(unit) && unit.player == player) {
-				result.Add(unit);
-			}
-		}
-		return result;
+		return FindAlive(unit => unit.player == player);
 	}
 
 	/// <summary>
@@ -48,25 +36,18 @@ public class UnitContainer
 	/// </summary>
 	public IEnumerable<Attackable> GetAttackablesInRange(Player player, Vector3 center, float range)
 	{
-		var result = new List<Attackable>();
-		foreach (var unit in units) {
-			if (Attackable.IsAlive(unit) && unit.player != null && unit.player.player == player && InRange(unit, center, range)) {
-				result.Add(unit);
-			}
-		}
-		return result;
+		return FindAlive(unit => unit.player != null && unit.player.player == player && InRange(unit, center, range));
 	}
 
 	public IEnumerable<Attackable> GetAttackablesInRange(PlayerClass[] players, Vector3 center, float range)
 	{
-		var result = new List<Attackable>();
-		if (players == null) return result;
-		foreach (var unit in units) {
-			if (Attackable.IsAlive(unit) && System.Array.IndexOf(players, unit.player) >= 0 && InRange(unit, center, range)) {
-				result.Add(unit);
-			}
-		}
-		return result;
+		if (players == null) return new List<Attackable>();
+		return FindAlive(unit => System.Array.IndexOf(players, unit.player) >= 0 && InRange(unit, center, range));
+	}
+
+	List<Attackable> FindAlive(System.Predicate<Attackable> match)
+	{
+		return units.FindAll(unit => Attackable.IsAlive(unit) && match(unit));
 	}
 
 	static bool InRange(Attackable unit, Vector3 center, float range)

@@ -7,22 +7,14 @@ using Xunit;
 static class Accounts
 {
 	/// <summary>The game as a new process starts it: in a data folder of its own (a new device) unless
-	/// keepData, with a device id given when one is, and its log to the callback given.</summary>
-	public static void Start(bool keepData = false, string device = null, Application.LogCallback log = null)
+	/// keepData, with a device id given when one is; the popups the server's answers opened are closed
+	/// unless keepPopups.</summary>
+	public static void Start(bool keepData = false, string device = null, bool keepPopups = false)
 	{
-		Session.Save = Session.sessionPlayer = null;
-		Session.CurrentLevel = null;
-		Session.GameType = GameType.None;
-		if (keepData)
-			EngineHost.Reset();
-		else
-			Host.Reset();
-		if (device != null)
-			PlayerPrefs.SetString("DeviceID", device);
-		Application.RegisterLogCallback(log);
-		Program.Start();
+		Host.Start(keepData, device);
 		Host.Run("wait 3");
-		ClosePopups();
+		if (!keepPopups)
+			ClosePopups();
 	}
 
 	/// <summary>Closes what the server's answers opened over the menu (the day's bonus for each account).</summary>
@@ -38,14 +30,18 @@ static class Accounts
 		Host.Run("click Profile", "click Register", "type " + email, "type " + password, "type " + retyped, "click Register");
 	}
 
+	/// <summary>The account's balances on the server stand-in, asked as the game asks.</summary>
+	public static Dictionary<string, int> ServerWealth()
+	{
+		Dictionary<string, int> wealth = null;
+		Session.IntegrationService.Send(new GetWealthRequest(), request => wealth = WWWRequestEncoder.DecodeResponseArray<W>(request).ToDictionary(w => w.type, w => w.balance));
+		Host.Run("wait 0.2");
+		return wealth;
+	}
+
 	public static bool Drawn(string line)
 	{
 		return EngineHost.Drawn.Contains(line);
-	}
-
-	public static LevelConfig Level(string name)
-	{
-		return CampaignSetup.Campaigns[Campaign.HumanCampaign].Levels.First(l => l.Name == name);
 	}
 }
 
@@ -56,9 +52,9 @@ public class AccountTests
 	{
 		using (new Server())
 		{
-			var states = new List<string>();
-			Accounts.Start(log: (text, trace, type) => { if (text.StartsWith("New State:")) states.Add(text); });
-			Assert.Equal(new[] { "New State:Initialization old state:Main", "New State:Main old state:Initialization" }, states);
+			Accounts.Start();
+			Assert.Equal(new[] { "Error: New State:Initialization old state:Main", "Error: New State:Main old state:Initialization" },
+				Host.Log.ToString().Split('\n').Where(line => line.Contains("New State:")));
 			var service = Session.IntegrationService;
 			Assert.True(service.Ready);
 			Assert.True(service.IsAuthorized());
@@ -130,7 +126,7 @@ public class AccountTests
 		{
 			Accounts.Start();
 			Host.Run("click Singleplayer", "click Close");
-			var level01 = Accounts.Level("level01");
+			var level01 = World.Level("level01");
 			Session.LoadSave().CompleteLevel(level01);
 			Session.SaveToServer();
 			Assert.True(SessionPlayer.LoadProgress().IsLevelCompleted(level01));
@@ -153,28 +149,19 @@ public class AccountTests
 			Accounts.Start();
 			Host.Run("click Singleplayer", "click Close");
 			var save = Session.LoadSave();
-			save.CompleteLevel(Accounts.Level("level01"));
+			save.CompleteLevel(World.Level("level01"));
 			save.AddGold(777);
 			int gold = save.CurrentGold;
 			Session.SoftSave();
-			save.CompleteLevel(Accounts.Level("level02"));
+			save.CompleteLevel(World.Level("level02"));
 			Session.SoftSave();
 			string label = PlayerPrefs.GetString(SessionPlayer.SaveFileName(SessionPlayer.GetSaveBackups()[0], SessionPlayer.RWMode.Read));
 
 			// Developer mode (Ctrl+Alt+Shift+F2) shows the list of backups under Profile.
-			try
-			{
-				foreach (var key in new[] { KeyCode.LeftShift, KeyCode.LeftControl, KeyCode.LeftAlt, KeyCode.F2 })
-					EngineHost.QueueKey(key);
-				Host.Run("wait 0.5", "click Profile", "click Restore old save", "click " + label);
-			}
-			finally
-			{
-				GlobalSetup.Developer = GlobalSetup.Cheats = false;
-			}
+			Host.Run("key LeftShift+LeftControl+LeftAlt+F2", "click Profile", "click Restore old save", "click " + label);
 			var restored = Session.LoadSave();
-			Assert.True(restored.IsLevelCompleted(Accounts.Level("level01")));
-			Assert.False(restored.IsLevelCompleted(Accounts.Level("level02")));
+			Assert.True(restored.IsLevelCompleted(World.Level("level01")));
+			Assert.False(restored.IsLevelCompleted(World.Level("level02")));
 			Assert.Equal(gold, restored.CurrentGold);
 			Assert.True(Host.Shown("Singleplayer"));
 

@@ -1,69 +1,59 @@
-using System;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>A player's own buildings in a campaign level (jobs D3, D4, D5): upgrade, destroy, rally point.</summary>
-public class BuildingTests : IDisposable
+public class BuildingTests
 {
-	public void Dispose()
-	{
-		Console.SetError(new System.IO.StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
-	}
-
-	static int Crystal { get { return The.Players.Local.Resources[ResourceType.Crystal]; } }
-
 	/// <summary>Builds the role on the level's slot with the build buttons (two taps) and waits until it works.</summary>
 	static Building Build(BuildingRole role)
 	{
-		Host.Run("click Slot");
-		var spawn = UnityEngine.Object.FindObjectOfType<BuildingSpawn>();
-		var button = spawn.listener.GetSmallBuildButton(role);
+		var button = LevelTests.BuildButton(role);
+		var spawn = button.buildingSpawn;
 		button.Activate(button.gameObject);
 		button.Activate(button.gameObject);
-		LevelTests.RunUntil(() => spawn.building != null && spawn.building.state == Building.State.Working, 5);
+		Host.RunUntil(() => spawn.building != null && spawn.building.state == Building.State.Working, 5);
 		return spawn.building;
 	}
 
 	[Fact]
 	public void D3_TheBuildingPanelUpgradesForItsCostAfterTheUpgradeTime()
 	{
-		LevelTests.Campaign("level06", save => save.BuildingLevel[BuildingKind.AntiGroundSingle] = 2);
+		Host.Play("level06", save => save.BuildingLevel[BuildingKind.AntiGroundSingle] = 2);
 		var tower = Build(BuildingRole.GroundSingle);
-		int crystal = Crystal;
+		int crystal = LevelTests.Crystal;
 		int cost = tower.GetIngameUpgradeCost()[ResourceType.Crystal];
 		Host.Run("click " + tower.name);
 		var panel = UnityEngine.Object.FindObjectOfType<BuildingPanel>();
 		Assert.Equal("1[right][b]2[/b]\n[b][crystal] " + cost, panel.UpgradeLabel.text);
 		Host.Run("click UpgradeButton");
 		Assert.Equal(1, tower.level);
-		Assert.Equal(crystal, Crystal);
+		Assert.Equal(crystal, LevelTests.Crystal);
 		Host.Run("click UpgradeButton");
 		Assert.Equal(2, tower.level);
 		Assert.Equal(Building.State.Working, tower.state);
-		Assert.Equal(crystal - cost, Crystal);
+		Assert.Equal(crystal - cost, LevelTests.Crystal);
 		Assert.Null(UnityEngine.Object.FindObjectOfType<BuildingPanel>());
 	}
 
 	[Fact]
 	public void D3_AnUpgradeThePlayerCannotPayShowsItsCostInRedAndIsRefused()
 	{
-		var local = LevelTests.Campaign("level06", save => save.BuildingLevel[BuildingKind.AntiGroundSingle] = 2);
+		var local = Host.Play("level06", save => save.BuildingLevel[BuildingKind.AntiGroundSingle] = 2);
 		var tower = Build(BuildingRole.GroundSingle);
-		Assert.True(local.Consume(new GameResources(0, Crystal - 10, 0)));
+		Assert.True(local.Consume(new GameResources(0, LevelTests.Crystal - 10, 0)));
 		Host.Run("click " + tower.name);
 		Assert.Contains("[ff0000]", UnityEngine.Object.FindObjectOfType<BuildingPanel>().UpgradeLabel.text);
 		Host.Run("click UpgradeButton", "click UpgradeButton", "wait 1");
 		Assert.Equal(1, tower.level);
-		Assert.Equal(10, Crystal);
+		Assert.Equal(10, LevelTests.Crystal);
 	}
 
 	[Fact]
 	public void D4_DestroyingInThePopupFreesTheSlotAndCountsTheLoss()
 	{
-		LevelTests.Campaign("level06");
+		Host.Play("level06");
 		var tower = Build(BuildingRole.GroundSingle);
-		int crystal = Crystal;
+		int crystal = LevelTests.Crystal;
 		GuiBase.DestroyConfirmPopup(tower);
 		Host.Run("wait 0.5");
 		Assert.Equal("1", UnityEngine.Object.FindObjectOfType<DestroyConfirmPopup>().lvlLabel.text);
@@ -73,7 +63,7 @@ public class BuildingTests : IDisposable
 		Assert.False(tower != null);
 		Assert.Equal(1, The.Players.Local.gameInfo.BuildingsLost);
 		// The campaign's buildings drop nothing (GoldSetup.BuildingDrop is empty).
-		Assert.Equal(crystal, Crystal);
+		Assert.Equal(crystal, LevelTests.Crystal);
 		// A tap on the free slot opens its ring of build buttons again.
 		var button = spawn.listener.GetSmallBuildButton(BuildingRole.GroundSingle);
 		Assert.False(button.gameObject.activeInHierarchy);
@@ -84,11 +74,11 @@ public class BuildingTests : IDisposable
 	[Fact]
 	public void D5_TheRallyPointButtonAndATouchMoveTheBarracksUnits()
 	{
-		var local = LevelTests.Campaign("level06", save => save.BuildingLevel[BuildingKind.Barracks] = 1);
+		var local = Host.Play("level06", save => save.BuildingLevel[BuildingKind.Barracks] = 1);
 		var barracks = (Barracks)Build(BuildingRole.Barracks);
-		LevelTests.RunUntil(() => barracks.units.Count == 2, 5);
+		Host.RunUntil(() => barracks.units.Count == 2, 5);
 		// The first wave's monster is taken away, so the squad has nobody to fight.
-		foreach (var enemy in UnityEngine.Object.FindObjectsOfType<Monster>().Where(m => m.attackable.player == The.Players.Computer))
+		foreach (var enemy in LevelTests.Enemies())
 			enemy.attackable.Hit(100000, DamageEffect.None, null, local);
 		Host.Run("click " + barracks.name, "click SetRallyPointButton");
 		Assert.Equal(UIStatus.SetRallyPoint, The.ui.uiStatus);

@@ -1,24 +1,16 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>The developer mode, test scenes, save stress test, cheats, admin page, bot mode and error console (jobs K1 to K6).</summary>
-public class DevTests : IDisposable
+public class DevTests
 {
-	public void Dispose()
-	{
-		Story.End();
-	}
-
 	const string DeveloperKeys = "key LeftShift+LeftControl+LeftAlt+F2";
-
-	static int Crystal { get { return The.Players.Local.Resources[ResourceType.Crystal]; } }
 
 	[Fact]
 	public void K1_DeveloperKeysShowTheTestsAndAnUnknownTestSceneIsRefused()
 	{
-		Story.Start();
+		Host.Start();
 		Host.Run("wait 20", "key F2", "click Options");
 		Assert.False(Host.Shown("Tests"));
 		Assert.True(EngineHost.Drawn.Contains("label: GameVersionShort"));
@@ -29,7 +21,7 @@ public class DevTests : IDisposable
 		Host.Run("click Tests");
 		Assert.True(new[] { "Benchmark", "AllUnits", "BotWars", "Stability", "RAM", "Saves", "Logs" }.All(Host.Shown));
 		Host.Run("click Benchmark", "wait 1");
-		string log = Story.Log.ToString();
+		string log = Host.Log.ToString();
 		Assert.Contains("Load scene Benchmark2", log);
 		Assert.Contains("Level 'Benchmark2' (-1) couldn't be loaded because it has not been added to the build settings.", log);
 		Assert.Equal("Loading", Application.loadedLevelName);
@@ -40,9 +32,9 @@ public class DevTests : IDisposable
 	{
 		using (new Server())
 		{
-			Story.Start();
+			Host.Start();
 			Host.Run("wait 3", "click Singleplayer", "wait 1", "click Close", DeveloperKeys, "click Options", "click Tests", "click Saves", "wait 3");
-			string log = Story.Log.ToString();
+			string log = Host.Log.ToString();
 			for (int i = 0; i < 10; i++)
 				Assert.Contains("Save " + i + "\n", log);
 			// Cheats are on, so each save has one more gold; the server holds the last one.
@@ -50,23 +42,23 @@ public class DevTests : IDisposable
 			Assert.Equal(10, save.CurrentGold);
 			Assert.Equal(SessionPlayer.GetLocalHash(""), PlayerPrefs.GetString("save_remote_hash"));
 			Host.Run("click Logs");
-			Assert.Contains("GlobalSetup.DeviceID: " + GlobalSetup.DeviceID, Story.Log.ToString());
-			Assert.Contains("Unreported transactions: 0", Story.Log.ToString());
+			Assert.Contains("GlobalSetup.DeviceID: " + GlobalSetup.DeviceID, Host.Log.ToString());
+			Assert.Contains("Unreported transactions: 0", Host.Log.ToString());
 		}
 	}
 
 	[Fact]
 	public void K3_InLevelCheatKeysWorkOnlyWithCheatsOn()
 	{
-		Story.Play("level06");
-		int crystal = Crystal;
+		Host.Play("level06");
+		int crystal = LevelTests.Crystal;
 		Host.Run("key F8", "key KeypadPlus");
-		Assert.Equal(crystal, Crystal);
+		Assert.Equal(crystal, LevelTests.Crystal);
 		Assert.Equal(1, Time.timeScale);
 
 		GlobalSetup.EnableDeveloper();
 		Host.Run("key F8");
-		Assert.Equal(crystal + 1000, Crystal);
+		Assert.Equal(crystal + 1000, LevelTests.Crystal);
 		Host.Run("key KeypadPlus");
 		Assert.Equal(1.5f, Time.timeScale);
 		Host.Run("key KeypadMinus", "key F10");
@@ -83,7 +75,7 @@ public class DevTests : IDisposable
 	[Fact]
 	public void K4_TheAdminPageShowsItsUserLineAndCancelGoesToTheProfile()
 	{
-		Story.Start();
+		Host.Start();
 		Host.Run("wait 20");
 		UnityEngine.Object.FindObjectOfType<MainMenu>().SetState(MainMenu.MainMenuState.Admin);
 		Host.Run("wait 0.1");
@@ -98,21 +90,21 @@ public class DevTests : IDisposable
 	[Fact]
 	public void K5_InBotModeAFocusedButtonPressesItself()
 	{
-		Story.Start();
+		Host.Start();
 		Host.Run("wait 20");
 		GameObject.Find("Options").AddComponent<AutoFocusButton>();
 		Host.Run("wait 2");
 		Assert.False(Host.Shown("Reset profile"));
 		GlobalSetup.bot = true;
 		Host.Run("wait 1.5");
-		Assert.Contains("Bot setting changed to: True for Options", Story.Log.ToString());
+		Assert.Contains("Bot setting changed to: True for Options", Host.Log.ToString());
 		Assert.True(Host.Shown("Reset profile"));
 	}
 
 	[Fact]
 	public void K6_InsertShowsTheLogAndATamperedSaveBlocksTheLevelsEnd()
 	{
-		Story.Play("level06");
+		Host.Play("level06");
 		Assert.False(Host.Shown("Log"));
 		Host.Run("key Insert");
 		Assert.True(GlobalSetup.ShowLog);
@@ -122,7 +114,7 @@ public class DevTests : IDisposable
 		Host.Run("wait 0.1");
 		Assert.True(GameLogic.WasHacked);
 		The.gameLogic.Win();
-		Assert.Contains("Cannot finish level when hacking detected", Story.Log.ToString());
+		Assert.Contains("Cannot finish level when hacking detected", Host.Log.ToString());
 		Assert.False(The.gameLogic.GameEnded);
 
 		// The menu's console: errors show with the log on, fatal ones always.

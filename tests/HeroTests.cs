@@ -1,18 +1,11 @@
-using System;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>The hero in a campaign level (job D7): spawn, move, teleport, fight and experience.</summary>
-public class HeroTests : IDisposable
+public class HeroTests
 {
-	public void Dispose()
-	{
-		Console.SetError(new System.IO.StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
-	}
-
 	/// <summary>A tap on the map at x while a spell waits for its target.</summary>
-	static void Tap(string spell, float x)
+	internal static void Tap(string spell, float x)
 	{
 		Host.Run("click " + spell);
 		EngineHost.MousePosition = The.camera.WorldToScreenPoint(new Vector3(x, 0, 0));
@@ -28,7 +21,7 @@ public class HeroTests : IDisposable
 	[Fact]
 	public void D7_TheHeroSpawnsMovesTeleportsAndGainsExperienceFromAKill()
 	{
-		var local = LevelTests.Campaign("level06", save => save.HeroSpellLevel[SpellKind.TeleportHero] = 1);
+		var local = Host.Play("level06", save => save.HeroSpellLevel[SpellKind.TeleportHero] = 1);
 		int exp = Exp();
 		Tap("SpawnHero", 6);
 		var hero = local.Hero;
@@ -43,11 +36,11 @@ public class HeroTests : IDisposable
 		Tap("TeleportHero", -4);
 		Assert.Equal(-4, hero.transform.position.x, 0);
 		// The wave's Ent is taken away; a scorpion comes in at the gate and the hero fights it by itself.
-		foreach (var enemy in UnityEngine.Object.FindObjectsOfType<Monster>().Where(m => m.attackable.player == The.Players.Computer))
+		foreach (var enemy in LevelTests.Enemies())
 			enemy.attackable.Hit(100000, DamageEffect.None, null, The.Players.Computer);
 		Assert.Equal(exp, Exp());
 		var scorpion = The.gameLogic.AddMonster(The.Players.Computer, MonsterKind.Scorpion, The.gameLogic.GraphInfo.Gates[0], null, false, 1);
-		LevelTests.RunUntil(() => !scorpion.IsAlive(), 30);
+		Host.RunUntil(() => !scorpion.IsAlive(), 30);
 		Assert.True(hero.IsAlive());
 		Assert.Same(local, scorpion.attackable.killer);
 		Assert.Equal(exp + ExpSetup.RewardForKillMonster[MonsterKind.Scorpion].GetIntValue(1), Exp());

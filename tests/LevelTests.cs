@@ -1,48 +1,13 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>Playing a level (jobs D1, D2, D6, D8 to D11) in the host's plainest level: gate, slot, finish.</summary>
-public class LevelTests : IDisposable
+public class LevelTests
 {
-	public void Dispose()
-	{
-		Console.SetError(new System.IO.StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
-	}
+	internal static int Crystal { get { return The.Players.Local.Resources[ResourceType.Crystal]; } }
 
-	/// <summary>A campaign level loaded as the menus load it: a campaign game with the profile's save, then Session.LoadLevel.</summary>
-	internal static PlayerClass Campaign(string scene, Action<SessionPlayer> save = null)
-	{
-		log = new System.IO.StringWriter();
-		Console.SetError(log);
-		Host.Start();
-		Host.Run("wait 1");
-		livesBefore = Session.IntegrationService.Get(WealthType.LIVES);
-		var level = CampaignSetup.Campaigns.Values.SelectMany(c => c.Levels).First(l => l.Scene == scene);
-		Session.GameType = GameType.Campaign;
-		Session.sessionPlayer = SessionPlayer.CreateDefaultSave(level.Campaign);
-		if (save != null)
-			save(Session.sessionPlayer);
-		Session.LoadLevel(level);
-		Host.Run("wait 1");
-		Assert.Equal(scene, Application.loadedLevelName);
-		return The.Players.Local;
-	}
-
-	static int livesBefore;
-	static System.IO.StringWriter log;
-
-	internal static void RunUntil(Func<bool> done, float seconds)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.5f)
-			Host.Run("wait 0.5");
-		Assert.True(done());
-	}
-
-	static int Crystal { get { return The.Players.Local.Resources[ResourceType.Crystal]; } }
-
-	static Monster[] Enemies()
+	internal static Monster[] Enemies()
 	{
 		return UnityEngine.Object.FindObjectsOfType<Monster>().Where(m => m.IsAlive() && m.attackable.player == The.Players.Computer).ToArray();
 	}
@@ -50,26 +15,26 @@ public class LevelTests : IDisposable
 	[Fact]
 	public void D1_ALevelStartsSpendsALifeAndBeginsItsWaves()
 	{
-		Campaign("level06");
+		Host.Play("level06");
 		Assert.False(Session.IntegrationService.IsPremiumAccount());
 		Assert.True(The.gameLogic.GameStarted);
-		Assert.Equal(livesBefore - 1, Session.IntegrationService.Get(WealthType.LIVES));
+		Assert.Equal(RubySetup.MaxLives - 1, Session.IntegrationService.Get(WealthType.LIVES));
 		Assert.Equal(20, The.gameLogic.HP);
-		Assert.Contains("Set wave to:1/2", log.ToString());
-		RunUntil(() => Enemies().Any(m => m.MonsterKind == MonsterKind.Ent), 5);
+		Assert.Contains("Set wave to:1/2", Host.Log.ToString());
+		Host.RunUntil(() => Enemies().Any(m => m.MonsterKind == MonsterKind.Ent), 5);
 	}
 
 	[Fact]
 	public void D8_AWaveMonsterWalksToTheFinishAndCostsBaseHP()
 	{
-		Campaign("level06");
-		RunUntil(() => Enemies().Length > 0, 5);
+		Host.Play("level06");
+		Host.RunUntil(() => Enemies().Length > 0, 5);
 		var ent = Enemies()[0];
 		Assert.Equal(MonsterKind.Ent, ent.MonsterKind);
 		float x = ent.transform.position.x;
 		Host.Run("wait 3");
 		Assert.True(ent.transform.position.x > x);
-		RunUntil(() => !ent.IsAlive(), 30);
+		Host.RunUntil(() => !ent.IsAlive(), 30);
 		int damage = MonstersSetup.GetMonsterLevelConfig(MonsterKind.Ent, ent.level).FinishAttackDamage;
 		Assert.True(damage > 0);
 		Assert.Equal(20 - damage, The.gameLogic.HP);
@@ -79,34 +44,34 @@ public class LevelTests : IDisposable
 	[Fact]
 	public void D8_CallingTheNextWaveEarlyPaysTheShownReward()
 	{
-		Campaign("level10");
+		Host.Play("level10");
 		Host.Run("wait 2");
 		int reward = int.Parse(WaveButton.instance.rewardLabel.text.TrimStart('+'));
 		Assert.InRange(reward, 1, 30);
 		int crystal = Crystal;
 		Host.Run("click WaveButton");
 		Assert.Equal(crystal + reward, Crystal);
-		Assert.Contains("Set wave to:2/3", log.ToString());
+		Assert.Contains("Set wave to:2/3", Host.Log.ToString());
 		Host.Run("key Space");
-		Assert.Contains("Set wave to:3/3", log.ToString());
+		Assert.Contains("Set wave to:3/3", Host.Log.ToString());
 	}
 
 	[Fact]
 	public void D8_ATowerInRangeKillsAMonsterAndThePlayerGetsItsDrop()
 	{
-		var local = Campaign("level06");
+		var local = Host.Play("level06");
 		var spawn = UnityEngine.Object.FindObjectOfType<BuildingSpawn>();
 		// The slot's tower stands at its top level, as a level's BuildingSpawn.InitialBuilding/InitialLevel puts it up.
 		spawn.Build(BuildingRole.GroundSingle, local, true, 10);
 		var scorpion = The.gameLogic.AddMonster(The.Players.Computer, MonsterKind.Scorpion, spawn.slot.Node, null, false, 1);
 		int crystal = Crystal;
-		RunUntil(() => !scorpion.IsAlive(), 3);
+		Host.RunUntil(() => !scorpion.IsAlive(), 3);
 		Assert.Equal(20, The.gameLogic.HP);
 		Assert.Same(local, scorpion.attackable.killer);
 		Assert.Equal(crystal + 5, Crystal);
 	}
 
-	static SmallBuildButton BuildButton(BuildingRole role)
+	internal static SmallBuildButton BuildButton(BuildingRole role)
 	{
 		Host.Run("click Slot");
 		return UnityEngine.Object.FindObjectOfType<BuildingSpawn>().listener.GetSmallBuildButton(role);
@@ -115,7 +80,7 @@ public class LevelTests : IDisposable
 	[Fact]
 	public void D2_TwoTapsOnAnAffordableBuildButtonBuildTheRole()
 	{
-		Campaign("level06");
+		Host.Play("level06");
 		var button = BuildButton(BuildingRole.GroundSingle);
 		button.Activate(button.gameObject);
 		Assert.Null(button.buildingSpawn.building);
@@ -131,7 +96,7 @@ public class LevelTests : IDisposable
 	[Fact]
 	public void D2_WithoutItsCostATapQueuesTheBuildingUntilResourcesArrive()
 	{
-		var local = Campaign("level06");
+		var local = Host.Play("level06");
 		Assert.True(local.Consume(new GameResources(0, 200, 0)));
 		var button = BuildButton(BuildingRole.GroundSingle);
 		button.Activate(button.gameObject);
@@ -147,7 +112,7 @@ public class LevelTests : IDisposable
 	[Fact]
 	public void D6_SpawnHeroFiresOnAMapTouchAndIsRefusedDuringItsCooldown()
 	{
-		var local = Campaign("level06");
+		var local = Host.Play("level06");
 		Host.Run("click SpawnHero");
 		Assert.Equal(UIStatus.WaitForSpellTarget, The.ui.uiStatus);
 		EngineHost.MousePosition = The.camera.WorldToScreenPoint(new Vector3(-4, 0, 0));
@@ -171,8 +136,8 @@ public class LevelTests : IDisposable
 	[Fact]
 	public void D9_TheLevelIsLostWhenBaseHPRunsOut()
 	{
-		Campaign("level06");
-		RunUntil(() => The.gameLogic.GameEnded, 300);
+		Host.Play("level06");
+		Host.RunUntil(() => The.gameLogic.GameEnded, 300);
 		Assert.Equal(FinishState.Lose, The.gameLogic.finishState);
 		Assert.True(The.gameLogic.HP <= 0);
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<StatisticsPopup>());
@@ -181,9 +146,9 @@ public class LevelTests : IDisposable
 	[Fact]
 	public void D9_TheLevelIsWonWhenTheWavesEndAndNoEnemyIsLeft()
 	{
-		var local = Campaign("level12");
+		var local = Host.Play("level12");
 		UnityEngine.Object.FindObjectOfType<BuildingSpawn>().Build(BuildingRole.Air, local, true, 10);
-		RunUntil(() => The.gameLogic.GameEnded, 300);
+		Host.RunUntil(() => The.gameLogic.GameEnded, 300);
 		Assert.Equal(FinishState.Win, The.gameLogic.finishState);
 		Assert.True(The.gameLogic.HP > 0);
 		Assert.Equal(0, The.Players.Computer.MonsterCount);
@@ -194,7 +159,7 @@ public class LevelTests : IDisposable
 	[Fact]
 	public void D10_TheMenuButtonPausesTimeAndThePauseKeyResumesIt()
 	{
-		Campaign("level06");
+		Host.Play("level06");
 		Host.Run("click ConfigButton");
 		Assert.Equal(0, Time.timeScale);
 		Assert.True(IngamePopup.PopupsShown());
@@ -208,7 +173,7 @@ public class LevelTests : IDisposable
 	[Fact]
 	public void D11_TheSpeedButtonSwitchesBetweenX1AndX2()
 	{
-		Campaign("level06");
+		Host.Play("level06");
 		Host.Run("click ChangeSpeed");
 		Assert.Equal(2, Time.timeScale);
 		Assert.Equal("tier-button-hover", UnityEngine.Object.FindObjectOfType<ChangeSpeed>().sprite.spriteName);

@@ -6,13 +6,6 @@ using Xunit;
 /// <summary>Multiplayer (jobs H1 to H5): skirmish, versus screen, leagues, duels and the network match.</summary>
 public class MultiplayerTests
 {
-	static void RunUntil(Func<bool> done, float seconds)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.5f)
-			Host.Run("wait 0.5");
-		Assert.True(done());
-	}
-
 	static string Label(string name)
 	{
 		var go = EngineHost.SceneObjects.FirstOrDefault(o => o.activeInHierarchy && o.name == name && o.GetComponentInChildren<UILabel>() != null);
@@ -42,10 +35,10 @@ public class MultiplayerTests
 		Assert.Equal(Race.Human, The.Players.Local.Race);
 		Assert.Equal(DifficultyLevel.Hard, The.Players.Local.sessionPlayer.DifficultyLevel);
 		// The computer researches what it can field, builds it, and its units cost base HP at the finish.
-		RunUntil(() => computer.GetResearchedMonsters().Count > 0, 5);
-		RunUntil(() => The.gameLogic.HP < 20, 30);
+		Host.RunUntil(() => computer.GetResearchedMonsters().Count > 0, 5);
+		Host.RunUntil(() => The.gameLogic.HP < 20, 30);
 		// With its wood spent, no army and the weaker economy it gives up: a win for the player.
-		RunUntil(() => The.gameLogic.GameEnded, 60);
+		Host.RunUntil(() => The.gameLogic.GameEnded, 60);
 		Assert.Equal("Victory", Label("Header"));
 		Host.Run("click Close", "wait 1");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
@@ -57,7 +50,7 @@ public class MultiplayerTests
 		StartSkirmish();
 		Host.Run("wait 4");
 		The.gameLogic.HP = 1;
-		RunUntil(() => The.gameLogic.GameEnded, 30);
+		Host.RunUntil(() => The.gameLogic.GameEnded, 30);
 		Assert.Equal("Defeat", Label("Header"));
 	}
 
@@ -112,7 +105,7 @@ public class MultiplayerTests
 	static void Challenge()
 	{
 		Session.MessageBoxes.Clear();
-		Environment.SetEnvironmentVariable("PROGRAM_NETWORK_PORT", FreePort().ToString());
+		Environment.SetEnvironmentVariable("PROGRAM_NETWORK_PORT", Server.FreePort().ToString());
 		Accounts.Start(device: "duel-friend");
 		Accounts.Start(device: "duel-challenger");
 		var friend = Session.IntegrationService.GetFriends().Single();
@@ -152,18 +145,9 @@ public class MultiplayerTests
 		}
 	}
 
-	static int FreePort()
-	{
-		var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		return port;
-	}
-
 	/// <summary>
 	/// A second game: the example program as a child process on its own data folder, the same server
-	/// and game port; it runs frames all the time (a wait every 0.2 s) and takes typed commands.
+	/// and a new game port, shared with this game; it runs frames all the time (a wait every 0.2 s) and takes typed commands.
 	/// </summary>
 	sealed class Peer : IDisposable
 	{
@@ -173,6 +157,7 @@ public class MultiplayerTests
 
 		public Peer()
 		{
+			Environment.SetEnvironmentVariable("PROGRAM_NETWORK_PORT", Server.FreePort().ToString());
 			var start = new System.Diagnostics.ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
 			start.ArgumentList.Add(System.IO.Path.Combine(AppContext.BaseDirectory, "Example.dll"));
 			start.Environment["PROGRAM_DATA"] = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
@@ -260,7 +245,6 @@ public class MultiplayerTests
 	{
 		using (new Server())
 		{
-			Environment.SetEnvironmentVariable("PROGRAM_NETWORK_PORT", FreePort().ToString());
 			using (var friend = new Peer())
 			{
 				StartDuel(friend);
@@ -303,7 +287,6 @@ public class MultiplayerTests
 	{
 		using (new Server())
 		{
-			Environment.SetEnvironmentVariable("PROGRAM_NETWORK_PORT", FreePort().ToString());
 			var friend = new Peer();
 			StartDuel(friend);
 			friend.Dispose();

@@ -33,9 +33,7 @@ public class ProgressTests : System.IDisposable
 	/// <summary>The hero spell cast on the map, as D6 casts it.</summary>
 	static Monster SpawnHero(PlayerClass local)
 	{
-		Host.Run("click SpawnHero");
-		EngineHost.MousePosition = The.camera.WorldToScreenPoint(new Vector3(-4, 0, 0));
-		Host.Run("key Mouse0");
+		HeroTests.Tap("SpawnHero", -4);
 		Assert.True(Monster.IsAlive(local.Hero));
 		return local.Hero;
 	}

@@ -14,12 +14,18 @@ sealed class Server : IDisposable
 	readonly Process process;
 	readonly string previous = IntegrationService.ServerAddress;
 
-	public Server()
+	public static int FreePort()
 	{
 		var probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
+		return port;
+	}
+
+	public Server()
+	{
+		int port = FreePort();
 		var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
 		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "GameServer.dll"));
 		start.ArgumentList.Add(port.ToString());

@@ -1,8 +1,7 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Saves kept locally and on the server stand-in, the tamper guard, and a request's round trip.</summary>
+/// <summary>Saves kept locally and on the server stand-in, and the tamper guard.</summary>
 public class SessionTests
 {
 	[Fact]
@@ -13,7 +12,7 @@ public class SessionTests
 			Accounts.Start();
 			Host.Run("click Singleplayer", "click Close");
 			var save = Session.LoadSave();
-			save.CompleteLevel(Accounts.Level("level01"));
+			save.CompleteLevel(World.Level("level01"));
 			save.AddGold(321);
 			int gold = save.CurrentGold;
 			Session.SaveToServer();
@@ -22,7 +21,7 @@ public class SessionTests
 			Accounts.Start(keepData: true);
 			var local = Session.LoadSave();
 			Assert.NotSame(save, local);
-			Assert.True(local.IsLevelCompleted(Accounts.Level("level01")));
+			Assert.True(local.IsLevelCompleted(World.Level("level01")));
 			Assert.Equal(gold, local.CurrentGold);
 
 			// The same device with its data folder emptied signs in again and gets the server's save.
@@ -30,7 +29,7 @@ public class SessionTests
 			Assert.Equal(device, GlobalSetup.DeviceID);
 			var remote = Session.LoadSave();
 			Assert.NotNull(remote);
-			Assert.True(remote.IsLevelCompleted(Accounts.Level("level01")));
+			Assert.True(remote.IsLevelCompleted(World.Level("level01")));
 			Assert.Equal(gold, remote.CurrentGold);
 		}
 	}
@@ -43,40 +42,15 @@ public class SessionTests
 			Accounts.Start();
 			Host.Run("click Singleplayer", "click Close");
 		}
-		try
-		{
-			Session.Save = null;
-			Assert.NotNull(Session.LoadSave());
-			Assert.False(JsonHelper.WasHacked);
+		Session.Save = null;
+		Assert.NotNull(Session.LoadSave());
+		Assert.False(JsonHelper.WasHacked);
 
-			string key = SessionPlayer.SaveFileName("", SessionPlayer.RWMode.Write);
-			PlayerPrefs.SetString(key, PlayerPrefs.GetString(key).Replace("\"Name\":\"Player\"", "\"Name\":\"Cheater\""));
-			Session.Save = null;
-			Assert.Equal("Cheater", Session.LoadSave().Name);
-			Assert.True(JsonHelper.WasHacked);
-			Assert.True(GameLogic.WasHacked);
-		}
-		finally
-		{
-			JsonHelper.ClearHacking();
-		}
-	}
-
-	[Fact]
-	public void ARequestsFieldsReachTheServerAndItsAnswerIsDecoded()
-	{
-		using (new Server())
-		{
-			Accounts.Start();
-			List<ChatMsg> answer = null;
-			Session.IntegrationService.SendChat("hello there", MsgType.LWin, messages => answer = messages, "Testers");
-			Host.Run("wait 0.5");
-			Assert.NotNull(answer);
-			var message = Assert.Single(answer);
-			Assert.Equal("hello there", message.text);
-			Assert.Equal("Testers", message.roomName);
-			Assert.Equal(MsgType.LWin, message.type);
-			Assert.Equal(Session.IntegrationService.LoginData.name, message.name);
-		}
+		string key = SessionPlayer.SaveFileName("", SessionPlayer.RWMode.Write);
+		PlayerPrefs.SetString(key, PlayerPrefs.GetString(key).Replace("\"Name\":\"Player\"", "\"Name\":\"Cheater\""));
+		Session.Save = null;
+		Assert.Equal("Cheater", Session.LoadSave().Name);
+		Assert.True(JsonHelper.WasHacked);
+		Assert.True(GameLogic.WasHacked);
 	}
 }

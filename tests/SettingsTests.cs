@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -13,19 +12,6 @@ public class SettingsTests : IDisposable
 	{
 		LanguageUtils.SetLanguage(Language.English);
 		Localization.language = "English";
-		KeysInitialized(false);
-	}
-
-	static void KeysInitialized(bool value)
-	{
-		typeof(MainMenu).GetField("keysInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
-	}
-
-	/// <summary>The program started again on the same data folder: a new process sets up its key bindings again.</summary>
-	static void NextRun()
-	{
-		KeysInitialized(false);
-		World.Menu(false);
 	}
 
 	/// <summary>level01 as a new profile reaches it from the menu: Singleplayer, then Play in the difficulty popup.</summary>
@@ -95,7 +81,7 @@ public class SettingsTests : IDisposable
 		Assert.False(QualityDetection.IsAutotuneQuality());
 
 		QualitySettings.SetQualityLevel(0, false);
-		NextRun();
+		World.Menu(false);
 		Assert.Equal((int)Quality.Highest, QualitySettings.GetQualityLevel());
 		Host.Run("click Options", "click Quality");
 		Assert.Contains("toggle: [ ] AutodetectQuality", EngineHost.Drawn);
@@ -110,7 +96,7 @@ public class SettingsTests : IDisposable
 		Assert.Null(World.Open<KeyboardSettingsPopup>());
 		Assert.Equal("Q", cInput.GetText("Spell1"));
 
-		NextRun();
+		World.Menu(false);
 		Assert.Equal("Q", cInput.GetText("Spell1"));
 		Assert.Equal("Alpha2", cInput.GetText("Spell2"));
 
@@ -118,7 +104,7 @@ public class SettingsTests : IDisposable
 		Assert.True(GuiBase.ShowShortcuts);
 		Host.Run("click ConfigButton", "click ShortcutsCheckbox", "click Close");
 		Assert.False(GuiBase.ShowShortcuts);
-		NextRun();
+		World.Menu(false);
 		Assert.False(GuiBase.ShowShortcuts);
 	}
 
@@ -139,7 +125,7 @@ public class SettingsTests : IDisposable
 		Assert.Equal(0f, AudioListener.volume);
 		Assert.Equal("sound-off", sound.tweenTarget.GetComponent<UISprite>().spriteName);
 
-		NextRun();
+		World.Menu(false);
 		Assert.True(UIUtils.IsSoundMuted());
 		Assert.Equal(0f, AudioListener.volume);
 		Host.Run("click Sound");

@@ -11,8 +11,6 @@ using Xunit;
 /// </summary>
 public class ShopTests
 {
-	static List<string> log;
-
 	/// <summary>
 	/// The game as a new process starts it, in a new data folder or in the one given. A new process has
 	/// no store listeners yet, so those of earlier starts in this test process are dropped.
@@ -24,8 +22,7 @@ public class ShopTests
 		Unibiller.CompleteNextPurchaseForTest = false;
 		if (data != null)
 			Environment.SetEnvironmentVariable("PROGRAM_DATA", data);
-		log = new List<string>();
-		Accounts.Start(data != null, log: (text, trace, type) => log.Add(text));
+		Accounts.Start(data != null);
 		return Session.IntegrationService;
 	}
 
@@ -52,15 +49,6 @@ public class ShopTests
 		return player.HeroMonster;
 	}
 
-	/// <summary>The account's balances on the server stand-in, asked as the game asks.</summary>
-	static Dictionary<string, int> ServerWealth()
-	{
-		Dictionary<string, int> wealth = null;
-		Session.IntegrationService.Send(new GetWealthRequest(), request => wealth = WWWRequestEncoder.DecodeResponseArray<W>(request).ToDictionary(w => w.type, w => w.balance));
-		Host.Run("wait 0.2");
-		return wealth;
-	}
-
 	[Fact]
 	public void F1_ARubyPackGoesToTheStoreWhichCancelsAndACompletedPurchaseGrantsAndReportsTheRubies()
 	{
@@ -74,7 +62,7 @@ public class ShopTests
 			Assert.NotNull(World.Open<BuyScreenNew>());
 
 			Host.Run("click purchase_rubies");
-			Assert.Contains("Purchase cancelled: purchase_rubies", log);
+			Assert.Contains("Purchase cancelled: purchase_rubies", Host.Log.ToString());
 			Assert.NotNull(World.Open<WaitingRubyPopup>());
 			Assert.Equal(0, service.Get(WealthType.RUBIES));
 
@@ -85,7 +73,7 @@ public class ShopTests
 			Assert.Equal(pack, service.Get(WealthType.RUBIES));
 			Assert.Null(World.Open<WaitingRubyPopup>());
 			Assert.Equal(0, service.GetUnreportedTransactionsCount());
-			Assert.Equal(pack, ServerWealth()["RUBIES"]);
+			Assert.Equal(pack, Accounts.ServerWealth()["RUBIES"]);
 
 			// The upgrade that lacked rubies goes through now.
 			Host.Run("click BuyForRubies");
@@ -102,7 +90,7 @@ public class ShopTests
 			var service = Start();
 			service.Consume(WealthType.LIVES, service.Get(WealthType.LIVES), TransactionType.SpendLife);
 			Host.Run("click Singleplayer", "click Buy");
-			Assert.Contains("Purchase cancelled: premium_account", log);
+			Assert.Contains("Purchase cancelled: premium_account", Host.Log.ToString());
 			Assert.False(service.IsPremiumAccount());
 			Assert.Null(World.Open<DifficultySelectorPopupNew>());
 
@@ -166,7 +154,7 @@ public class ShopTests
 			player.AddGold(price - 1 - player.CurrentGold);
 			Host.Run("click UltimateRuby", "click Buy");
 			Assert.NotNull(World.Open<BuyGoldScreenNew>());
-			Assert.Contains(log, line => line.StartsWith("no gold for buy"));
+			Assert.Contains("no gold for buy", Host.Log.ToString());
 			Assert.Equal(artifacts, player.Artifacts.Count);
 
 			player.AddGold(1);
@@ -247,7 +235,7 @@ public class ShopTests
 		using (new Server())
 		{
 			var service = Start();
-			Assert.Contains("Transactions restored.False", log);
+			Assert.Contains("Transactions restored.False", Host.Log.ToString());
 			int rubies = service.Get(WealthType.RUBIES);
 			// The server's bonus tool, here a report of the balances it grants.
 			var now = DateTime.UtcNow;
@@ -255,10 +243,10 @@ public class ShopTests
 				new Transaction(WealthType.BONUS_RUBIES, 30, TransactionType.BonusIncome, now),
 				new Transaction(WealthType.PREMIUM_ACCOUNT, 1, TransactionType.BonusIncome, now) }));
 			Host.Run("wait 21");
-			Assert.Contains("Adding 30 rubies from server", log);
+			Assert.Contains("Adding 30 rubies from server", Host.Log.ToString());
 			Assert.Equal(rubies + 30, service.Get(WealthType.RUBIES));
 			Assert.True(service.IsPremiumAccount());
-			var server = ServerWealth();
+			var server = Accounts.ServerWealth();
 			Assert.Equal(0, server["BONUS_RUBIES"]);
 			Assert.Equal(rubies + 30, server["RUBIES"]);
 		}

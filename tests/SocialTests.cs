@@ -4,64 +4,35 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Two accounts (two device ids) on one server stand-in, started in turn in one test process.</summary>
-static class Social
+public class SocialTests
 {
-	/// <summary>The game started as the account of a device (in a new data folder unless keepData), the
-	/// popups the server's answers opened left open only when asked; its log is returned.</summary>
-	public static List<string> Start(string device, bool keepData = false, bool keepPopups = false)
-	{
-		var log = new List<string>();
-		Session.Save = Session.sessionPlayer = null;
-		Session.CurrentLevel = null;
-		Session.GameType = GameType.None;
-		if (keepData)
-			EngineHost.Reset();
-		else
-			Host.Reset();
-		PlayerPrefs.SetString("DeviceID", device);
-		Application.RegisterLogCallback((text, trace, type) => log.Add(text));
-		Program.Start();
-		Host.Run("wait 3");
-		if (!keepPopups)
-			Accounts.ClosePopups();
-		return log;
-	}
-
 	/// <summary>The account of device "a" (Player 1, u1) wins level01: the game reports it as a finished level.</summary>
-	public static void FirstWins()
+	static void FirstWins()
 	{
-		Start("a");
+		Accounts.Start(device: "a");
 		Host.Run("click Singleplayer");
-		Session.CurrentLevel = Accounts.Level("level01");
+		Session.CurrentLevel = World.Level("level01");
 		Session.sessionPlayer.WinLevel();
 		Host.Run("wait 1");
 	}
 
-	public static T Shown<T>() where T : Component
-	{
-		return Object.FindObjectsOfType<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy);
-	}
-}
-
-public class SocialTests
-{
 	[Fact]
 	public void G1_TheFriendsTheServerKnowsAreInTheMenuPanelAndOnTheWorldMap()
 	{
 		using (new Server())
 		{
-			Social.FirstWins();
-			Social.Start("b");
-			Assert.Equal("Player 1", Social.Shown<FriendButton>().friendInfo.name);
+			FirstWins();
+			Accounts.Start(device: "b");
+			Assert.Equal("Player 1", World.Open<FriendButton>().friendInfo.name);
 			Assert.True(Host.Shown("u1"));
 
 			Host.Run("click Singleplayer");
-			Session.sessionPlayer.CompleteLevel(Accounts.Level("level01"));
+			Session.sessionPlayer.CompleteLevel(World.Level("level01"));
 			Session.SaveToServer();
-			var log = Social.Start("b", true);
+			Accounts.Start(true, "b");
 			Host.Run("click Singleplayer", "wait 1", "click LevelsButton");
 			Assert.Equal("UpgradeScreen", Application.loadedLevelName);
-			Assert.Contains("trying to add 1 friends on map", log);
+			Assert.Contains("trying to add 1 friends on map", Host.Log.ToString());
 			// Player 1 stands on the level after the last one finished, as Player 2 does.
 			var markers = Object.FindObjectsOfType<FriendButtonUnity>()
 				.ToDictionary(marker => marker.friendInfo.name, marker => marker.GetComponentInParent<LevelButtonNewUnity>().levelIndex);
@@ -74,10 +45,10 @@ public class SocialTests
 	{
 		using (new Server())
 		{
-			Social.FirstWins();
-			Social.Start("b");
+			FirstWins();
+			Accounts.Start(device: "b");
 			Host.Run("click u1");
-			var profile = Social.Shown<FriendProfilePopup>();
+			var profile = World.Open<FriendProfilePopup>();
 			Assert.Equal("Player 1", profile.FriendNameLabel.text);
 			Assert.Equal("Player 1\n\nu1\nHumanCampaign=>1\n5\n\nPlayer 1\n1200\n", profile.StatsLabel.text);
 			Assert.True(Host.Shown("SendGiftButton"));
@@ -89,20 +60,20 @@ public class SocialTests
 	{
 		using (new Server())
 		{
-			Social.Start("a");
-			Social.Start("b");
+			Accounts.Start(device: "a");
+			Accounts.Start(device: "b");
 			Host.Run("click u1", "click SendGiftButton", "click Send");
-			Assert.NotNull(Social.Shown<GiftSentPopup>());
+			Assert.NotNull(World.Open<GiftSentPopup>());
 			Host.Run("click SendGiftButton");
-			Assert.Null(Social.Shown<SendGiftPopup>());
-			Assert.NotNull(Social.Shown<GiftNotSentTimerPopup>());
+			Assert.Null(World.Open<SendGiftPopup>());
+			Assert.NotNull(World.Open<GiftNotSentTimerPopup>());
 			// The server refuses a second sending the same day too.
 			bool? sent = null;
 			Session.IntegrationService.SendGift(new List<string> { "u1" }, GiftType.Life, ok => sent = ok);
 			Host.Run("wait 1");
 			Assert.False(sent);
 
-			Social.Start("a");
+			Accounts.Start(device: "a");
 			Assert.Equal(RubySetup.MaxLives + 1, Session.IntegrationService.Get(WealthType.LIVES));
 		}
 	}
@@ -112,13 +83,13 @@ public class SocialTests
 	{
 		using (new Server())
 		{
-			var log = Social.Start("a");
+			Accounts.Start(device: "a");
 			Assert.False(Session.IntegrationService.LoginData.CanGiftsBeSentInGeneral);
 			GuiBase.SendGiftPopup(null, Session.IntegrationService.GetMyInfo());
 			Host.Run("wait 0.5", "click inviteButton");
-			Assert.Contains("Inviting friends:DUA", log);
+			Assert.Contains("Inviting friends:DUA", Host.Log.ToString());
 
-			Social.Start("b");
+			Accounts.Start(device: "b");
 			List<FriendInfo> invited = null;
 			GuiBase.ShowFriendActionPanel(Session.IntegrationService.GetFriends(), friends => invited = friends.ToList());
 			Host.Run("wait 0.5", "click sendGiftsButton");
@@ -131,8 +102,8 @@ public class SocialTests
 	{
 		using (new Server())
 		{
-			Social.Start("a", keepPopups: true);
-			var popup = Social.Shown<DailyBonusPopup>();
+			Accounts.Start(device: "a", keepPopups: true);
+			var popup = World.Open<DailyBonusPopup>();
 			Assert.Equal("5 [ruby]", popup.RewardLabel.text);
 			Assert.Equal(Vector3.one * 1.15f, popup.Days[0].transform.localScale);
 			Assert.Equal(5, Session.IntegrationService.Get(WealthType.RUBIES));
@@ -140,12 +111,9 @@ public class SocialTests
 			Assert.False(IngamePopup.PopupsShown());
 
 			// Started again the same day: no bonus, and the server holds the rubies as taken.
-			Social.Start("a", true, true);
+			Accounts.Start(true, "a", true);
 			Assert.False(IngamePopup.PopupsShown());
-			var balance = new Dictionary<string, int>();
-			Session.IntegrationService.Send(new GetWealthRequest(), request =>
-				balance = WWWRequestEncoder.DecodeResponseArray<W>(request).ToDictionary(w => w.type, w => w.balance));
-			Host.Run("wait 1");
+			var balance = Accounts.ServerWealth();
 			Assert.Equal(5, balance["RUBIES"]);
 			Assert.Equal(0, balance["BONUS_RUBIES"]);
 		}
@@ -156,8 +124,8 @@ public class SocialTests
 	{
 		using (new Server())
 		{
-			var log = Social.Start("a", keepPopups: true);
-			var popup = Social.Shown<DailyBonusPopup>();
+			Accounts.Start(device: "a", keepPopups: true);
+			var popup = World.Open<DailyBonusPopup>();
 			Assert.False(Session.IntegrationService.CanShare());
 			Assert.False(popup.ShareButtons.activeSelf);
 			Assert.True(popup.CloseButtons.activeSelf);
@@ -170,7 +138,7 @@ public class SocialTests
 			Assert.Equal(IntegrationService.ServerAddress, share.actionHref);
 			Assert.StartsWith("?type=steamdefense:bonus&image=http%3a%2f%2f", share.GetOgJson().ToLower());
 			popup.Share();
-			Assert.DoesNotContain(log, line => line.StartsWith("Share "));
+			Assert.DoesNotContain("Share ", Host.Log.ToString());
 			Assert.False(IngamePopup.PopupsShown());
 		}
 	}
@@ -180,11 +148,11 @@ public class SocialTests
 	{
 		using (new Server())
 		{
-			Social.Start("a");
+			Accounts.Start(device: "a");
 			Host.Run("click JoinChat", "wait 2", "key Return", "type hello all", "key Return", "key Return", "key Return", "wait 2");
-			Social.Start("b");
+			Accounts.Start(device: "b");
 			Host.Run("click JoinChat", "wait 2");
-			var lines = Social.Shown<ChatWindow>().textList.GetComponent<UILabel>().text.Split('\n');
+			var lines = World.Open<ChatWindow>().textList.GetComponent<UILabel>().text.Split('\n');
 			Assert.Equal(3, lines.Length);
 			Assert.Equal("PlayerJoined", lines[0]);
 			Assert.EndsWith("[-] hello all", lines[1]);
@@ -196,7 +164,7 @@ public class SocialTests
 	{
 		using (new Server())
 		{
-			Social.FirstWins();
+			FirstWins();
 			// A loss of the next level keeps the last level reached.
 			Session.IntegrationService.UpdateLastLevel(2, Campaign.HumanCampaign, false);
 			bool stat = false;
@@ -204,7 +172,7 @@ public class SocialTests
 			Host.Run("wait 1");
 			Assert.True(stat);
 
-			Social.Start("b");
+			Accounts.Start(device: "b");
 			FriendInfoResponse info = null;
 			Session.IntegrationService.GetFriendInfoResponse(Session.IntegrationService.GetFriends()[0], response => info = response);
 			Host.Run("wait 1");

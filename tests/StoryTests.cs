@@ -1,54 +1,8 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-
-/// <summary>Starts for the story and developer tests: a campaign level loaded as the menus load it, the log kept.</summary>
-static class Story
-{
-	public static System.IO.StringWriter Log;
-
-	public static void Start()
-	{
-		// The Resources stand-in keeps its blank prefabs past EngineHost.Reset, which destroys them.
-		((IDictionary)typeof(Resources).GetField("s_Assets", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
-		Session.Save = Session.sessionPlayer = null;
-		Session.CurrentLevel = null;
-		Session.GameType = GameType.None;
-		Log = new System.IO.StringWriter();
-		Console.SetError(Log);
-		Host.Start();
-	}
-
-	public static LevelConfig Level(string scene)
-	{
-		return CampaignSetup.Campaigns[Campaign.HumanCampaign].Levels.First(l => l.Scene == scene);
-	}
-
-	public static void Play(string scene, SessionPlayer save = null)
-	{
-		Start();
-		Host.Run("wait 1");
-		Session.GameType = GameType.Campaign;
-		// As Singleplayer has it: the profile's save is the session's player.
-		Session.Save = Session.sessionPlayer = save ?? SessionPlayer.CreateDefaultSave(Campaign.HumanCampaign);
-		Session.LoadLevel(Level(scene));
-		Host.Run("wait 1");
-		Assert.Equal(scene, Application.loadedLevelName);
-	}
-
-	/// <summary>Back to a fresh process's state: no developer flags, no tampering seen, time at normal speed.</summary>
-	public static void End()
-	{
-		Console.SetError(new System.IO.StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
-		GlobalSetup.Developer = GlobalSetup.Cheats = GlobalSetup.ShowLog = GlobalSetup.bot = false;
-		JsonHelper.ClearHacking();
-		typeof(GameLogic).GetField("hacked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
-		Time.timeScale = 1;
-	}
-}
 
 /// <summary>A level's comix as its scene script would play it: each page, then its balloon, then the end.</summary>
 public class PagesComix : Comix
@@ -69,13 +23,8 @@ public class PagesComix : Comix
 	}
 }
 
-public class StoryTests : IDisposable
+public class StoryTests
 {
-	public void Dispose()
-	{
-		Story.End();
-	}
-
 	/// <summary>A comix scene's objects: the runner with its Next and Skip buttons, and a two-page comix.</summary>
 	static void ComixScene()
 	{
@@ -110,50 +59,41 @@ public class StoryTests : IDisposable
 	[Fact]
 	public void J1_AComixGoesPageByPageWithNextAndThenLoadsTheLevelAsSkipDoes()
 	{
-		Story.Start();
+		Host.Start();
 		Host.Run("wait 1");
 		Session.GameType = GameType.Campaign;
 		Session.sessionPlayer = SessionPlayer.CreateDefaultSave(Campaign.HumanCampaign);
-		Session.CurrentLevel = Story.Level("level01");
-		Func<string, bool> exists = EngineHost.SceneExists;
-		Action<string> build = EngineHost.BuildScene;
-		EngineHost.SceneExists = name => name == "level01comix" || exists(name);
-		EngineHost.BuildScene = name => { if (name == "level01comix") ComixScene(); else build(name); };
-		try
-		{
-			Session.LoadScene("level01comix");
-			Host.Run("wait 0.2");
-			var comix = UnityEngine.Object.FindObjectOfType<PagesComix>();
-			Assert.Equal(0, comix.activePage);
-			var text = comix.dialogBaloons[0].GetComponentInChildren<UILabel>();
-			Assert.NotEqual("Page 0 says hello", text.text);
-			// The first tap ends the typing, the next ones the slide and the wait: page 1 comes long before its 4.6 s.
+		Session.CurrentLevel = World.Level("level01");
+		// The comix scene is this test's own; the next start sets the host's scene table back.
+		EngineHost.SceneExists = name => name == "level01comix" || Scenes.Exists(name);
+		EngineHost.BuildScene = name => { if (name == "level01comix") ComixScene(); else Scenes.Build(name); };
+		Session.LoadScene("level01comix");
+		Host.Run("wait 0.2");
+		var comix = UnityEngine.Object.FindObjectOfType<PagesComix>();
+		Assert.Equal(0, comix.activePage);
+		var text = comix.dialogBaloons[0].GetComponentInChildren<UILabel>();
+		Assert.NotEqual("Page 0 says hello", text.text);
+		// The first tap ends the typing, the next ones the slide and the wait: page 1 comes long before its 4.6 s.
+		Host.Run("click NextButton");
+		Assert.Equal("Page 0 says hello", text.text);
+		Host.Run("click NextButton", "click NextButton");
+		Assert.Equal(1, comix.activePage);
+		for (int i = 0; i < 4 && Application.loadedLevelName != "level01"; i++)
 			Host.Run("click NextButton");
-			Assert.Equal("Page 0 says hello", text.text);
-			Host.Run("click NextButton", "click NextButton");
-			Assert.Equal(1, comix.activePage);
-			for (int i = 0; i < 4 && Application.loadedLevelName != "level01"; i++)
-				Host.Run("click NextButton");
-			Assert.Equal("level01", Application.loadedLevelName);
-			Assert.Contains("Loading level01 with hints", Story.Log.ToString());
+		Assert.Equal("level01", Application.loadedLevelName);
+		Assert.Contains("Loading level01 with hints", Host.Log.ToString());
 
-			Session.LoadScene("level01comix");
-			Host.Run("wait 0.5");
-			Assert.Equal("level01comix", Application.loadedLevelName);
-			Host.Run("click SkipButton", "wait 0.5");
-			Assert.Equal("level01", Application.loadedLevelName);
-		}
-		finally
-		{
-			EngineHost.SceneExists = exists;
-			EngineHost.BuildScene = build;
-		}
+		Session.LoadScene("level01comix");
+		Host.Run("wait 0.5");
+		Assert.Equal("level01comix", Application.loadedLevelName);
+		Host.Run("click SkipButton", "wait 0.5");
+		Assert.Equal("level01", Application.loadedLevelName);
 	}
 
 	[Fact]
 	public void J2_ACinematicShowsItsDialogCloudAndTheSkipButtonFastForwardsIt()
 	{
-		Story.Play("level06");
+		Host.Play("level06");
 		var cinematic = The.gameLogic.gui.cinematic;
 		Assert.False(Host.Shown("cinematicSkipButton"));
 		The.ui.SetCinematicMode(true);
@@ -186,8 +126,8 @@ public class StoryTests : IDisposable
 	[Fact]
 	public void J3_ATutorialGoalShowsTheHoleFramesTheHighlightedButtonAndOtherInputWaits()
 	{
-		Story.Play("level01");
-		Assert.Contains("Loading level01 with hints", Story.Log.ToString());
+		Host.Play("level01");
+		Assert.Contains("Loading level01 with hints", Host.Log.ToString());
 		The.ui.SetGoal("Goal {0}", 1);
 		Host.Run("wait 2");
 		Assert.Equal("Goal 1", BottomPanel.GetInstance().goalPanelLabel.text);
@@ -221,11 +161,11 @@ public class StoryTests : IDisposable
 	[Fact]
 	public void J4_AfterTheLastLevelTheFinalScreenShowsOnce()
 	{
-		var save = SessionPlayer.CreateDefaultSave(Campaign.HumanCampaign);
-		foreach (var level in CampaignSetup.Campaigns[Campaign.HumanCampaign].Levels.Where(l => l.Scene != "level24"))
-			save.CompleteLevel(level);
-		Story.Play("level24", save);
-		Assert.False(save.WasFinalScreenShowed());
+		Host.Play("level24", save => {
+			foreach (var level in CampaignSetup.Campaigns[Campaign.HumanCampaign].Levels.Where(l => l.Scene != "level24"))
+				save.CompleteLevel(level);
+		});
+		Assert.False(Session.sessionPlayer.WasFinalScreenShowed());
 		The.gameLogic.Win();
 		Host.Run("click Continue", "wait 1");
 		Assert.Equal("FinalScreen", Application.loadedLevelName);
@@ -242,7 +182,7 @@ public class StoryTests : IDisposable
 	[Fact]
 	public void J5_TheStartScreenFadesInItsScrollingBackgroundAndSizesTheLanguageLogo()
 	{
-		Story.Start();
+		Host.Start();
 		var background = UnityEngine.Object.FindObjectOfType<StartBackground>();
 		Assert.Equal("PanelCenter", background.transform.parent.name);
 		Assert.True(background.space.alpha < 0.5f);

@@ -8,16 +8,7 @@ static class World
 	/// <summary>The game's session as a new process has it; then the start, up to the main menu.</summary>
 	public static void Menu(bool newData = true)
 	{
-		Session.Save = Session.sessionPlayer = null;
-		Session.CurrentLevel = null;
-		Session.GameType = GameType.None;
-		if (newData)
-			Host.Start();
-		else
-		{
-			EngineHost.Reset();
-			Program.Start();
-		}
+		Host.Start(!newData);
 		Host.Run("wait 20");
 	}
 

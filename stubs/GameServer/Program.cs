@@ -1,6 +1,6 @@
 // Stand-in for the game's server (not available here): answers the game's requests over HTTP on 127.0.0.1.
-// Everything is kept in memory: accounts (device id or e-mail and password), saves, wealth and
-// transactions, friends (the other accounts), gifts, bonuses, chat rooms, duels and game results.
+// Everything is kept in memory: accounts (device id or e-mail and password), saves, wealth,
+// friends (the other accounts), gifts, bonuses, chat rooms, duels and game results.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,11 +17,8 @@ class Account
     public long SaveCreatedAt;
     public int SaveFormat;
     public Dictionary<string, int> Wealth = new Dictionary<string, int> { { "LIVES", 5 } };
-    public List<JObject> Transactions = new List<JObject>();
     public List<string> Inventory = new List<string>();
     public List<object> Gifts = new List<object>();
-    public List<JObject> Bonuses = new List<JObject>();
-    public HashSet<string> ClaimedBonuses = new HashSet<string>();
     public Dictionary<string, int> Stats = new Dictionary<string, int>();
     public Dictionary<string, int> LastLevel = new Dictionary<string, int>();
     public Dictionary<string, Dictionary<int, int>> LevelScores = new Dictionary<string, Dictionary<int, int>>();
@@ -35,7 +32,7 @@ class Account
 class Duel
 {
     public long Id;
-    public string GameId, Host, Guest, Ip, Status = "Invited";
+    public string GameId, Host, Guest, Status = "Invited";
     public int Protocol;
     public HashSet<string> Notified = new HashSet<string>();
 }
@@ -53,17 +50,14 @@ static class Program
     static readonly Dictionary<string, string> tokens = new Dictionary<string, string>();
     static readonly Dictionary<string, List<JObject>> chat = new Dictionary<string, List<JObject>>();
     static readonly List<Duel> duels = new List<Duel>();
-    static readonly Dictionary<string, JObject> games = new Dictionary<string, JObject>();
-    static readonly List<string> lobbyQueue = new List<string>();
-    static readonly Dictionary<string, string> lobbyMatches = new Dictionary<string, string>();
+    static readonly HashSet<string> gameResults = new HashSet<string>();
     static int nextAccount, nextChatId;
     static long nextDuelId;
-    static string address;
 
     static int Main(string[] args)
     {
         string port = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("PROGRAM_SERVER_PORT") ?? "8765";
-        address = "http://127.0.0.1:" + port + "/";
+        string address = "http://127.0.0.1:" + port + "/";
         var listener = new HttpListener();
         listener.Prefixes.Add(address);
         listener.Start();
@@ -122,7 +116,6 @@ static class Program
         {
             case "account/deviceAuth": return DeviceAuth(Str(r, "deviceId"));
             case "account/login": return Login(Str(r, "email"), Str(r, "password"), Str(r, "deviceId"));
-            case "lobby": return new { s = new[] { new { url = address, w = 1 } } };
         }
         string myUid;
         if (token == null || !tokens.TryGetValue(token, out myUid)) throw new ServerError(401, "not authorized");
@@ -164,13 +157,10 @@ static class Program
             case "integration/duel/finish": return SetDuelStatus(me, "Finished");
             case "integration/duel/cancel": return SetDuelStatus(me, "Cancelled");
             case "ping": return Ping(me);
-            case "bonus/report":
-                me.ClaimedBonuses.Add(Str(r, "bonusId"));
-                me.Bonuses.RemoveAll(b => (string)b["id"] == Str(r, "bonusId"));
-                return new { };
+            // A bonus is handed out once, at its login; the game's report of it has nothing left to change.
+            case "bonus/report": return new { };
             case "chat/get": return ChatSince(Str(r, "rmNm"), (int?)r["pos"] ?? 0);
             case "chat/send": return SendChat(me, r);
-            case "lobby/join": return JoinLobby(me);
         }
         throw new ServerError(404, "unknown url " + url);
     }
@@ -204,10 +194,8 @@ static class Program
     static object LoginData(Account a, bool newAccount)
     {
         bool hasFriends = accounts.Count > 1;
-        GrantDailyBonus(a);
         // The bonuses are handed out here, to be shown; their rubies wait as BONUS_RUBIES for the game to take.
-        var bonuses = a.Bonuses.ToList();
-        a.Bonuses.Clear();
+        var bonuses = DailyBonus(a);
         return new
         {
             uid = a.Uid, token = NewToken(a), email = a.Email, name = a.Name, photo = "", newAccount,
@@ -221,19 +209,19 @@ static class Program
     /// The day's login bonus, once a (UTC) day: rubies that grow while the player comes back day
     /// after day; a day missed starts the chain over.
     /// </summary>
-    static void GrantDailyBonus(Account a)
+    static List<JObject> DailyBonus(Account a)
     {
         DateTime today = DateTime.UtcNow.Date;
-        if (a.LastDailyBonus == today) return;
+        if (a.LastDailyBonus == today) return new List<JObject>();
         a.DailyBonusDay = a.LastDailyBonus == today.AddDays(-1) ? a.DailyBonusDay + 1 : 0;
         a.LastDailyBonus = today;
         int amount = 5 * (Math.Min(a.DailyBonusDay, 6) + 1);
-        a.Bonuses.Add(new JObject
+        a.Wealth["BONUS_RUBIES"] = a.Wealth.GetValueOrDefault("BONUS_RUBIES") + amount;
+        return new List<JObject> { new JObject
         {
             ["id"] = "daily-" + a.Uid + "-" + today.ToString("yyyyMMdd"), ["bonusType"] = "PER_DAY_CHAINED", ["rewardType"] = "RUBIES",
             ["amount"] = amount, ["day"] = a.DailyBonusDay
-        });
-        a.Wealth["BONUS_RUBIES"] = a.Wealth.GetValueOrDefault("BONUS_RUBIES") + amount;
+        } };
     }
 
     static object DeviceAuth(string deviceId)
@@ -295,7 +283,6 @@ static class Program
             int balance;
             me.Wealth.TryGetValue(type, out balance);
             me.Wealth[type] = balance + ((int?)t["delta"] ?? 0);
-            me.Transactions.Add(t);
         }
         return new { };
     }
@@ -318,18 +305,11 @@ static class Program
         return new { };
     }
 
+    /// <summary>A game's first result for the player moves its rating.</summary>
     static object GameStatus(Account me, string path, JObject r)
     {
-        string gameId = path.Split('/')[0];
-        JObject game;
-        if (!games.TryGetValue(gameId, out game)) games[gameId] = game = new JObject { ["gameId"] = gameId };
-        game["status"] = Str(r, "status");
-        bool winner = (bool?)r["isWinner"] ?? false;
-        if (game["result_" + me.Uid] == null)
-        {
-            game["result_" + me.Uid] = winner;
-            me.Rating = Math.Max(0, me.Rating + (winner ? 25 : -25));
-        }
+        if (gameResults.Add(path.Split('/')[0] + " " + me.Uid))
+            me.Rating = Math.Max(0, me.Rating + ((bool?)r["isWinner"] == true ? 25 : -25));
         return new { };
     }
 
@@ -397,7 +377,7 @@ static class Program
         duels.Add(new Duel
         {
             Id = ++nextDuelId, GameId = Guid.NewGuid().ToString("N"), Host = me.Uid, Guest = uid,
-            Ip = Str(r, "ip"), Protocol = (int?)r["protocolVersion"] ?? 0
+            Protocol = (int?)r["protocolVersion"] ?? 0
         });
         return new { success = true };
     }
@@ -430,7 +410,7 @@ static class Program
     }
 
     /// <summary>
-    /// Hands out the queued gifts and bonuses, a duel whose state the player has not seen yet, and
+    /// Hands out the queued gifts, a duel whose state the player has not seen yet, and
     /// the seconds since the duel partner last pinged.
     /// </summary>
     static object Ping(Account me)
@@ -438,7 +418,6 @@ static class Program
         me.LastPing = DateTime.UtcNow;
         var gifts = me.Gifts.ToList();
         me.Gifts.Clear();
-        var bonuses = me.Bonuses.Where(b => !me.ClaimedBonuses.Contains((string)b["id"])).ToList();
         object command = null;
         int silence = 0;
         Duel d = duels.LastOrDefault(x => (x.Host == me.Uid || x.Guest == me.Uid) && !x.Notified.Contains(me.Uid));
@@ -454,12 +433,12 @@ static class Program
             Account partner = accounts[active.Host == me.Uid ? active.Guest : active.Host];
             silence = partner.LastPing == DateTime.MinValue ? 0 : (int)(DateTime.UtcNow - partner.LastPing).TotalSeconds;
         }
-        return new { gifts, sl = silence, bonuses, command };
+        return new { gifts, sl = silence, command };
     }
 
     #endregion
 
-    #region Chat, lobby
+    #region Chat
 
     static List<JObject> Room(string room)
     {
@@ -482,30 +461,6 @@ static class Program
             ["time"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), ["text"] = Str(r, "msg"), ["type"] = Str(r, "type") ?? "Msg"
         });
         return ChatSince(room, (int?)r["pos"] ?? 0);
-    }
-
-    /// <summary>
-    /// Quick play: the first player waits, the next one is paired with it in a new game.
-    /// </summary>
-    static object JoinLobby(Account me)
-    {
-        string gameId;
-        if (lobbyMatches.TryGetValue(me.Uid, out gameId))
-        {
-            lobbyMatches.Remove(me.Uid);
-            return new { gameId, sessionId = me.Uid + ":" + gameId };
-        }
-        string other = lobbyQueue.FirstOrDefault(u => u != me.Uid);
-        if (other == null)
-        {
-            if (!lobbyQueue.Contains(me.Uid)) lobbyQueue.Add(me.Uid);
-            return new { gameId = (string)null, sessionId = (string)null };
-        }
-        lobbyQueue.Remove(other);
-        gameId = Guid.NewGuid().ToString("N");
-        games[gameId] = new JObject { ["gameId"] = gameId, ["host"] = other, ["guest"] = me.Uid, ["status"] = "WAITING" };
-        lobbyMatches[other] = gameId;
-        return new { gameId, sessionId = me.Uid + ":" + gameId };
     }
 
     #endregion

@@ -3,5 +3,5 @@ using UnityEngine;
 
 public class UIDrawCall : MonoBehaviour
 {
-	public enum Clipping { None = 0, TextureMask = 1, SoftClip = 3, ConstrainButDontClip = 4 }
+	public enum Clipping { None }
 }

@@ -1,6 +1,5 @@
 // Stand-in for NGUI's UISprite (NGUI 3.x UI toolkit, not available here): a sprite named in an atlas.
 public class UISprite : UIBasicSprite
 {
-	public UIAtlas atlas;
 	public string spriteName;
 }

@@ -17,12 +17,6 @@ public class UITextList : MonoBehaviour
 		UpdateLabel();
 	}
 
-	public void Clear()
-	{
-		mParagraphs.Clear();
-		UpdateLabel();
-	}
-
 	void UpdateLabel()
 	{
 		if (textLabel == null) textLabel = GetComponent<UILabel>();

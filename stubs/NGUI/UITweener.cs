@@ -83,7 +83,6 @@ public abstract class UITweener : IgnoreTimeScale
 			enabled = false;
 			if (current == null)
 			{
-				UITweener before = current;
 				current = this;
 				if (onFinished != null)
 				{
@@ -96,7 +95,7 @@ public abstract class UITweener : IgnoreTimeScale
 						if (del != null && !del.oneShot && !onFinished.Contains(del)) onFinished.Add(del);
 					}
 				}
-				current = before;
+				current = null;
 			}
 		}
 		else Sample(mFactor, false);
@@ -134,7 +133,6 @@ public abstract class UITweener : IgnoreTimeScale
 	}
 
 	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
 
 	public void ResetToBeginning()
 	{

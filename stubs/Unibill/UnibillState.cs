@@ -1,7 +1,5 @@
 // Stand-in for Unibill's UnibillState (Unibill billing package, not available here).
 public enum UnibillState
 {
-	SUCCESS,
-	SUCCESS_WITH_ERRORS,
-	CRITICAL_ERROR
+	SUCCESS
 }

@@ -50,8 +50,6 @@ namespace UnityEngine
 			File.WriteAllBytes(filename, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg=="));
 		}
 
-		public static void OpenURL(string url) { EngineHost.OpenedUrls.Add(url); }
-
 		// Unity 4: one handler, replaced by the next call (null removes it).
 		public static void RegisterLogCallback(LogCallback handler) { logCallback = handler; }
 

@@ -17,7 +17,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 
 		public bool isPlaying { get { return m_Playing && (loop || Time.realtimeSinceStartup < m_End); } }
 

@@ -18,7 +18,5 @@ namespace UnityEngine
 					EngineHost.Sync((MonoBehaviour)this);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return enabledFlag && owner != null && owner.activeInHierarchy; } }
 	}
 }

@@ -6,8 +6,6 @@ namespace UnityEngine
 	{
 		bool m_Enabled = true;
 
-		public bool isTrigger;
-
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }

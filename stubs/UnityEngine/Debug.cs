@@ -9,12 +9,8 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Write(LogType.Log, message, ""); }
-		public static void Log(object message, Object context) { Write(LogType.Log, message, ""); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message, ""); }
-		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message, ""); }
 		public static void LogError(object message) { Write(LogType.Error, message, ""); }
-		public static void LogError(object message, Object context) { Write(LogType.Error, message, ""); }
-		public static void LogException(Exception exception) { LogException(exception, null); }
 
 		public static void LogException(Exception exception, Object context)
 		{

@@ -19,8 +19,6 @@ namespace UnityEngine
 		// What IMGUI drew in the last completed frame: "label: text", "button: caption", "field: text"...
 		public static List<string> Drawn = new List<string>();
 		public static Vector3 MousePosition;
-		// Addresses the game asked Application.OpenURL to open.
-		public static List<string> OpenedUrls = new List<string>();
 
 		internal static readonly List<GameObject> scene = new List<GameObject>();
 		internal static readonly List<GameObject> assets = new List<GameObject>();
@@ -122,7 +120,6 @@ namespace UnityEngine
 			pendingScene = null;
 			inFrame = afterGUI = QuitRequested = false;
 			Drawn = new List<string>();
-			OpenedUrls = new List<string>();
 			MousePosition = Vector3.zero;
 			Time.Reset();
 			Input.Reset();
@@ -240,7 +237,7 @@ namespace UnityEngine
 			if (known.TryGetValue(name, out found))
 				return found;
 			var candidates = new List<MethodInfo>();
-			for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
+			for (var t = type; t != null && !IsEngineCore(t); t = t.BaseType)
 				candidates.AddRange(t.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 					.Where(m => m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= 1));
 			found = candidates.FirstOrDefault(m => m.GetParameters().Length == (hasArg ? 1 : 0))
@@ -267,12 +264,12 @@ namespace UnityEngine
 		{
 			internal MonoBehaviour owner;
 			internal string method;
-			internal float time, repeat;
+			internal float time;
 		}
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
 		{
-			invokes.Add(new Invocation { owner = owner, method = method, time = Time.time + delay, repeat = repeat });
+			invokes.Add(new Invocation { owner = owner, method = method, time = Time.time + delay });
 		}
 
 		static void RunInvokes()
@@ -281,10 +278,7 @@ namespace UnityEngine
 			{
 				if (i.time - Time.Tolerance > Time.time || !invokes.Contains(i))
 					continue;
-				if (i.repeat > 0f)
-					i.time += i.repeat;
-				else
-					invokes.Remove(i);
+				invokes.Remove(i);
 				bool found;
 				Call(i.owner, i.method, null, false, out found);
 				if (!found)

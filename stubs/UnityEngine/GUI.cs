@@ -7,19 +7,13 @@ namespace UnityEngine
 {
 	public static class GUI
 	{
-		static GUISkin currentSkin;
 		internal static List<string> queuedClicks = new List<string>();
 		internal static Queue<string> queuedTexts = new Queue<string>();
 		static List<string> clicks = new List<string>();
 		static List<string> drawn = new List<string>();
 
 		public static Matrix4x4 matrix = Matrix4x4.identity;
-
-		public static GUISkin skin
-		{
-			get { return currentSkin ?? (currentSkin = new GUISkin()); }
-			set { currentSkin = value; }
-		}
+		public static GUISkin skin;
 
 		internal static void Record(string kind, string text) { drawn.Add(kind + ": " + text); }
 
@@ -61,7 +55,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			currentSkin = null;
+			skin = null;
 			matrix = Matrix4x4.identity;
 			queuedClicks = new List<string>();
 			queuedTexts = new Queue<string>();
@@ -81,8 +75,6 @@ namespace UnityEngine
 			GUI.Record("button", text);
 			return GUI.Clicked(text);
 		}
-
-		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return Button(text, options); }
 
 		public static string TextField(string text, params GUILayoutOption[] options) { return GUI.Field(text, false); }
 		public static string TextArea(string text, params GUILayoutOption[] options) { return GUI.Field(text, false); }
@@ -122,13 +114,8 @@ namespace UnityEngine
 
 	public class GUIStyle
 	{
-		public string name = "";
-
-		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { name = other.name; }
-
 		// A style named in the current skin.
-		public static implicit operator GUIStyle(string str) { return new GUIStyle { name = str }; }
+		public static implicit operator GUIStyle(string str) { return new GUIStyle(); }
 	}
 
 	public sealed class GUISkin : ScriptableObject { }

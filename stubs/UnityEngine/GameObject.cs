@@ -39,12 +39,6 @@ namespace UnityEngine
 		public Transform transform { get { return ownTransform; } }
 		public GameObject gameObject { get { return this; } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public NetworkView networkView { get { return GetComponent<NetworkView>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 
 		public bool activeSelf { get { return activeFlag; } }
 
@@ -57,9 +51,6 @@ namespace UnityEngine
 			}
 		}
 
-		// Unity 4's obsolete property.
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-
 		public void SetActive(bool value)
 		{
 			if (activeFlag == value)
@@ -68,16 +59,13 @@ namespace UnityEngine
 			EngineHost.Refresh(this);
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (t != null && GetComponent(t) == null)
-						AddComponent(t);
+				if (GetComponent(req.m_Type0) == null)
+					AddComponent(req.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = this;
 			components.Add(c);
@@ -98,34 +86,14 @@ namespace UnityEngine
 			return AddComponent(type);
 		}
 
-		public Component GetComponent(Type type)
-		{
-			foreach (var c in components)
-				if (type.IsInstanceOfType(c) && !c.destroyed)
-					return c;
-			return null;
-		}
+		public Component GetComponent(Type type) { return Collect(type, false, true).FirstOrDefault(); }
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-		public Component GetComponent(string type)
-		{
-			foreach (var c in components)
-				if (c.GetType().Name == type && !c.destroyed)
-					return c;
-			return null;
-		}
-
-		public Component[] GetComponents(Type type) { return Collect(type, false, true).ToArray(); }
 		public T[] GetComponents<T>() { return Collect(typeof(T), false, true).Cast<T>().ToArray(); }
 
 		public Component GetComponentInChildren(Type type, bool includeInactive = false) { return Collect(type, true, includeInactive).FirstOrDefault(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			return Collect(type, true, includeInactive).ToArray();
-		}
 
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Collect(typeof(T), true, includeInactive).Cast<T>().ToArray(); }
@@ -172,20 +140,6 @@ namespace UnityEngine
 			return EngineHost.scene.FirstOrDefault(go => !go.destroyed && go.name == name && go.activeInHierarchy);
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			return EngineHost.scene.FirstOrDefault(go => !go.destroyed && go.tag == tag && go.activeInHierarchy);
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return EngineHost.scene.Where(go => !go.destroyed && go.tag == tag && go.activeInHierarchy).ToArray();
-		}
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
 		// Calls the method on every MonoBehaviour of this object, enabled or not; inactive objects get nothing.
@@ -199,9 +153,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
 
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{

@@ -21,7 +21,7 @@ namespace UnityEngine
 		Joystick1Button5, Joystick1Button6, Joystick1Button7, Joystick1Button8, Joystick1Button9
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public static class Input
 	{
@@ -33,13 +33,8 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 
 		public static bool GetMouseButton(int button) { return down.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
 
 		public static Vector3 mousePosition { get { return EngineHost.MousePosition; } }
-
-		public static bool anyKey { get { return down.Count > 0; } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
 
 		// The arrow (and WASD) keys give the default axes; nothing turns the mouse wheel.
 		public static float GetAxis(string axisName)

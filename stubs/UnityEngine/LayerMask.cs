@@ -6,14 +6,9 @@ namespace UnityEngine
 	{
 		static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
 
-		public int value;
-
 		public static int NameToLayer(string layerName)
 		{
 			return System.Array.IndexOf(s_Names, layerName);
 		}
-
-		public static implicit operator int(LayerMask mask) { return mask.value; }
-		public static implicit operator LayerMask(int intVal) { LayerMask m; m.value = intVal; return m; }
 	}
 }

@@ -25,7 +25,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
-		readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
 
 		public Shader shader;
 		public Vector2 mainTextureScale = Vector2.one;
@@ -40,11 +39,9 @@ namespace UnityEngine
 			mainTextureScale = source.mainTextureScale;
 			mainTextureOffset = source.mainTextureOffset;
 			foreach (var p in source.m_Textures) m_Textures[p.Key] = p.Value;
-			foreach (var p in source.m_Colors) m_Colors[p.Key] = p.Value;
 		}
 
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
 		public Texture GetTexture(string propertyName)
 		{
@@ -52,12 +49,5 @@ namespace UnityEngine
 			return m_Textures.TryGetValue(propertyName, out t) ? t : null;
 		}
 		public void SetTexture(string propertyName, Texture texture) { m_Textures[propertyName] = texture; }
-
-		public Color GetColor(string propertyName)
-		{
-			Color c;
-			return m_Colors.TryGetValue(propertyName, out c) ? c : Color.white;
-		}
-		public void SetColor(string propertyName, Color color) { m_Colors[propertyName] = color; }
 	}
 }

@@ -8,24 +8,7 @@ namespace UnityEngine
 	{
 		internal bool awoken, onEnableCalled, started;
 
-		public bool useGUILayout = true;
-
-		public static void print(object message) { Debug.Log(message); }
-
-		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, 0f); }
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			EngineHost.AddInvoke(this, methodName, time, repeatRate);
-		}
-
-		public void CancelInvoke() { EngineHost.invokes.RemoveAll(i => i.owner == this); }
-
-		public void CancelInvoke(string methodName) { EngineHost.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-
-		public bool IsInvoking() { return EngineHost.invokes.Exists(i => i.owner == this); }
-
-		public bool IsInvoking(string methodName) { return EngineHost.invokes.Exists(i => i.owner == this && i.method == methodName); }
+		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutine.Start(this, routine, null); }
 
@@ -43,10 +26,6 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(string methodName) { Coroutine.StopWhere(c => c.owner == this && c.methodName == methodName); }
-
-		public void StopCoroutine(IEnumerator routine) { Coroutine.StopWhere(c => c.owner == this && c.routine == routine); }
-
-		public void StopCoroutine(Coroutine routine) { Coroutine.StopWhere(c => c == routine); }
 
 		public void StopAllCoroutines() { Coroutine.StopWhere(c => c.owner == this); }
 	}

@@ -19,7 +19,7 @@ namespace UnityEngine
 
 	public enum NetworkConnectionError { NoError = 0, CreateSocketOrThreadFailure = -2, AlreadyConnectedToAnotherServer = -1, ConnectionFailed = 15 }
 
-	public enum RPCMode { Server, Others, OthersBuffered, All, AllBuffered }
+	public enum RPCMode { Server, Others, All, AllBuffered }
 
 	[AttributeUsage(AttributeTargets.Method)]
 	public sealed class RPC : Attribute
@@ -66,8 +66,6 @@ namespace UnityEngine
 
 		public static bool isServer { get { return peerType == NetworkPeerType.Server; } }
 
-		public static bool isClient { get { return peerType == NetworkPeerType.Client; } }
-
 		public static NetworkPlayer player { get { return new NetworkPlayer(s_PlayerIndex); } }
 
 		/// <summary>The peers connected: the clients on the server, the server on a client.</summary>
@@ -99,9 +97,7 @@ namespace UnityEngine
 		public static void Disconnect()
 		{
 			NetworkPeerType was = peerType;
-			NetworkTransport.Close(true);
-			peerType = NetworkPeerType.Disconnected;
-			s_Clock.Reset();
+			Close(true);
 			if (was == NetworkPeerType.Server || was == NetworkPeerType.Client)
 				EngineHost.BroadcastAll("OnDisconnectedFromServer", NetworkDisconnection.Disconnected, true);
 		}
@@ -109,9 +105,14 @@ namespace UnityEngine
 		/// <summary>A blank engine has no connection (EngineHost.Reset).</summary>
 		internal static void Reset()
 		{
-			NetworkTransport.Close(false);
-			peerType = NetworkPeerType.Disconnected;
+			Close(false);
 			s_PlayerIndex = 0;
+		}
+
+		static void Close(bool bye)
+		{
+			NetworkTransport.Close(bye);
+			peerType = NetworkPeerType.Disconnected;
 			s_Clock.Reset();
 		}
 
@@ -197,9 +198,7 @@ namespace UnityEngine
 						EngineHost.BroadcastAll("OnPlayerDisconnected", new NetworkPlayer(message.player), true);
 					else if (peerType == NetworkPeerType.Client)
 					{
-						NetworkTransport.Close(false);
-						peerType = NetworkPeerType.Disconnected;
-						s_Clock.Reset();
+						Close(false);
 						EngineHost.BroadcastAll("OnDisconnectedFromServer", message.bye ? NetworkDisconnection.Disconnected : NetworkDisconnection.LostConnection, true);
 					}
 					break;

@@ -210,8 +210,6 @@ namespace UnityEngine
 			else if (value is float) { w.Write('f'); w.Write((float)value); }
 			else if (value is bool) { w.Write('b'); w.Write((bool)value); }
 			else if (value is string) { w.Write('s'); w.Write((string)value); }
-			else if (value is long) { w.Write('l'); w.Write((long)value); }
-			else if (value is double) { w.Write('d'); w.Write((double)value); }
 			else if (value is NetworkPlayer) { w.Write('p'); w.Write(((NetworkPlayer)value).index); }
 			else if (value is NetworkViewID) { w.Write('v'); w.Write(((NetworkViewID)value).id); }
 			else if (value is Vector3) { var v = (Vector3)value; w.Write('3'); w.Write(v.x); w.Write(v.y); w.Write(v.z); }
@@ -228,8 +226,6 @@ namespace UnityEngine
 				case 'f': return r.ReadSingle();
 				case 'b': return r.ReadBoolean();
 				case 's': return r.ReadString();
-				case 'l': return r.ReadInt64();
-				case 'd': return r.ReadDouble();
 				case 'p': return new NetworkPlayer(r.ReadInt32());
 				case 'v': return new NetworkViewID { id = r.ReadInt32() };
 				case '3': return new Vector3(r.ReadSingle(), r.ReadSingle(), r.ReadSingle());

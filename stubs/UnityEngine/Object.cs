@@ -14,8 +14,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 
-		public int GetInstanceID() { return instanceId; }
-
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		// Plain copy for assets that are not game objects (materials and the like).
@@ -63,10 +61,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 
 		public static void Destroy(Object obj, float t) { EngineHost.DestroyLater(obj, t); }
-
-		public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { EngineHost.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{

@@ -18,8 +18,6 @@ namespace UnityEngine
 				{
 					best = d;
 					hitInfo.collider = c;
-					hitInfo.distance = d;
-					hitInfo.point = ray.GetPoint(d);
 				}
 			}
 			return hitInfo.collider != null;

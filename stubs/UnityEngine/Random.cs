@@ -1,17 +1,9 @@
-// Stand-in for UnityEngine.Random (Unity engine, not available here). Seeded with 0 unless the
-// seed is set, so runs repeat.
+// Stand-in for UnityEngine.Random (Unity engine, not available here). Seeded with 0, so runs repeat.
 namespace UnityEngine
 {
 	public static class Random
 	{
-		static int s_Seed;
 		static System.Random s_Random = new System.Random(0);
-
-		public static int seed
-		{
-			get { return s_Seed; }
-			set { s_Seed = value; s_Random = new System.Random(value); }
-		}
 
 		// [0, 1], both ends included.
 		public static float value { get { return (float)(s_Random.Next(0x1000001) / (double)0x1000000); } }

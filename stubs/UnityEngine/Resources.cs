@@ -13,8 +13,6 @@ namespace UnityEngine
 
 		public static Object Load(string path) { return Load(path, typeof(GameObject)); }
 
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			// Prefabs are kept per path; a component type asks for that component of the prefab.

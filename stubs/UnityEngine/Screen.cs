@@ -6,7 +6,6 @@ namespace UnityEngine
 	{
 		public int width;
 		public int height;
-		public int refreshRate;
 	}
 
 	public static class Screen
@@ -33,7 +32,7 @@ namespace UnityEngine
 			height = 720;
 			dpi = 96f;
 			fullScreen = false;
-			currentResolution = new Resolution { width = 1920, height = 1080, refreshRate = 60 };
+			currentResolution = new Resolution { width = 1920, height = 1080 };
 			sleepTimeout = SleepTimeout.SystemSetting;
 		}
 	}

@@ -7,7 +7,6 @@ namespace UnityEngine
 		public static int graphicsMemorySize { get { return 0; } }
 		public static int graphicsPixelFillrate { get { return -1; } }
 		public static int graphicsShaderLevel { get { return 0; } }
-		public static string deviceModel { get { return System.Environment.MachineName; } }
 		public static int processorCount { get { return System.Environment.ProcessorCount; } }
 	}
 }

@@ -34,13 +34,10 @@ namespace UnityEngine
 
 	public class RenderTexture : Texture
 	{
-		public int depth;
-
 		public RenderTexture(int width, int height, int depth)
 		{
 			this.width = width;
 			this.height = height;
-			this.depth = depth;
 		}
 
 		public void Release() { }
@@ -48,20 +45,14 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		Texture2D m_Texture;
-		Rect m_Rect;
 		Bounds m_Bounds;
 
-		public Texture2D texture { get { return m_Texture; } }
-		public Rect rect { get { return m_Rect; } }
 		// Local bounds in world units: the rect's pixels over pixelsPerUnit, around the pivot.
 		public Bounds bounds { get { return m_Bounds; } }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
 		{
 			Sprite s = new Sprite();
-			s.m_Texture = texture;
-			s.m_Rect = rect;
 			Vector3 size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
 			s.m_Bounds = new Bounds(new Vector3((0.5f - pivot.x) * size.x, (0.5f - pivot.y) * size.y, 0f), size);
 			return s;

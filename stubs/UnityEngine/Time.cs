@@ -12,7 +12,6 @@ namespace UnityEngine
 		public static int frameCount { get; private set; }
 
 		public static float deltaTime { get { return EngineHost.TimeStep * timeScale; } }
-		public static float unscaledDeltaTime { get { return EngineHost.TimeStep; } }
 
 		// Timers (WaitForSeconds, Invoke, Destroy) forgive the rounding of summed fixed steps.
 		internal const float Tolerance = 0.0001f;

@@ -18,16 +18,11 @@ namespace UnityEngine
 		byte[] m_Bytes = new byte[0];
 		string m_Error;
 
-		public readonly string url;
-
 		public WWW(string url) : this(url, null, null) { }
-
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 
 		// With post data the request is a POST, otherwise a GET.
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
-			this.url = url;
 			var request = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, url);
 			if (postData != null)
 			{
