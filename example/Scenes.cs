@@ -115,6 +115,9 @@ public static partial class Scenes
 		menu.AutoDetectCheckbox.onChange.Add(new EventDelegate(menu.ToggleAutoDetect));
 		menu.ShortcutsCheckbox.onChange.Add(new EventDelegate(menu.ToggleShortcuts));
 		menu.FullscreenCheckbox.onChange.Add(new EventDelegate(menu.ToggoleFullscreen));
+		NguiButton(menu.gameObject, "Quit").onClick.Add(new EventDelegate(menu.QuitGame));
+		NguiButton(menu.gameObject, "QuitToMainMenu").onClick.Add(new EventDelegate(menu.QuitToMainMenu));
+		NguiButton(menu.gameObject, "Restart").onClick.Add(new EventDelegate(menu.RestartGame));
 		var daily = config.Popups.OfType<DailyBonusPopup>().Single();
 		daily.Days = Enumerable.Range(1, 7).Select(day => Under(daily.gameObject, "Day" + day).AddComponent<TextureStates>()).ToList();
 		var giftWait = config.Popups.OfType<GiftNotSentTimerPopup>().Single();

@@ -32,6 +32,7 @@ public static partial class Scenes
 			spawn.Owner = Player.Network1;
 		spawn.smallBuildPanelPrefab = Prefab<SmallBuildPanel>();
 		spawn.smallBuildPanelPrefab.smallBuildButtonPrefab = Prefab<SmallBuildButton>();
+		spawn.smallBuildPanelPrefab.smallBuildButtonPrefab.gameObject.AddComponent<BoxCollider>();
 
 		var graph = new GameObject("GraphInfo").AddComponent<GraphInfo>();
 		graph.Gates = new List<Node> { gate };
@@ -60,6 +61,7 @@ public static partial class Scenes
 		logic.ground = new Sprite();
 		// The interface strip lies below the map, so taps on the map do not hit its buttons.
 		var panel = new GameObject("BottomPanel").AddComponent<BottomPanel>();
+		panel.transform.parent = UnityEngine.Object.FindObjectOfType<UIRoot>().transform;
 		panel.transform.position = new Vector3(0, -1000, 0);
 		var wave = Child<WaveButton>(panel, "WaveButton");
 		wave.countdown = Child<CountDown>(wave, "countdown");
@@ -77,12 +79,32 @@ public static partial class Scenes
 			var ability = Child<AbilityButtonXml>(panel, "Ability" + i);
 			ability.keyName = "Spell" + i;
 			panel.abilityButtons.Add(ability);
+			// The shortcut hint: the bound key, shown while the player wants shortcuts shown.
+			var hint = new GameObject("Shortcut", typeof(ShortCutObject));
+			hint.transform.parent = ability.transform;
+			hint.AddComponent<UILabel>().text = cInput.GetText(ability.keyName);
 		}
 		var speed = Child<ChangeSpeed>(panel, "ChangeSpeed");
 		speed.sprite = speed.gameObject.AddComponent<UISprite>();
 		speed.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(speed.ToggleSpeed));
 		go.GetComponent<GameGUI>().cinematic = Cinematic();
+		go.GetComponent<GameGUI>().smallUpgradeButtonPrefab = UpgradeButton();
 		go.SetActive(true);
+	}
+
+	/// <summary>The floating button over a built building, with the children SmallUpgradeButton looks up by name.</summary>
+	static SmallUpgradeButton UpgradeButton()
+	{
+		var go = EngineHost.CreatePrefab("SmallUpgradeButton");
+		go.AddComponent<BoxCollider>();
+		foreach (var sprite in new[] { "LoadingFill", "Life", "Image", "Border" })
+			Under(go, sprite).AddComponent<UISprite>();
+		Under(go, "Enqued");
+		Under(go, "Price");
+		Under(Under(go, "Level"), "InfoLabel").AddComponent<UILabel>();
+		var button = Wire(go.AddComponent<SmallUpgradeButton>());
+		button.UpgradeLabel.gameObject.AddComponent<UILocalize>();
+		return button;
 	}
 
 	static T Child<T>(Component parent, string name) where T : Component
@@ -128,6 +150,7 @@ public static partial class Scenes
 			button.AddComponent<BoxCollider>();
 		panel.UpgradeButton.AddComponent<UIButton>().onClick.Add(new EventDelegate(panel.Upgrade));
 		panel.SetRallyPointButton.AddComponent<UIButton>().onClick.Add(new EventDelegate(panel.SetRallyPoint));
+		NguiButton(panel.gameObject, "DestroyBuildingButton").onClick.Add(new EventDelegate(panel.DestroyBuilding));
 		foreach (BuildingKind kind in Enum.GetValues(typeof(BuildingKind)))
 		{
 			if (kind == BuildingKind.None)

@@ -109,6 +109,16 @@ public class BuildingPanel : MonoBehaviour
         ClosePanel();
     }
 
+    /// <summary>
+    /// Asks to confirm before the building is destroyed and its slot freed.
+    /// </summary>
+    public void DestroyBuilding()
+    {
+        GuiBase.DestroyConfirmPopup(building);
+
+        ClosePanel();
+    }
+
     public void ClosePanel()
     {
         Destroy(gameObject);

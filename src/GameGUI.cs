@@ -38,6 +38,7 @@ public class GameGUI : MonoBehaviour
 	private IngameMenu ingameMenu;
 	private bool menuPaused;
 	private UILabel pausedLabel;
+	private UILabel resourcesLabel;
 
 	/// <summary>
 	/// The build panels are made by the building spawns, so they are looked up when needed.
@@ -72,6 +73,10 @@ public class GameGUI : MonoBehaviour
 	{
 		logButton.label = GuiWidgets.Child<UILabel>(GuiBase.PanelCenter.transform, "Log");
 		logButton.UpdateVisibility();
+		resourcesLabel = GuiWidgets.Child<UILabel>(GuiBase.PanelCenter.transform, "Resources");
+		WaveButton.SetLife(The.gameLogic.HP, Session.CurrentLevel.InitialHP);
+		// The level's interface follows the screen size as the menus' does.
+		gameObject.AddComponent<ScreenManager>().onScreenSizeChanged = ResizeScreen;
 		if (cinematic == null)
 			cinematic = (Cinematic)FindObjectOfType(typeof(Cinematic));
 		if (BottomPanel.GetInstance() != null)
@@ -80,6 +85,13 @@ public class GameGUI : MonoBehaviour
 			hpListener.setHero();
 		if (energyListener != null)
 			energyListener.setHero();
+	}
+
+	private void ResizeScreen()
+	{
+		if (BottomPanel.GetInstance() != null)
+			BottomPanel.GetInstance().ResizeScreen();
+		The.ui.OnResizeScreen();
 	}
 
 	internal void SetLogText(string text)
@@ -137,8 +149,16 @@ public class GameGUI : MonoBehaviour
 		ingameMenu.StartAnimation();
 	}
 
+	/// <summary>
+	/// Each frame: the spell keys, the player's wood and crystal with their rates, and the end of
+	/// the menu's pause once the menu is closed.
+	/// </summary>
 	private void Update()
 	{
+		if (BottomPanel.GetInstance() != null)
+			BottomPanel.GetInstance().ManualUpdate();
+		if (resourcesLabel != null)
+			resourcesLabel.text = The.Players.Local.GetResourceGenerationString();
 		if (menuPaused && (ingameMenu == null || !ingameMenu.gameObject.activeSelf))
 		{
 			menuPaused = false;

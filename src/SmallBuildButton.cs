@@ -97,7 +97,8 @@ public class SmallBuildButton : MonoBehaviour
         // Needed by StartBounce, which sets this panel's alpha when touch movement is on.
         UIPanel = GetComponent<UIPanel>(); 
 
-       
+        // Taps on the button reach Activate.
+        UIEventListener.Get(gameObject).onClick = Activate;
 
 
         NGUITools.SetActive(Enqued, false);
@@ -167,6 +168,8 @@ public class SmallBuildButton : MonoBehaviour
         this.buildingRole = buildingRole;
 
         buildingKind = The.Players.Local.GetBuildingKind(buildingRole);
+        // Named after what it builds, so the buttons of the ring can be told apart.
+        name = "Build" + buildingKind;
         maxLevel = GameLogic.GetBuildingMaxLevelForMission(buildingKind, The.Players.Local);
 
         // A role with no level for this mission, or one the spot can never take, removes its own

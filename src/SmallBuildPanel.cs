@@ -345,6 +345,8 @@ public class SmallBuildPanel : MonoBehaviour
 
     public void OnDestroyBuilding(BuildingKind buildingKind, Vector3 fromPosition)
     {
+        // The spot is free again, so each button weighs its price against the resources anew.
+        NotifyResourcesGathered();
         SetPanelPositionAndSize();
         ChangeButtonPositions();
 

@@ -163,6 +163,8 @@ public class SmallUpgradeButton : IBuildingStateListener
 	private void Awake() 
 	{
 		buttonState = ButtonState.Building;
+		// Taps on the button reach Activate.
+		UIEventListener.Get(gameObject).onClick = Activate;
 
 		UIprogress = transform.FindChild("LoadingFill").GetComponent<UISprite>();
 		Life = transform.FindChild("Life").GetComponent<UISprite>();
@@ -254,8 +256,26 @@ public class SmallUpgradeButton : IBuildingStateListener
         }
 	}		
 
+	/// <summary>
+	/// Takes the building's level, and the next level's config and cost while one is left.
+	/// </summary>
 	internal void UpdateButtonLevel()
 	{
+		buildingLevel = building.level;
+		maxLevel = building.MaxLevel;
+		nextLevel = buildingLevel + 1;
+		buildingCurrentLevelConfig = building.levelConfig;
+		if (buildingLevel >= maxLevel)
+		{
+			SetMaxStateLevel();
+			return;
+		}
+		buildingLevelConfig = BuildingsSetup.GetBuildingLevelConfig(buildingKind, nextLevel);
+		upgradeCost = buildingLevelConfig.UpgradeIngameCost;
+		if (buttonState == ButtonState.MaxLevel)
+		{
+			UnSetMaxStateLevel();
+		}
 	}
 	
 	private void SetMaxStateLevel()

@@ -4,13 +4,11 @@ using Xunit;
 /// <summary>A player's own buildings in a campaign level (jobs D3, D4, D5): upgrade, destroy, rally point.</summary>
 public class BuildingTests
 {
-	/// <summary>Builds the role on the level's slot with the build buttons (two taps) and waits until it works.</summary>
-	static Building Build(BuildingRole role)
+	/// <summary>Builds the kind on the level's slot with the build buttons (two taps) and waits until it works.</summary>
+	static Building Build(BuildingKind kind)
 	{
-		var button = LevelTests.BuildButton(role);
-		var spawn = button.buildingSpawn;
-		button.Activate(button.gameObject);
-		button.Activate(button.gameObject);
+		var spawn = UnityEngine.Object.FindObjectOfType<BuildingSpawn>();
+		LevelTests.Build(kind);
 		Host.RunUntil(() => spawn.building != null && spawn.building.state == Building.State.Working, 5);
 		return spawn.building;
 	}
@@ -19,7 +17,7 @@ public class BuildingTests
 	public void D3_TheBuildingPanelUpgradesForItsCostAfterTheUpgradeTime()
 	{
 		Host.Play("level06", save => save.BuildingLevel[BuildingKind.AntiGroundSingle] = 2);
-		var tower = Build(BuildingRole.GroundSingle);
+		var tower = Build(BuildingKind.AntiGroundSingle);
 		int crystal = LevelTests.Crystal;
 		int cost = tower.GetIngameUpgradeCost()[ResourceType.Crystal];
 		Host.Run("click " + tower.name);
@@ -39,7 +37,7 @@ public class BuildingTests
 	public void D3_AnUpgradeThePlayerCannotPayShowsItsCostInRedAndIsRefused()
 	{
 		var local = Host.Play("level06", save => save.BuildingLevel[BuildingKind.AntiGroundSingle] = 2);
-		var tower = Build(BuildingRole.GroundSingle);
+		var tower = Build(BuildingKind.AntiGroundSingle);
 		Assert.True(local.Consume(new GameResources(0, LevelTests.Crystal - 10, 0)));
 		Host.Run("click " + tower.name);
 		Assert.Contains("[ff0000]", UnityEngine.Object.FindObjectOfType<BuildingPanel>().UpgradeLabel.text);
@@ -49,13 +47,28 @@ public class BuildingTests
 	}
 
 	[Fact]
+	public void D3_TheFloatingUpgradeButtonUpgradesAndQueuesTheNextLevel()
+	{
+		Host.Play("level06", save => save.BuildingLevel[BuildingKind.AntiGroundSingle] = 3);
+		var tower = Build(BuildingKind.AntiGroundSingle);
+		int crystal = LevelTests.Crystal;
+		int cost = tower.GetIngameUpgradeCost()[ResourceType.Crystal];
+		Host.Run("click AntiGroundSingle");
+		Assert.Equal(crystal - cost, LevelTests.Crystal);
+		Host.RunUntil(() => tower.level == 2, 10);
+		// After a tap the button keeps the next level queued and starts it once it is paid.
+		Host.RunUntil(() => tower.level == 3 && tower.state == Building.State.Working, 10);
+		Assert.Equal("3", GameObject.Find("InfoLabel").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
 	public void D4_DestroyingInThePopupFreesTheSlotAndCountsTheLoss()
 	{
 		Host.Play("level06");
-		var tower = Build(BuildingRole.GroundSingle);
+		var tower = Build(BuildingKind.AntiGroundSingle);
 		int crystal = LevelTests.Crystal;
-		GuiBase.DestroyConfirmPopup(tower);
-		Host.Run("wait 0.5");
+		Host.Run("click " + tower.name, "click DestroyBuildingButton");
+		Assert.Null(UnityEngine.Object.FindObjectOfType<BuildingPanel>());
 		Assert.Equal("1", UnityEngine.Object.FindObjectOfType<DestroyConfirmPopup>().lvlLabel.text);
 		Host.Run("click DestroyButton");
 		var spawn = UnityEngine.Object.FindObjectOfType<BuildingSpawn>();
@@ -64,18 +77,16 @@ public class BuildingTests
 		Assert.Equal(1, The.Players.Local.gameInfo.BuildingsLost);
 		// The campaign's buildings drop nothing (GoldSetup.BuildingDrop is empty).
 		Assert.Equal(crystal, LevelTests.Crystal);
-		// A tap on the free slot opens its ring of build buttons again.
-		var button = spawn.listener.GetSmallBuildButton(BuildingRole.GroundSingle);
-		Assert.False(button.gameObject.activeInHierarchy);
-		Host.Run("click Slot");
-		Assert.True(button.gameObject.activeInHierarchy);
+		// The free slot takes a new building from its ring.
+		LevelTests.Build(BuildingKind.AntiGroundSingle);
+		Assert.NotNull(spawn.building);
 	}
 
 	[Fact]
 	public void D5_TheRallyPointButtonAndATouchMoveTheBarracksUnits()
 	{
 		var local = Host.Play("level06", save => save.BuildingLevel[BuildingKind.Barracks] = 1);
-		var barracks = (Barracks)Build(BuildingRole.Barracks);
+		var barracks = (Barracks)Build(BuildingKind.Barracks);
 		Host.RunUntil(() => barracks.units.Count == 2, 5);
 		// The first wave's monster is taken away, so the squad has nobody to fight.
 		foreach (var enemy in LevelTests.Enemies())

@@ -20,6 +20,8 @@ public class LevelTests
 		Assert.True(The.gameLogic.GameStarted);
 		Assert.Equal(RubySetup.MaxLives - 1, Session.IntegrationService.Get(WealthType.LIVES));
 		Assert.Equal(20, The.gameLogic.HP);
+		Assert.Equal("20/20", WaveButton.instance.lifeLabel.text);
+		Assert.Equal("[wood] 0\n[crystal] 250\n", Resources);
 		Assert.Contains("Set wave to:1/2", Host.Log.ToString());
 		Host.RunUntil(() => Enemies().Any(m => m.MonsterKind == MonsterKind.Ent), 5);
 	}
@@ -71,26 +73,31 @@ public class LevelTests
 		Assert.Equal(crystal + 5, Crystal);
 	}
 
-	internal static SmallBuildButton BuildButton(BuildingRole role)
+	/// <summary>The level's wood and crystal as the interface shows them.</summary>
+	internal static string Resources { get { return GameObject.Find("Resources").GetComponent<UILabel>().text; } }
+
+	/// <summary>A tap on the slot opens its ring; a tap on the kind's button marks it and a second one builds.</summary>
+	internal static void Build(BuildingKind kind)
 	{
-		Host.Run("click Slot");
-		return UnityEngine.Object.FindObjectOfType<BuildingSpawn>().listener.GetSmallBuildButton(role);
+		Host.Run("click Slot", "click Build" + kind, "click Build" + kind);
 	}
 
 	[Fact]
 	public void D2_TwoTapsOnAnAffordableBuildButtonBuildTheRole()
 	{
-		Host.Play("level06");
-		var button = BuildButton(BuildingRole.GroundSingle);
-		button.Activate(button.gameObject);
-		Assert.Null(button.buildingSpawn.building);
-		button.Activate(button.gameObject);
-		var building = button.buildingSpawn.building;
-		Assert.NotNull(building);
-		Assert.Equal(BuildingKind.AntiGroundSingle, building.buildingKind);
-		Assert.Equal(250 - 100, Crystal);
-		Host.Run("wait 1");
-		Assert.Equal(Building.State.Working, building.state);
+		foreach (var kind in new[] { BuildingKind.AntiGroundSingle, BuildingKind.Barracks })
+		{
+			Host.Play("level06", save => save.BuildingLevel[BuildingKind.Barracks] = 1);
+			Host.Run("click Slot", "click Build" + kind);
+			var spawn = UnityEngine.Object.FindObjectOfType<BuildingSpawn>();
+			Assert.Null(spawn.building);
+			Host.Run("click Build" + kind);
+			Assert.Equal(kind, spawn.building.buildingKind);
+			int cost = BuildingsSetup.GetBuildingConfig(kind).ConstructionCost[ResourceType.Crystal];
+			Assert.Equal(250 - cost, Crystal);
+			Assert.Equal("[wood] 0\n[crystal] " + (250 - cost) + "\n", Resources);
+			Host.RunUntil(() => spawn.building.state == Building.State.Working, 5);
+		}
 	}
 
 	[Fact]
@@ -98,14 +105,14 @@ public class LevelTests
 	{
 		var local = Host.Play("level06");
 		Assert.True(local.Consume(new GameResources(0, 200, 0)));
-		var button = BuildButton(BuildingRole.GroundSingle);
-		button.Activate(button.gameObject);
-		Host.Run("wait 1");
-		Assert.Null(button.buildingSpawn.building);
-		Assert.True(button.enqued);
+		Host.Run("click Slot", "click BuildAntiGroundSingle", "wait 1");
+		var spawn = UnityEngine.Object.FindObjectOfType<BuildingSpawn>();
+		Assert.Null(spawn.building);
+		Assert.Equal(50, Crystal);
+		Assert.True(spawn.listener.GetSmallBuildButton(BuildingRole.GroundSingle).enqued);
 		local.DropResourcesToPlayer(new GameResources(0, 60, 0));
 		Host.Run("wait 1");
-		Assert.NotNull(button.buildingSpawn.building);
+		Assert.NotNull(spawn.building);
 		Assert.Equal(10, Crystal);
 	}
 
@@ -113,7 +120,8 @@ public class LevelTests
 	public void D6_SpawnHeroFiresOnAMapTouchAndIsRefusedDuringItsCooldown()
 	{
 		var local = Host.Play("level06");
-		Host.Run("click SpawnHero");
+		// The spell's key (Spell1: Alpha1) does what its button does.
+		Host.Run("key Alpha1");
 		Assert.Equal(UIStatus.WaitForSpellTarget, The.ui.uiStatus);
 		EngineHost.MousePosition = The.camera.WorldToScreenPoint(new Vector3(-4, 0, 0));
 		Host.Run("key Mouse0");
@@ -168,6 +176,25 @@ public class LevelTests
 		Assert.Equal(time, Time.time);
 		Host.Run("key P");
 		Assert.Equal(1, Time.timeScale);
+	}
+
+	[Fact]
+	public void D10_TheMenuRestartsTheLevelOrQuitsToTheMainMenu()
+	{
+		Host.Play("level06");
+		Host.Run("click ConfigButton", "click Restart");
+		Assert.Equal(FinishState.Lose, The.gameLogic.finishState);
+		Host.Run("click Restart", "click playButton", "wait 3");
+		Assert.Equal("level06", Application.loadedLevelName);
+		Assert.False(The.gameLogic.GameEnded);
+		// Quit gives the level up as lost; Quit to main menu leaves it unfinished.
+		foreach (var quit in new[] { "Quit", "QuitToMainMenu" })
+		{
+			Host.Play("level06");
+			Host.Run("click ConfigButton", "click " + quit, "click Yes", "wait 1");
+			Assert.Equal("MainMenu", Application.loadedLevelName);
+			Assert.Equal(quit == "Quit", Host.Log.ToString().Contains("FinishLevel"));
+		}
 	}
 
 	[Fact]

@@ -102,8 +102,13 @@ public class SettingsTests : IDisposable
 
 		Level();
 		Assert.True(GuiBase.ShowShortcuts);
+		// The spell buttons' hints show the bound keys while shortcuts are on.
+		var hint = GameObject.Find("SpawnHero").transform.FindChild("Shortcut").gameObject;
+		Assert.True(hint.activeInHierarchy);
+		Assert.Equal("Q", hint.GetComponent<UILabel>().text);
 		Host.Run("click ConfigButton", "click ShortcutsCheckbox", "click Close");
 		Assert.False(GuiBase.ShowShortcuts);
+		Assert.False(hint.activeInHierarchy);
 		World.Menu(false);
 		Assert.False(GuiBase.ShowShortcuts);
 	}
@@ -150,5 +155,15 @@ public class SettingsTests : IDisposable
 		Assert.False(Utils.IsFullscreen());
 		Assert.Equal(1280, Screen.width);
 		Assert.Equal(1f, GuiBase.resizeKoef);
+
+		// In a level, the bottom panel's button does the same.
+		Level();
+		Host.Run("click MaximizeMinimizeButton");
+		Assert.Equal(1.5f, GuiBase.resizeKoef);
+		Assert.Equal(1.5f, GuiBase.PanelCenter.transform.localScale.x);
+		Assert.Equal("minimize", GameObject.Find("BackgroundMinMax").GetComponent<UISprite>().spriteName);
+		Host.Run("click MaximizeMinimizeButton");
+		Assert.Equal(1f, GuiBase.PanelCenter.transform.localScale.x);
+		Assert.Equal("maximize", GameObject.Find("BackgroundMinMax").GetComponent<UISprite>().spriteName);
 	}
 }
