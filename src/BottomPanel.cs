@@ -71,9 +71,6 @@ public class BottomPanel : MonoBehaviour, ISpellContainerListener
 	{
 		this.transform.localPosition = new Vector3(0, 0, 30);
 		ClearGoal();
-		var possibleSpells = TiersSetup.Spells[The.Players.Local.Race];
-		var additionalSpells = TiersSetup.AdditionalSpellsLeft[The.Players.Local.Race];
-		var possibleUnits = TiersSetup.Monsters[The.Players.Local.Race];
 		// Also refreshes every ability button once so they reflect the tiers researched before the
 		// match UI came up.
 		NotifyResearchedTier();

@@ -30,7 +30,7 @@ public class IntegrationService : MonoBehaviour
 
     private string token;
     private FriendInfo myInfo;
-    private FriendInfo opponentInfo;
+    internal FriendInfo opponentInfo;
     private List<FriendInfo> friends;
     private readonly Dictionary<WealthType, int> wealth = new Dictionary<WealthType, int>();
     private readonly Dictionary<WealthType, DateTime> nextIncome = new Dictionary<WealthType, DateTime>();
@@ -40,7 +40,7 @@ public class IntegrationService : MonoBehaviour
     private bool reporting;
     private bool pinging;
     private bool savingOnline;
-    private Action pendingSave;
+    private readonly Queue<Action> pendingSaves = new Queue<Action>();
     internal DuelCommand LastDuelCommand;
 
     /// <summary>
@@ -113,6 +113,10 @@ public class IntegrationService : MonoBehaviour
         {
             paymentService = gameObject.AddComponent<UnibillPurchaseService>();
             paymentService.Init(DefaultPurchaseCallback.PurchaseMade, mainMenu, GlobalSetup.DeviceID);
+        }
+        else if (friends != null)
+        {
+            mainMenu.OnFriendsReceived();
         }
     }
 
@@ -379,7 +383,8 @@ public class IntegrationService : MonoBehaviour
     }
 
     /// <summary>
-    /// Changes a balance here only (the server knows of it already or keeps no count of it).
+    /// Changes a balance here only (the server knows of it already or keeps no count of it); lives
+    /// given back by the timer are queued for the server too, as it keeps no life timer.
     /// </summary>
     public void AddLocally(WealthType type, int amount, TransactionType txType, DateTime updateTime)
     {
@@ -387,6 +392,7 @@ public class IntegrationService : MonoBehaviour
         if (type == WealthType.LIVES && txType == TransactionType.LifeIncomeByTimer)
         {
             newValue = Mathf.Min(newValue, Mathf.Max(RubySetup.MaxLives, Get(type)));
+            saveTransactions.transactionQueue.Add(new Transaction(type, newValue - Get(type), txType, updateTime));
         }
         wealth[type] = newValue;
         StoreWealth();
@@ -581,14 +587,14 @@ public class IntegrationService : MonoBehaviour
         }
         if (savingOnline)
         {
-            pendingSave = () => SaveProgressOnline(data, description, hash, overwrite);
+            pendingSaves.Enqueue(() => SaveProgressOnline(data, description, hash, overwrite));
             return;
         }
         StartCoroutine(SaveProgressCoroutine(data, description, hash, overwrite));
     }
 
     /// <summary>
-    /// One upload at a time (each follows the one before); the newest save waiting goes next.
+    /// One upload at a time (each follows the one before); the saves waiting go next, in order.
     /// </summary>
     private IEnumerator SaveProgressCoroutine(string data, string description, string hash, bool overwrite)
     {
@@ -614,17 +620,15 @@ public class IntegrationService : MonoBehaviour
             EnqueOnlineSave = true;
             if (error.Contains("conflict"))
             {
-                pendingSave = null;
+                pendingSaves.Clear();
                 StartCoroutine(DownloadSave(true));
                 if (ActiveCallback != null) ActiveCallback.OnLoadFromBackup();
             }
         }));
         savingOnline = false;
-        if (pendingSave != null)
+        if (pendingSaves.Count > 0)
         {
-            Action next = pendingSave;
-            pendingSave = null;
-            next();
+            pendingSaves.Dequeue()();
         }
     }
 
@@ -797,7 +801,8 @@ public class IntegrationService : MonoBehaviour
             if (p.command != null && !string.IsNullOrEmpty(p.command.gameId))
             {
                 LastDuelCommand = p.command;
-                opponentInfo = GetFriends().Find(f => f.uid == p.command.friendUid);
+                // A challenger not in the friends list yet keeps what its invite told (Multiplayer).
+                opponentInfo = GetFriends().Find(f => f.uid == p.command.friendUid) ?? (opponentInfo != null && opponentInfo.uid == p.command.friendUid ? opponentInfo : null);
                 p.command.DoCommand();
             }
             if (onAnswer != null) onAnswer(p);
@@ -920,6 +925,8 @@ public class IntegrationService : MonoBehaviour
     private List<ChatMsg> ReadChat(string room, WWWRequest request)
     {
         var messages = WWWRequestEncoder.DecodeResponseArray<ChatMsg>(request);
+        // A send and a poll may bring the same messages: those read already are dropped.
+        messages.RemoveAll(message => message.id <= GetValue(chatPositions, room));
         foreach (var message in messages)
         {
             if (message.id > GetValue(chatPositions, room)) chatPositions[room] = message.id;

@@ -68,6 +68,10 @@ public class MainMenu : Script, IntegrationCallback
         // This must run before the switch adds buttons. Otherwise the previous screen's buttons
         // would stay in the list and be counted in the new layout and entrance tweens.
         DeleteButtons();
+        if (buttonPanel != null)
+        {
+            buttonPanel.SyncLoginButtons();
+        }
 
         switch (newState)
         {
@@ -76,10 +80,6 @@ public class MainMenu : Script, IntegrationCallback
                 if (Session.IntegrationServiceExists())
                 {
                     Session.IntegrationService.paymentService.OnEnteredMenu();
-                }
-                if (buttonPanel != null)
-                {
-                    buttonPanel.SyncLoginButtons();
                 }
 
                 // Entering Main drops the current session player. Singleplayer reloads it from the
@@ -667,6 +667,16 @@ public class MainMenu : Script, IntegrationCallback
             }
         }
         Session.PrintErrors();
+        // The waiting messages (a duel denied or failed, a failed login) show one at a time.
+        if (Session.MessageBoxes.Count > 0)
+        {
+            Menu.Begin(Session.MessageBoxes[0], 2, 400, 0, () => Session.MessageBoxes.RemoveAt(0));
+            if (Button("OK"))
+            {
+                Session.MessageBoxes.RemoveAt(0);
+            }
+            Menu.End();
+        }
         OnGuiMenu();
         GUILayout.EndVertical();
     }
@@ -1108,6 +1118,11 @@ public class MainMenu : Script, IntegrationCallback
             {
                 Session.IntegrationService.PaymentService.SyncFriends(Localization.Get("TestVKFriends"));
             }
+        }
+        else if (state == MainMenuState.Profile)
+        {
+            // A sign-in after Logout changes which account buttons the profile offers.
+            SetState(state);
         }
     }
 

@@ -114,7 +114,12 @@ public class Multiplayer : MonoBehaviour
         }
         else if (!command.isHost && command.duelStatus == DuelStatus.Invited)
         {
-            Session.IntegrationService.Send(new DuelGetInvite(), request => invite = WWWRequestEncoder.DecodeResponse<DuelInvite>(request));
+            Session.IntegrationService.Send(new DuelGetInvite(), request =>
+            {
+                invite = WWWRequestEncoder.DecodeResponse<DuelInvite>(request);
+                if (invite != null && Session.IntegrationService.opponentInfo == null)
+                    Session.IntegrationService.opponentInfo = new FriendInfo { uid = invite.uid, name = invite.nick, photo = invite.photo };
+            });
         }
         else if (!command.isHost && command.duelStatus == DuelStatus.Started && Network.peerType == NetworkPeerType.Disconnected)
         {

@@ -132,10 +132,12 @@ public class UnibillPurchaseService : StandalonePaymentService
         return GlobalSetup.DeviceID;
     }
     
+    private Coroutine serverIncome;
+
     public override void OnAuthorized()
     {
         Session.IntegrationService.Ready = true;
-        StartCoroutine(AcceptServerIncome());
+        if (serverIncome == null) serverIncome = StartCoroutine(AcceptServerIncome());
     }
 
     private IEnumerator AcceptServerIncome()

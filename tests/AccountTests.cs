@@ -99,14 +99,17 @@ public class AccountTests
 			Accounts.Start();
 			Accounts.Register("ann@example.com", "pass", "pass");
 			string uid = Session.IntegrationService.GetClientUid();
+			Assert.True(Host.Shown("LogoutButton"));
 
-			Host.Run("click Logout");
+			// Once the device has signed in again, the profile offers to register or log in.
+			Host.Run("click Logout", "wait 1");
 			Accounts.ClosePopups();
 			Assert.False(Session.IntegrationService.HasCredintials());
 			Assert.NotEqual(uid, Session.IntegrationService.GetClientUid());
 			Assert.False(Host.Shown("Logout"));
+			Assert.True(Host.Shown("Register") && Host.Shown("LoginButton"));
 
-			Host.Run("click SwitchAccount", "type ann@example.com", "type wrong", "click Login");
+			Host.Run("click Login", "type ann@example.com", "type wrong", "click Login");
 			Assert.True(Accounts.Drawn("label: Login or password is incorrect"));
 			Host.Run("click Back");
 			Assert.True(Host.Shown("Singleplayer"));

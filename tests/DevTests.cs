@@ -30,10 +30,13 @@ public class DevTests
 	[Fact]
 	public void K2_TheSavesTestUploadsTenChangedSavesAndLogsLogTheDevice()
 	{
-		using (new Server())
+		using (var server = new Server())
 		{
 			Host.Start();
-			Host.Run("wait 3", "click Singleplayer", "wait 1", "click Close", DeveloperKeys, "click Options", "click Tests", "click Saves", "wait 3");
+			Host.Run("wait 3", "click Singleplayer", "wait 1", "click Close", DeveloperKeys, "click Options", "click Tests");
+			int saves = server.Served("save");
+			Host.Run("click Saves", "wait 3");
+			Assert.Equal(saves + 10, server.Served("save"));
 			string log = Host.Log.ToString();
 			for (int i = 0; i < 10; i++)
 				Assert.Contains("Save " + i + "\n", log);

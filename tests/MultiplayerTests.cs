@@ -55,6 +55,17 @@ public class MultiplayerTests
 	}
 
 	[Fact]
+	public void H1_ASkirmishAsNatureStartsTheMatchsInterface()
+	{
+		Host.Start();
+		Host.Run("click Skirmish", "click PlayerRace", "click ComputerRace", "click Small", "wait 4");
+		Assert.Equal(Race.Nature, The.Players.Local.Race);
+		Assert.Equal(Race.Human, The.Players.Computer.Race);
+		Assert.True(Host.Shown("ChangeSpeed"));
+		Assert.DoesNotContain("KeyNotFoundException", Host.Log.ToString());
+	}
+
+	[Fact]
 	public void H4_TheVersusScreenShowsBothSidesThenLoadsTheMap()
 	{
 		StartSkirmish();
@@ -126,8 +137,10 @@ public class MultiplayerTests
 			Host.Run("click Deny", "wait 1");
 			Assert.DoesNotContain("button: Accept", EngineHost.Drawn);
 			Accounts.Start(device: "duel-challenger");
-			Until(() => Session.MessageBoxes.Contains("DuelDenied"), 30);
+			Until(() => EngineHost.Drawn.Contains("label: DuelDenied"), 30);
 			Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
+			Host.Run("click OK");
+			Assert.Empty(Session.MessageBoxes);
 		}
 	}
 
@@ -278,6 +291,26 @@ public class MultiplayerTests
 				Assert.Equal("Defeat", Label("Header"));
 				friend.Until("label: Victory", 10);
 				Assert.Equal(1175, Rating());
+			}
+		}
+	}
+
+	[Fact]
+	public void H4_TheFriendsVersusCardNamesAChallengerNotYetInItsFriendsList()
+	{
+		using (new Server())
+		{
+			Accounts.Start(device: "h4-friend");
+			using (var challenger = new Peer())
+			{
+				challenger.Until("Authorized as", 30);
+				challenger.Type("click Close");
+				challenger.Type("click Duel Player 1");
+				Until(() => EngineHost.Drawn.Contains("button: Accept"), 60);
+				Host.Run("click Accept");
+				Until(() => Application.loadedLevelName == "LoadingVersus", 600);
+				var card = UnityEngine.Object.FindObjectOfType<VersusScreen>().RightPlayer.transform.FindChild("Name");
+				Assert.Equal("Player 2", card.GetComponent<UILabel>().text);
 			}
 		}
 	}

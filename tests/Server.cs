@@ -13,6 +13,7 @@ sealed class Server : IDisposable
 {
 	readonly Process process;
 	readonly string previous = IntegrationService.ServerAddress;
+	readonly System.Collections.Generic.List<string> served = new System.Collections.Generic.List<string>();
 
 	public static int FreePort()
 	{
@@ -30,13 +31,23 @@ sealed class Server : IDisposable
 		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "GameServer.dll"));
 		start.ArgumentList.Add(port.ToString());
 		process = Process.Start(start);
-		// Its first line says it listens; the later ones (one a request) are read and dropped.
+		// Its first line says it listens; the later ones (one a request: status and url) are kept.
 		var listening = new ManualResetEventSlim();
-		process.OutputDataReceived += (sender, line) => listening.Set();
+		process.OutputDataReceived += (sender, line) => {
+			listening.Set();
+			lock (served) served.Add(line.Data);
+		};
 		process.BeginOutputReadLine();
 		if (!listening.Wait(TimeSpan.FromSeconds(30)))
 			throw new TimeoutException("the server stand-in did not start");
 		IntegrationService.ServerAddress = "http://127.0.0.1:" + port + "/";
+	}
+
+	/// <summary>The requests to the url answered so far (their lines read a moment later).</summary>
+	public int Served(string url)
+	{
+		Thread.Sleep(200);
+		lock (served) return served.FindAll(line => line == "200 " + url).Count;
 	}
 
 	public void Dispose()

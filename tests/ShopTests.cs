@@ -253,6 +253,20 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void F7_OneWealthSyncRunsWhateverTheNumberOfSignIns()
+	{
+		using (var server = new Server())
+		{
+			Start();
+			Accounts.Register("f7@example.com", "pass", "pass");
+			Host.Run("click Logout", "wait 1");
+			int polls = server.Served("wealth/get");
+			Host.Run("wait 21");
+			Assert.Equal(polls + 1, server.Served("wealth/get"));
+		}
+	}
+
+	[Fact]
 	public void ABoughtUltimateRubyDoublesTheRubiesOfACompletedPurchase()
 	{
 		using (new Server())

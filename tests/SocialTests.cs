@@ -41,6 +41,24 @@ public class SocialTests
 	}
 
 	[Fact]
+	public void G1_BackFromTheWorldMapTheMenuStillShowsTheFriendsAndTheChat()
+	{
+		using (new Server())
+		{
+			Accounts.Start(device: "a");
+			Accounts.Start(device: "b");
+			Host.Run("click Singleplayer");
+			Session.sessionPlayer.CompleteLevel(World.Level("level01"));
+			Session.SoftSave();
+			Accounts.Start(true, "b");
+			Host.Run("click Singleplayer", "wait 1");
+			Assert.Equal("UpgradeScreen", Application.loadedLevelName);
+			Host.Run("click CloseScreen", "wait 1");
+			Assert.True(Host.Shown("u1") && Host.Shown("JoinChat"));
+		}
+	}
+
+	[Fact]
 	public void G2_AFriendsProfileShowsNameProgressAndLives()
 	{
 		using (new Server())
@@ -52,6 +70,22 @@ public class SocialTests
 			Assert.Equal("Player 1", profile.FriendNameLabel.text);
 			Assert.Equal("Player 1\n\nu1\nHumanCampaign=>1\n5\n\nPlayer 1\n1200\n", profile.StatsLabel.text);
 			Assert.True(Host.Shown("SendGiftButton"));
+		}
+	}
+
+	[Fact]
+	public void G2_LivesBackByTheTimerReachTheFriendsProfile()
+	{
+		using (new Server())
+		{
+			Accounts.Start(device: "a");
+			Session.IntegrationService.Consume(WealthType.LIVES, RubySetup.MaxLives, TransactionType.SpendLife);
+			// Closed for two life delays: two lives are back at the next start.
+			PlayerPrefs.SetString("last_heart_increase", System.DateTime.UtcNow.AddSeconds(-2 * RubySetup.LifeIncomeDelay - 60).Ticks.ToString());
+			Accounts.Start(true, "a");
+			Accounts.Start(device: "b");
+			Host.Run("click u1", "wait 1");
+			Assert.Equal("Player 1\n\nu1\n2\n\nPlayer 1\n1200\n", World.Open<FriendProfilePopup>().StatsLabel.text);
 		}
 	}
 
@@ -156,6 +190,21 @@ public class SocialTests
 			Assert.Equal(3, lines.Length);
 			Assert.Equal("PlayerJoined", lines[0]);
 			Assert.EndsWith("[-] hello all", lines[1]);
+		}
+	}
+
+	[Fact]
+	public void G7_AMessageSentWhileThePollIsOnItsWayShowsOnce()
+	{
+		using (new Server())
+		{
+			Accounts.Start(device: "a");
+			var read = new List<ChatMsg>();
+			Session.IntegrationService.SendChat("hello", MsgType.Msg, read.AddRange, "English");
+			System.Threading.Thread.Sleep(200);
+			Session.IntegrationService.GetChat(read.AddRange);
+			Host.Run("wait 0.5");
+			Assert.Single(read);
 		}
 	}
 
