@@ -153,6 +153,8 @@ public static partial class Scenes
 			var script = (Spell)Wire((MonoBehaviour)spell.AddComponent(GameType(spellClasses.TryGetValue(kind, out type) ? type : "AttackSpell")));
 			// The player's own spells are cast by no unit.
 			script.AllowWithoutCaster = kind >= SpellKind.SpawnHero || kind == SpellKind.CallTheBomb;
+			if (kind == SpellKind.VolcanoEruption)
+				((MassAttackSpell)script).MassAttackPrefab = Volcano();
 			var prefab = spell.AddComponent<SpellPrefabConfig>();
 			prefab.SpellKind = kind;
 			content.Spells.Add(prefab);
@@ -163,8 +165,19 @@ public static partial class Scenes
 	{
 		{ SpellKind.SpawnHero, "SpawnHeroSpell" }, { SpellKind.TeleportHero, "TeleportHeroSpell" }, { SpellKind.Reinforce, "ReinforceSpell" },
 		{ SpellKind.SteamShot, "SteamShot" }, { SpellKind.SteamReload, "ReloadSpell" }, { SpellKind.Barracks, "BarracksSpawn" },
-		{ SpellKind.BuildUnit, "UnitBuildNormalSpell" }, { SpellKind.CustomSpell, "CustomSpell" },
+		{ SpellKind.BuildUnit, "UnitBuildNormalSpell" }, { SpellKind.CustomSpell, "CustomSpell" }, { SpellKind.DruidHeal, "HealSpell" },
+		{ SpellKind.VolcanoEruption, "MassAttackSpell" }, { SpellKind.CallTheBomb, "CallTheBombSpell" },
 	};
+
+	/// <summary>The volcano that the VolcanoEruption spell puts on the map: its burning, sound and particles.</summary>
+	static VolcanoEruptionScript Volcano()
+	{
+		var volcano = EngineHost.CreatePrefab("VolcanoEruptionScript").AddComponent<VolcanoEruptionScript>();
+		volcano.effectPrefab = EngineHost.CreatePrefab("Burning").AddComponent<DamageOverTimeNonStack>();
+		volcano.AttackSound = volcano.gameObject.AddComponent<SoundPool>();
+		volcano.particlesToStop = volcano.gameObject.AddComponent<ParticleSystem>();
+		return volcano;
+	}
 
 	static Type GameType(string name)
 	{

@@ -12,7 +12,8 @@ public static class ExpSetup
 	public static lfloat ExpForLevel = new lfloat(0, 75, 25);
 
 	/// <summary>
-	/// Experience for killing a monster, by the monster's level; every kind has an entry.
+	/// Experience for killing a monster, the same at every monster level, as early missions' monsters
+	/// have negative levels; every kind has an entry.
 	/// </summary>
 	public static Dictionary<MonsterKind, lfloat> RewardForKillMonster = new Dictionary<MonsterKind, lfloat>();
 
@@ -39,12 +40,12 @@ public static class ExpSetup
 	{
 		foreach (MonsterKind kind in Enum.GetValues(typeof(MonsterKind)))
 		{
-			RewardForKillMonster[kind] = new lfloat(2, 1);
+			RewardForKillMonster[kind] = new lfloat(2, 0);
 		}
 		// Bosses and heroes are worth more.
 		foreach (MonsterKind kind in new[] { MonsterKind.HammerBoss, MonsterKind.SawMachineBoss, MonsterKind.SteamoCopterBoss, MonsterKind.CannonBoss, MonsterKind.SteamTankBoss, MonsterKind.ElfArcherBoss, MonsterKind.ScorpionBoss, MonsterKind.MastadontBoss, MonsterKind.EagleBoss, MonsterKind.EntBoss, MonsterKind.Dragon, MonsterKind.SteamHeroEnemy, MonsterKind.AlienHeroEnemy })
 		{
-			RewardForKillMonster[kind] = new lfloat(20, 5);
+			RewardForKillMonster[kind] = new lfloat(20, 0);
 		}
 	}
 }

@@ -351,6 +351,22 @@ public static class GoldSetup
 			},
 			{ MonsterKind.SteamHeroEnemy, new DropConfig()
 			},
+			{ MonsterKind.AlienHero, new DropConfig()
+			},
+			{ MonsterKind.AlienWithGun, new DropConfig()
+			},
+			{ MonsterKind.WalkingMine, new DropConfig()
+			},
+			{ MonsterKind.DeathBall, new DropConfig()
+			},
+			{ MonsterKind.Disenergizer, new DropConfig()
+			},
+			{ MonsterKind.MindController, new DropConfig()
+			},
+			{ MonsterKind.Interceptor, new DropConfig()
+			},
+			{ MonsterKind.Ufo, new DropConfig()
+			},
 			{ MonsterKind.SteamoCopterBoss, new DropConfig()
 			},{ MonsterKind.HammerBoss, new DropConfig()
 			}

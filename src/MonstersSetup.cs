@@ -649,6 +649,40 @@ public static class MonstersSetup
 				}
 			},
 
+			new MonsterConfig()
+			{
+				MonsterKind = MonsterKind.SteamHeroEnemy,
+				InitialPollSize = 1,
+				MaxLevel = 85,
+				BuildCooldown = 5,
+				Reqs = new Requirements(),
+				UnitConfig = new UnitConfig()
+				{
+					RotationSpeed = 10f,
+					Speed = 3,
+					VisionRange = 14,
+					Race = Race.Human,
+					Mass = 300,
+					MaxHP = 1000,
+					AutoHealSpeed = 30,
+					AutoHealDelay = 2, //sec
+					Category = UnitCategory.Ground | UnitCategory.Biological | UnitCategory.Armored | UnitCategory.Hero,
+					Armor = 20,
+					PunchResistance = 99999,
+					HalfWidth = 0.25f,
+					AggroRangeFront = 15,
+					AggroRangeBack = 15
+				},
+				SpellConfig = new List<SpellConfig>()
+				{
+					new SpellsSetup.DefaultRangedAttack()
+					{
+						AttackDamage = 40,
+						AttackRange = 6
+					}
+				}
+			},
+
 			// nature
 			new MonsterConfig()
 			{
@@ -2752,6 +2786,264 @@ public static class MonstersSetup
 							UnitCategory.Ground
 						}
 					},
+				}
+			},
+			// aliens: the plain values of SteamHero, RevoGirl and SteamoCopter
+			new MonsterConfig()
+			{
+				MonsterKind = MonsterKind.AlienHero,
+				InitialPollSize = 1,
+				MaxLevel = 85,
+				BuildCooldown = 5,
+				Reqs = new Requirements(),
+				UnitConfig = new UnitConfig()
+				{
+					RotationSpeed = 10f,
+					Speed = 3,
+					VisionRange = 14,
+					Race = Race.Aliens,
+					Mass = 300,
+					MaxHP = 1000,
+					AutoHealSpeed = 30,
+					AutoHealDelay = 2, //sec
+					Category = UnitCategory.Ground | UnitCategory.Biological | UnitCategory.Armored | UnitCategory.Hero,
+					Armor = 20,
+					PunchResistance = 99999,
+					HalfWidth = 0.25f,
+					AggroRangeFront = 15,
+					AggroRangeBack = 15
+				},
+				SpellConfig = new List<SpellConfig>()
+				{
+					new SpellsSetup.DefaultRangedAttack()
+					{
+						AttackDamage = 40,
+						AttackRange = 6
+					}
+				}
+			},
+			new MonsterConfig()
+			{
+				MonsterKind = MonsterKind.AlienWithGun,
+				BuildCooldown = 5,
+				BuyCost = new GameResources( 60, 0, 0, 0 ),
+				ResearchCost = new GameResources( 60, 0, 0, 0 ),
+				InitialPollSize = 8,
+				Reqs = new Requirements(),
+				UnitConfig = new UnitConfig()
+				{
+					MaxHP = 250,
+					Speed = 2,
+					Race = Race.Aliens,
+					Category = UnitCategory.Ground | UnitCategory.Biological,
+					HalfWidth = 0.175f,
+					HealthBarOffset = new Vector3(0, 2.1f, 0),
+					AggroTime = 0.5f,
+					AggroMemory = 4,
+					AggroRangeFront = 10,
+					AggroRangeBack = 7,
+					VisionRange = 10
+				},
+				SpellConfig = new List<SpellConfig>()
+				{
+					new SpellsSetup.DefaultRangedAttack()
+					{
+						AttackDamage = 70,
+						AttackRange = 7,
+						CooldownDelay = 1.8f
+					}
+				}
+			},
+			new MonsterConfig()
+			{
+				MonsterKind = MonsterKind.WalkingMine,
+				BuildCooldown = 5,
+				BuyCost = new GameResources( 60, 0, 0, 0 ),
+				ResearchCost = new GameResources( 60, 0, 0, 0 ),
+				InitialPollSize = 8,
+				Reqs = new Requirements(),
+				UnitConfig = new UnitConfig()
+				{
+					MaxHP = 250,
+					Speed = 2,
+					Race = Race.Aliens,
+					Category = UnitCategory.Ground | UnitCategory.Biological,
+					HalfWidth = 0.175f,
+					HealthBarOffset = new Vector3(0, 2.1f, 0),
+					AggroTime = 0.5f,
+					AggroMemory = 4,
+					AggroRangeFront = 10,
+					AggroRangeBack = 7,
+					VisionRange = 10
+				},
+				SpellConfig = new List<SpellConfig>()
+				{
+					new SpellsSetup.DefaultRangedAttack()
+					{
+						AttackDamage = 70,
+						AttackRange = 7,
+						CooldownDelay = 1.8f
+					}
+				}
+			},
+			new MonsterConfig()
+			{
+				MonsterKind = MonsterKind.DeathBall,
+				BuildCooldown = 5,
+				BuyCost = new GameResources( 60, 0, 0, 0 ),
+				ResearchCost = new GameResources( 60, 0, 0, 0 ),
+				InitialPollSize = 8,
+				Reqs = new Requirements(),
+				UnitConfig = new UnitConfig()
+				{
+					MaxHP = 250,
+					Speed = 2,
+					Race = Race.Aliens,
+					Category = UnitCategory.Ground | UnitCategory.Biological,
+					HalfWidth = 0.175f,
+					HealthBarOffset = new Vector3(0, 2.1f, 0),
+					AggroTime = 0.5f,
+					AggroMemory = 4,
+					AggroRangeFront = 10,
+					AggroRangeBack = 7,
+					VisionRange = 10
+				},
+				SpellConfig = new List<SpellConfig>()
+				{
+					new SpellsSetup.DefaultRangedAttack()
+					{
+						AttackDamage = 70,
+						AttackRange = 7,
+						CooldownDelay = 1.8f
+					}
+				}
+			},
+			new MonsterConfig()
+			{
+				MonsterKind = MonsterKind.Disenergizer,
+				BuildCooldown = 5,
+				BuyCost = new GameResources( 60, 0, 0, 0 ),
+				ResearchCost = new GameResources( 60, 0, 0, 0 ),
+				InitialPollSize = 8,
+				Reqs = new Requirements(),
+				UnitConfig = new UnitConfig()
+				{
+					MaxHP = 250,
+					Speed = 2,
+					Race = Race.Aliens,
+					Category = UnitCategory.Ground | UnitCategory.Biological,
+					HalfWidth = 0.175f,
+					HealthBarOffset = new Vector3(0, 2.1f, 0),
+					AggroTime = 0.5f,
+					AggroMemory = 4,
+					AggroRangeFront = 10,
+					AggroRangeBack = 7,
+					VisionRange = 10
+				},
+				SpellConfig = new List<SpellConfig>()
+				{
+					new SpellsSetup.DefaultRangedAttack()
+					{
+						AttackDamage = 70,
+						AttackRange = 7,
+						CooldownDelay = 1.8f
+					}
+				}
+			},
+			new MonsterConfig()
+			{
+				MonsterKind = MonsterKind.MindController,
+				BuildCooldown = 5,
+				BuyCost = new GameResources( 60, 0, 0, 0 ),
+				ResearchCost = new GameResources( 60, 0, 0, 0 ),
+				InitialPollSize = 8,
+				Reqs = new Requirements(),
+				UnitConfig = new UnitConfig()
+				{
+					MaxHP = 250,
+					Speed = 2,
+					Race = Race.Aliens,
+					Category = UnitCategory.Ground | UnitCategory.Biological,
+					HalfWidth = 0.175f,
+					HealthBarOffset = new Vector3(0, 2.1f, 0),
+					AggroTime = 0.5f,
+					AggroMemory = 4,
+					AggroRangeFront = 10,
+					AggroRangeBack = 7,
+					VisionRange = 10
+				},
+				SpellConfig = new List<SpellConfig>()
+				{
+					new SpellsSetup.DefaultRangedAttack()
+					{
+						AttackDamage = 70,
+						AttackRange = 7,
+						CooldownDelay = 1.8f
+					}
+				}
+			},
+			new MonsterConfig()
+			{
+				MonsterKind = MonsterKind.Interceptor,
+				BuildCooldown = 15,
+				BuyCost = new GameResources( 175, 100, 0, 0 ),
+				ResearchCost = new GameResources( 175, 100, 0, 0 ),
+				InitialPollSize = 4,
+				Reqs = new Requirements(),
+				UnitConfig = new UnitConfig()
+				{
+					MaxHP = 750,
+					Armor = 10, //% 0..90
+					Speed = 6,
+					Race = Race.Aliens,
+					Category = UnitCategory.Flying | UnitCategory.Mechanical | UnitCategory.Armored,
+					HalfWidth = 1.4f,
+					PositionOffset = new Vector3(0, 3, 0),
+					AggroTime = 0.2f,
+					AggroMemory = 4,
+					AggroRangeFront = 12,
+					AggroRangeBack = 8,
+					VisionRange = 15
+				},
+				SpellConfig = new List<SpellConfig>()
+				{
+					new SpellsSetup.DefaultRangedAttack()
+					{
+						AttackDamage = 100,
+						AttackRange = 8
+					}
+				}
+			},
+			new MonsterConfig()
+			{
+				MonsterKind = MonsterKind.Ufo,
+				BuildCooldown = 15,
+				BuyCost = new GameResources( 175, 100, 0, 0 ),
+				ResearchCost = new GameResources( 175, 100, 0, 0 ),
+				InitialPollSize = 4,
+				Reqs = new Requirements(),
+				UnitConfig = new UnitConfig()
+				{
+					MaxHP = 750,
+					Armor = 10, //% 0..90
+					Speed = 6,
+					Race = Race.Aliens,
+					Category = UnitCategory.Flying | UnitCategory.Mechanical | UnitCategory.Armored,
+					HalfWidth = 1.4f,
+					PositionOffset = new Vector3(0, 3, 0),
+					AggroTime = 0.2f,
+					AggroMemory = 4,
+					AggroRangeFront = 12,
+					AggroRangeBack = 8,
+					VisionRange = 15
+				},
+				SpellConfig = new List<SpellConfig>()
+				{
+					new SpellsSetup.DefaultRangedAttack()
+					{
+						AttackDamage = 100,
+						AttackRange = 8
+					}
 				}
 			},
 			// special 

@@ -208,9 +208,6 @@ public class Waves : MonoBehaviour
 	/// </summary>
 	void SpawnMonster(WaveGate gate, int levelAdd, Node gateNode, PathInfo path)
 	{
-		// WavesSetup sends kinds that MonstersSetup has no config for; those are logged there and left out.
-		if (MonstersSetup.GetMonsterConfig(gate.MonsterKind) == null)
-			return;
 		var player = The.Players.Computer;
 		int level;
 		if (Session.GameType == GameType.Campaign && Session.CurrentCampaignConfig != null)

@@ -180,4 +180,50 @@ public class LevelTests
 		Host.Run("click ChangeSpeed");
 		Assert.Equal(1, Time.timeScale);
 	}
+
+	[Fact]
+	public void D1_Level01SendsItsDeathBallWavesToTheBase()
+	{
+		Host.Play("level01");
+		Host.RunUntil(() => Enemies().Any(m => m.MonsterKind == MonsterKind.DeathBall), 5);
+		Host.RunUntil(() => The.gameLogic.HP < 20, 60);
+	}
+
+	[Fact]
+	public void D8_DruidsHealAHurtFriendAndStillWalkToTheFinish()
+	{
+		Host.Play("level08");
+		Host.Run("click WaveButton", "click WaveButton");
+		Host.RunUntil(() => Enemies().Count(m => m.MonsterKind == MonsterKind.Druid) > 1, 5);
+		var druid = Enemies().First(m => m.MonsterKind == MonsterKind.Druid).attackable;
+		druid.Hit(600, DamageEffect.None, null, The.Players.Local);
+		// Before its own healing, which waits 2 s after a hit.
+		Host.Run("wait 1.5");
+		Assert.True(druid.HP > druid.MaxHP - 600);
+		Host.RunUntil(() => The.gameLogic.GameEnded, 60);
+	}
+
+	[Fact]
+	public void D6_VolcanoEruptionAndCallTheBombHitTheEnemyAtTheAimedPoint()
+	{
+		Host.Play("level06", player => player.HeroSpellLevel[SpellKind.VolcanoEruption] = player.HeroSpellLevel[SpellKind.CallTheBomb] = 1);
+		Host.RunUntil(() => Enemies().Length > 0, 5);
+		var ent = Enemies()[0].attackable;
+		float hp = ent.HP;
+		HeroTests.Tap("VolcanoEruption", ent.Position.x);
+		Host.Run("wait 1");
+		Assert.True(ent.HP < hp);
+		Assert.True(ent.buffs.HasBuff(BuffType.Burning));
+		hp = ent.HP;
+		HeroTests.Tap("CallTheBomb", ent.Position.x);
+		Host.Run("wait 1");
+		Assert.True(ent.HP < hp - 400);
+	}
+
+	[Fact]
+	public void D8_TheWaveCounterShowsTheWaveOfTheTotal()
+	{
+		Host.Play("level06");
+		Assert.Equal("Wave 1/2", WaveButton.instance.waveLabel.text);
+	}
 }

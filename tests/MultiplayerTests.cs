@@ -110,11 +110,11 @@ public class MultiplayerTests
 		Accounts.Start(device: "duel-challenger");
 		var friend = Session.IntegrationService.GetFriends().Single();
 		Host.Run("click Duel " + friend.name);
-		Until(() => EngineHost.Drawn.Contains("label: DuelWaiting"), 5);
+		Until(() => EngineHost.Drawn.Contains("label: Waiting for " + friend.name), 5);
 		// The friend's next ping brings the invite.
 		Accounts.Start(device: "duel-friend");
 		Until(() => EngineHost.Drawn.Contains("button: Accept"), 30);
-		Assert.Contains("label: DuelInvite", EngineHost.Drawn);
+		Assert.Contains(EngineHost.Drawn, line => line.EndsWith("invites you to a duel"));
 	}
 
 	[Fact]

@@ -266,4 +266,17 @@ public class ProgressTests : System.IDisposable
 		Assert.Equal(Localization.Get("CannotSell"), Header<ArtifactPopup>());
 		Assert.True(player.OwnsArtifact(ruby));
 	}
+
+	[Fact]
+	public void E5_KillsOfTheFirstLevelsLowLevelMonstersGiveExperience()
+	{
+		var local = Host.Play("level01");
+		SpawnHero(local);
+		Host.RunUntil(() => LevelTests.Enemies().Length > 0, 5);
+		var ball = LevelTests.Enemies()[0];
+		Assert.True(ball.level < 0);
+		ball.attackable.Hit(1000000, DamageEffect.None, null, local);
+		Host.Run("wait 0.5");
+		Assert.True(Session.sessionPlayer.Experience[Session.sessionPlayer.HeroMonster].GetValue() > 0);
+	}
 }

@@ -1,9 +1,11 @@
-// Stand-in for UnityEngine.Resources (Unity engine, not available here). There are no asset files:
-// a path gives a blank prefab named after its last segment (made by EngineHost.CreatePrefab, with a
-// blank MeshRenderer, as the game's resource prefabs are drawn quads), or
-// a blank texture, sprite, clip, material, font or text asset. The same path gives the same asset.
+// Stand-in for UnityEngine.Resources (Unity engine, not available here). The only asset files are the
+// game's text assets, src/Resources/PATH.txt copied beside the program; otherwise a path gives a blank
+// prefab named after its last segment (made by EngineHost.CreatePrefab, with a blank MeshRenderer, as
+// the game's resource prefabs are drawn quads), or a blank texture, sprite, clip, material, font or
+// text asset. The same path gives the same asset.
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -21,7 +23,7 @@ namespace UnityEngine
 			Object asset;
 			if (!s_Assets.TryGetValue(key, out asset) || asset == null)
 			{
-				asset = prefab ? EngineHost.CreatePrefab(path.Substring(path.LastIndexOf('/') + 1)) : CreateBlank(systemTypeInstance);
+				asset = prefab ? EngineHost.CreatePrefab(path.Substring(path.LastIndexOf('/') + 1)) : CreateBlank(systemTypeInstance, path);
 				if (asset == null)
 					return null;
 				if (prefab)
@@ -34,14 +36,18 @@ namespace UnityEngine
 			return asset;
 		}
 
-		static Object CreateBlank(Type type)
+		static Object CreateBlank(Type type, string path)
 		{
 			if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(2, 2);
 			if (type == typeof(Sprite)) return Sprite.Create(new Texture2D(2, 2), new Rect(0f, 0f, 2f, 2f), new Vector2(0.5f, 0.5f));
 			if (type == typeof(Material)) return new Material((Shader)null);
 			if (type == typeof(AudioClip)) return new AudioClip();
 			if (type == typeof(Font)) return new Font();
-			if (type == typeof(TextAsset)) return new TextAsset();
+			if (type == typeof(TextAsset))
+			{
+				string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
+				return new TextAsset { bytes = File.Exists(file) ? File.ReadAllBytes(file) : new byte[0] };
+			}
 			return null;
 		}
 

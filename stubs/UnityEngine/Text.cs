@@ -16,5 +16,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public byte[] bytes = new byte[0];
+		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 	}
 }
