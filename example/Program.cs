@@ -18,6 +18,7 @@ public static class Program
 			if (!Command(line.Trim()))
 				break;
 		}
+		EngineHost.Shutdown();
 		Console.WriteLine("quit");
 		return 0;
 	}
@@ -55,7 +56,8 @@ public static class Program
 
 	/// <summary>
 	/// An NGUI object (by name; the newest of that name, as the top popup covers those below) gets
-	/// NGUI's OnClick message; otherwise an IMGUI button with that caption is clicked.
+	/// NGUI's OnClick message, and an object with a collider that is no NGUI control also Unity's
+	/// mouse messages, the mouse moved onto it; otherwise an IMGUI button with that caption is clicked.
 	/// </summary>
 	static void Click(string name)
 	{
@@ -67,6 +69,13 @@ public static class Program
 			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			// As Unity does for a collider under the mouse: down, then up over it.
+			if (Camera.main != null && !NguiControl(target))
+			{
+				EngineHost.MousePosition = Camera.main.WorldToScreenPoint(target.transform.position);
+				foreach (var message in new[] { "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton" })
+					target.SendMessage(message, SendMessageOptions.DontRequireReceiver);
+			}
 		}
 		else
 			EngineHost.QueueClick(name);
@@ -84,8 +93,20 @@ public static class Program
 
 	static bool Clickable(GameObject go)
 	{
-		return go.GetComponent<UIButton>() != null || go.GetComponent<UIEventListener>() != null
-			|| go.GetComponent<UIToggle>() != null || go.GetComponent<Collider>() != null;
+		return NguiControl(go) || Touchable(go);
+	}
+
+	static bool NguiControl(GameObject go)
+	{
+		return go.GetComponent<UIButton>() != null || go.GetComponent<UIEventListener>() != null || go.GetComponent<UIToggle>() != null;
+	}
+
+	/// <summary>An object with an enabled collider, 3D or 2D, as Unity's mouse reaches it.</summary>
+	static bool Touchable(GameObject go)
+	{
+		var collider = go.GetComponent<Collider>();
+		var collider2D = go.GetComponent<Collider2D>();
+		return collider != null && collider.enabled || collider2D != null && collider2D.enabled;
 	}
 
 	static void Type(string text)

@@ -11,7 +11,8 @@ public static partial class Scenes
 		go.SetActive(false);
 		var logic = go.AddComponent<WorldMapLogic>();
 
-		// The map: a loader for each level of the campaign, holding the button the editor spawned on it (no art).
+		// The map: a loader for each level of the campaign, holding the button the editor spawned on it (no art),
+		// named as the editor names it, with the 2D collider the map's taps look for; the levels lie up the map.
 		var map = Under(go, "CampaignsMap").AddComponent<CampaignMapUnity>();
 		map.Levels = Under(map.gameObject, "Levels");
 		map.prefabsLoaded = true;
@@ -20,12 +21,16 @@ public static partial class Scenes
 			var loader = Under(map.Levels, "Level").AddComponent<LevelButtonNewLoaderUnity>();
 			loader.campaign = level.Campaign;
 			loader.levelIndex = level.Index;
-			var button = loader.levelButton = Wire(Under(loader.gameObject, "LevelButton").AddComponent<LevelButtonNewUnity>());
+			var button = loader.levelButton = Wire(Under(loader.gameObject, "LevelButton" + (int)level.Campaign + "-" + level.Index).AddComponent<LevelButtonNewUnity>());
+			loader.transform.position = new Vector3(0, 3 * level.Index, 0);
+			button.gameObject.AddComponent<BoxCollider2D>();
 			button.campaign = level.Campaign;
 			button.levelIndex = level.Index;
 			button.levelLabel = Under(button.gameObject, "levelLabel").AddComponent<TextLabel>();
 		}
 		map.Textures = Under(map.gameObject, "Textures");
+		// The map's picture (blank), whose size the camera's view and the scrolling follow: 16 by 80 units.
+		Under(map.Textures, "Map").AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(1600, 8000), new Rect(0, 0, 1600, 8000), new Vector2(0.5f, 0f));
 		map.mapScrollType = MapScrollType.Vertical;
 		logic.CampaignsMap = map;
 
@@ -57,8 +62,15 @@ public static partial class Scenes
 		logic.windowPanelUnlock = panel;
 
 		logic.MapFriendPrefab = Prefab<FriendButtonUnity>();
+		logic.MapFriendPrefab.name = "MapFriend";
 		logic.MapMePrefab = Prefab<FriendButtonUnity>();
-		logic.prefabConfig = new List<PrefabConfig> { Popups() };
+		// The markers carry the collider their taps need; the game turns it off on the player's own.
+		foreach (var marker in new[] { logic.MapFriendPrefab, logic.MapMePrefab })
+			marker.gameObject.AddComponent<BoxCollider>();
+		// The unit and spell content the upgrade screen's popups show, as the level scenes have it.
+		var content = Prefab<PrefabConfig>();
+		Content(content);
+		logic.prefabConfig = new List<PrefabConfig> { content, Popups() };
 		Wire(logic);
 		go.SetActive(true);
 	}

@@ -15,9 +15,6 @@ public class CustomChatInput : MonoBehaviour {
     void Start() {
         mInput = GetComponent<UIInput>();
         Utils.Localize(mInput.label, "PressEnterToStartTyping");
-        // The room is named after the current language, so players chatting in one language share
-        // a room.
-        roomName = Localization.language;
     }
 
     void OnDisable() {
@@ -34,6 +31,12 @@ public class CustomChatInput : MonoBehaviour {
         while (true) {
             yield return new WaitForSeconds(1);
             if (updateChat) {
+                // After a language change the player joins the new language's room, whose
+                // messages come with the answer.
+                if (roomName != Localization.language) {
+                    SendChat(Session.IntegrationService.GetMyInfo().name, MsgType.Join);
+                    continue;
+                }
                 Session.IntegrationService.GetChat((List<ChatMsg> msgs) => {
                     foreach(var msg in msgs) {
                         AddMessage(msg);
@@ -96,6 +99,9 @@ public class CustomChatInput : MonoBehaviour {
     }
 
     private void SendChat(string text, MsgType type) {
+        // The room is named after the current language, so players chatting in one language share
+        // a room.
+        roomName = Localization.language;
         chatWindow.PlaySound(ChatWindow.SoundType.Send);
         Session.IntegrationService.SendChat(text, type, (List<ChatMsg> responses) => {
             foreach (var response in responses) {

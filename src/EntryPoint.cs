@@ -11,6 +11,8 @@ namespace Assets.Scripts._EntryPoint
 		void Awake()
 		{
 			new GameObject("IntegrationService").AddComponent<IntegrationService>();
+			// NGUI keeps the chosen language; the game's own (audio language, flag) follows it again.
+			LanguageUtils.SetLanguage((Language)System.Enum.Parse(typeof(Language), Localization.language));
 		}
 
 		void Start()

@@ -415,8 +415,9 @@ public class SessionPlayer
 
     public bool AllLevelsCompleted()
     {
+        // Entries at or past the level count (the campaign's "game" entry) are not played, as GuiBase refuses them.
         var config = CampaignConfig;
-        return config != null && config.Levels.Count > 0 && GetCompletedLevelsCount(CurrentCampaign) >= config.Levels.Count;
+        return config != null && config.Levels.Count > 0 && config.Levels.TrueForAll(level => level.Index >= config.Levels.Count || IsLevelCompleted(level));
     }
 
     public int GetTotalStars(Campaign campaign)
@@ -452,7 +453,7 @@ public class SessionPlayer
     }
 
     /// <summary>
-    /// The first unlocked level of the current campaign not yet completed; null when all are.
+    /// The first unlocked playable level of the current campaign not yet completed; null when all are.
     /// </summary>
     public LevelConfig DetectNextUnlockedLevel()
     {
@@ -461,7 +462,7 @@ public class SessionPlayer
         LevelConfig result = null;
         foreach (var level in config.Levels)
         {
-            if (!IsLevelCompleted(level) && IsLevelUnlocked(level) && (result == null || level.Index < result.Index))
+            if (level.Index < config.Levels.Count && !IsLevelCompleted(level) && IsLevelUnlocked(level) && (result == null || level.Index < result.Index))
             {
                 result = level;
             }

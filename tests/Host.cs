@@ -16,9 +16,10 @@ static class Host
 
 	/// <summary>
 	/// The game started with the state a new process has (session, no developer flags, no tampering seen,
-	/// time at normal speed, key bindings to set up), on a new data folder unless keepData, as the device given when one is.
+	/// time at normal speed, key bindings to set up), on a new data folder unless keepData, as the device given when one is;
+	/// given an input, the whole program runs on it as typed commands, to their end.
 	/// </summary>
-	public static void Start(bool keepData = false, string device = null)
+	public static void Start(bool keepData = false, string device = null, string input = null)
 	{
 		GlobalSetup.Developer = GlobalSetup.Cheats = GlobalSetup.ShowLog = GlobalSetup.bot = false;
 		JsonHelper.ClearHacking();
@@ -37,7 +38,13 @@ static class Host
 			PlayerPrefs.SetString("DeviceID", device);
 		Log = new StringWriter();
 		Console.SetError(Log);
-		Program.Start();
+		if (input == null)
+			Program.Start();
+		else
+		{
+			Console.SetIn(new StringReader(input));
+			Program.Main(new string[0]);
+		}
 	}
 
 	/// <summary>A campaign level loaded as the menus load it: a campaign game with the profile's save, then Session.LoadLevel.</summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -17,6 +18,13 @@ public class MenuTests
 
 		Host.Run("click Quit", "click Yes");
 		Assert.True(EngineHost.QuitRequested);
+	}
+
+	[Fact]
+	public void AtTheEndOfInputTheGameShutsDownAsUnityDoesAndItsStatisticsAreWritten()
+	{
+		Host.Start(input: "wait 20");
+		Assert.Contains("main_menu_Main", File.ReadAllText(Path.Combine(Application.persistentDataPath, "statistics.log")));
 	}
 
 	[Fact]

@@ -201,6 +201,13 @@ public class MultiplayerTests
 			Assert.True(Saw(text), "the second game did not show " + text);
 		}
 
+		/// <summary>Ends it as a crash or a lost connection would, without the game's quit.</summary>
+		public void Kill()
+		{
+			running = false;
+			process.Kill();
+		}
+
 		public void Dispose()
 		{
 			running = false;
@@ -289,6 +296,7 @@ public class MultiplayerTests
 		{
 			var friend = new Peer();
 			StartDuel(friend);
+			friend.Kill();
 			friend.Dispose();
 			Until(() => The.gameLogic.GameEnded, 20);
 			Assert.Equal(FinishState.Disconnected, The.gameLogic.finishState);

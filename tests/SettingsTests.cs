@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -67,6 +68,29 @@ public class SettingsTests : IDisposable
 		finally
 		{
 			GlobalSetup.AllowedLanguages = allowed;
+		}
+	}
+
+	[Fact]
+	public void I1_ARestartKeepsTheWholeLanguageAndTheChatRoomFollowsAChange()
+	{
+		using (new Server())
+		{
+			Accounts.Start(device: "a");
+			Host.Run("click Language", "click Latvian");
+			// A new process: the game's language back to English, NGUI's read again from its setting.
+			LanguageUtils.SetLanguage(Language.English);
+			typeof(Localization).GetField("mLanguage", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			Accounts.Start(true, "a");
+			Assert.Equal(Language.Latvian, Session.CurrentLanguage);
+			Assert.Equal(Language.Russian, Session.CurrentAudioLanguage);
+			Assert.Equal("Latvian", World.Open<CustomLanguageButton>().icon.spriteName);
+
+			// English chosen while chatting: the next message goes to the English room.
+			Host.Run("click JoinChat", "wait 2", "click Language", "click English", "wait 2", "key Return", "type labdien", "key Return", "wait 2");
+			Accounts.Start(device: "b");
+			Host.Run("click JoinChat", "wait 2");
+			Assert.Contains("labdien", World.Open<ChatWindow>().textList.GetComponent<UILabel>().text);
 		}
 	}
 

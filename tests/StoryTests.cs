@@ -162,7 +162,8 @@ public class StoryTests
 	public void J4_AfterTheLastLevelTheFinalScreenShowsOnce()
 	{
 		Host.Play("level24", save => {
-			foreach (var level in CampaignSetup.Campaigns[Campaign.HumanCampaign].Levels.Where(l => l.Scene != "level24"))
+			// The levels before it; the list's last entry, "game", is not a level to play.
+			foreach (var level in CampaignSetup.Campaigns[Campaign.HumanCampaign].Levels.Where(l => l.Index < 24))
 				save.CompleteLevel(level);
 		});
 		Assert.False(Session.sessionPlayer.WasFinalScreenShowed());

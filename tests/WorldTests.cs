@@ -64,6 +64,27 @@ public class WorldTests
 	}
 
 	[Fact]
+	public void TappingAFinishedLevelOnTheMapOpensItsDifficultyPopupAndAFriendsMarkerItsGiftPopup()
+	{
+		using (new Server())
+		{
+			// Player 1 has won level01 and spent a life, so their marker stands on level02 and takes a life.
+			Accounts.Start(device: "a");
+			Host.Run("click Singleplayer");
+			Session.CurrentLevel = World.Level("level01");
+			Session.sessionPlayer.WinLevel();
+			Session.IntegrationService.Consume(WealthType.LIVES, 1, TransactionType.SpendLife);
+			Session.IntegrationService.SaveCurrentState();
+			Host.Run("wait 1");
+			World.UpgradeScreen();
+			Host.Run("click LevelsButton", "wait 1", "click LevelButton1-1");
+			Assert.Equal("level01", World.Open<DifficultySelectorPopupNew>().currentLevel.Name);
+			Host.Run("click Close", "click MapFriend(Clone)");
+			Assert.NotNull(World.Open<SendGiftPopup>());
+		}
+	}
+
+	[Fact]
 	public void DifficultyPlayLoadsTheLevelAtTheChosenDifficultyAndNoLivesOpenTheLivesPopup()
 	{
 		var player = World.UpgradeScreen();
@@ -90,6 +111,16 @@ public class WorldTests
 		Host.Run("click TeleportHero", "click Buy");
 		Assert.True(player.IsUnlocked(SpellKind.TeleportHero));
 		Assert.Equal(gold - cost, player.CurrentGold);
+	}
+
+	[Fact]
+	public void TheSpellAndHeroPopupsShowTheSpellsStats()
+	{
+		World.UpgradeScreen();
+		Host.Run("click TeleportHero");
+		Assert.Contains("CooldownDelay", World.Open<SmallSpellPopup>().transform.FindChild("Stats").GetComponent<UILabel>().text);
+		Host.Run("click Close", "click HeroButton");
+		Assert.Contains("SteamShot", World.Open<SmallUnitPopup>().transform.FindChild("Stats").GetComponent<UILabel>().text);
 	}
 
 	[Fact]

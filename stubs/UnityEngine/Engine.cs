@@ -100,12 +100,26 @@ namespace UnityEngine
 				Frame();
 		}
 
-		// Back to a blank engine: no objects or prefabs, time 0, no input, PlayerPrefs read again from PROGRAM_DATA.
-		public static void Reset()
+		// Unity's shutdown when the player ends: OnApplicationQuit (unless Application.Quit sent it), then every
+		// object goes (OnDisable, OnDestroy).
+		public static void Shutdown()
+		{
+			if (!QuitRequested)
+				Application.Quit();
+			DestroyAll();
+		}
+
+		static void DestroyAll()
 		{
 			foreach (var go in scene.ToArray())
 				if (!go.destroyed && go.transform.parent == null)
 					DestroyNow(go);
+		}
+
+		// Back to a blank engine: no objects or prefabs, time 0, no input, PlayerPrefs read again from PROGRAM_DATA.
+		public static void Reset()
+		{
+			DestroyAll();
 			foreach (var go in assets)
 				foreach (var c in go.components)
 					c.destroyed = go.destroyed = true;
