@@ -32,7 +32,9 @@ public static partial class Scenes
 			spawn.Owner = Player.Network1;
 		spawn.smallBuildPanelPrefab = Prefab<SmallBuildPanel>();
 		spawn.smallBuildPanelPrefab.smallBuildButtonPrefab = Prefab<SmallBuildButton>();
+		// The button takes taps on its collider, and has its own panel, whose alpha its bounce sets.
 		spawn.smallBuildPanelPrefab.smallBuildButtonPrefab.gameObject.AddComponent<BoxCollider>();
+		spawn.smallBuildPanelPrefab.smallBuildButtonPrefab.gameObject.AddComponent<UIPanel>();
 
 		var graph = new GameObject("GraphInfo").AddComponent<GraphInfo>();
 		graph.Gates = new List<Node> { gate };

@@ -64,7 +64,8 @@ public class BuildingTests
 	[Fact]
 	public void D4_DestroyingInThePopupFreesTheSlotAndCountsTheLoss()
 	{
-		Host.Play("level06");
+		// With a second kind on the ring, the other buttons bounce back when the slot is freed.
+		Host.Play("level06", save => save.BuildingLevel[BuildingKind.Barracks] = 1);
 		var tower = Build(BuildingKind.AntiGroundSingle);
 		int crystal = LevelTests.Crystal;
 		Host.Run("click " + tower.name, "click DestroyBuildingButton");
