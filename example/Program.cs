@@ -57,7 +57,8 @@ public static class Program
 	/// <summary>
 	/// An NGUI object (by name; the newest of that name, as the top popup covers those below) gets
 	/// NGUI's OnClick message, and an object with a collider that is no NGUI control also Unity's
-	/// mouse messages, the mouse moved onto it; otherwise an IMGUI button with that caption is clicked.
+	/// mouse messages, the mouse moved onto it; a path node (a point of the map, e.g. Gate, Finish) is a
+	/// tap on the ground there, the mouse moved onto it and pressed; otherwise an IMGUI button with that caption is clicked.
 	/// </summary>
 	static void Click(string name)
 	{
@@ -75,6 +76,9 @@ public static class Program
 				EngineHost.MousePosition = Camera.main.WorldToScreenPoint(target.transform.position);
 				foreach (var message in new[] { "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton" })
 					target.SendMessage(message, SendMessageOptions.DontRequireReceiver);
+				// Ground (a path node with no collider): the mouse pressed there.
+				if (!Touchable(target))
+					EngineHost.QueueKey(KeyCode.Mouse0);
 			}
 		}
 		else
@@ -93,7 +97,7 @@ public static class Program
 
 	static bool Clickable(GameObject go)
 	{
-		return NguiControl(go) || Touchable(go);
+		return NguiControl(go) || Touchable(go) || go.GetComponent<Node>() != null;
 	}
 
 	static bool NguiControl(GameObject go)

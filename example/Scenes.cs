@@ -81,6 +81,10 @@ public static partial class Scenes
 		var camera = new GameObject("Main Camera").AddComponent<Camera>();
 		camera.tag = "MainCamera";
 		camera.orthographic = true;
+		// The NGUI root with its own camera, away from the map: the map's colliders are no interface to it.
+		var root = new GameObject("UIRoot", typeof(UIRoot));
+		new GameObject("UICamera", typeof(Camera)).transform.parent = root.transform;
+		root.transform.position = new Vector3(0, 1000, 0);
 		var prefabs = new GameObject("GuiBasePrefabs");
 		prefabs.SetActive(false);
 		var gui = prefabs.AddComponent<GuiBasePrefabs>();
@@ -118,6 +122,7 @@ public static partial class Scenes
 		NguiButton(menu.gameObject, "Quit").onClick.Add(new EventDelegate(menu.QuitGame));
 		NguiButton(menu.gameObject, "QuitToMainMenu").onClick.Add(new EventDelegate(menu.QuitToMainMenu));
 		NguiButton(menu.gameObject, "Restart").onClick.Add(new EventDelegate(menu.RestartGame));
+		NguiButton(menu.gameObject, "ControlSettings").onClick.Add(new EventDelegate(menu.OpenControlSettings));
 		var daily = config.Popups.OfType<DailyBonusPopup>().Single();
 		daily.Days = Enumerable.Range(1, 7).Select(day => Under(daily.gameObject, "Day" + day).AddComponent<TextureStates>()).ToList();
 		var giftWait = config.Popups.OfType<GiftNotSentTimerPopup>().Single();

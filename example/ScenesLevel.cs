@@ -42,7 +42,7 @@ public static partial class Scenes
 		graph.GateIcons = new List<SpriteRenderer>();
 
 		var go = new GameObject("GameLogic", typeof(InputManager), typeof(FPS), typeof(Dialogs), typeof(GameGUI),
-			typeof(NetworkLogic), typeof(Waves), typeof(UI), typeof(NetworkView), typeof(ComputerAi));
+			typeof(NetworkLogic), typeof(Waves), typeof(UI), typeof(NetworkView), typeof(ComputerAi), typeof(ScreenManager));
 		go.SetActive(false);
 		var ui = go.GetComponent<UI>();
 		ui.HeroAura = EngineHost.CreatePrefab("HeroAura").transform;
@@ -81,10 +81,9 @@ public static partial class Scenes
 			var ability = Child<AbilityButtonXml>(panel, "Ability" + i);
 			ability.keyName = "Spell" + i;
 			panel.abilityButtons.Add(ability);
-			// The shortcut hint: the bound key, shown while the player wants shortcuts shown.
-			var hint = new GameObject("Shortcut", typeof(ShortCutObject));
+			// The shortcut hint: its label shows the bound key.
+			var hint = new GameObject("Shortcut", typeof(UILabel), typeof(ShortCutObject));
 			hint.transform.parent = ability.transform;
-			hint.AddComponent<UILabel>().text = cInput.GetText(ability.keyName);
 		}
 		var speed = Child<ChangeSpeed>(panel, "ChangeSpeed");
 		speed.sprite = speed.gameObject.AddComponent<UISprite>();

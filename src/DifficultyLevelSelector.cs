@@ -121,9 +121,8 @@ public class DifficultyLevelSelector : MonoBehaviour
         DifficultyLevel newDiff = difficultyLevels[currentDifficultyIndex];
         currentDifficulty = newDiff;
 
-        // Saves the enum value, clamped to the index range; it is read back as an index in
-        // SetPrefsKey.
-        PrefsData.SetValue(Mathf.Clamp((int)currentDifficulty, 0, difficultyLevels.Count - 1));
+        // Saves the index, which SetPrefsKey reads back.
+        PrefsData.SetValue(currentDifficultyIndex);
 
         string currentDifficultyName = currentDifficulty.ToString();
         // The guard stops the list's onChange from calling back into here repeatedly.

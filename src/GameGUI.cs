@@ -75,8 +75,8 @@ public class GameGUI : MonoBehaviour
 		logButton.UpdateVisibility();
 		resourcesLabel = GuiWidgets.Child<UILabel>(GuiBase.PanelCenter.transform, "Resources");
 		WaveButton.SetLife(The.gameLogic.HP, Session.CurrentLevel.InitialHP);
-		// The level's interface follows the screen size as the menus' does.
-		gameObject.AddComponent<ScreenManager>().onScreenSizeChanged = ResizeScreen;
+		// The level's interface follows the screen size as the menus' does, by the root's ScreenManager.
+		GetComponent<ScreenManager>().onScreenSizeChanged = ResizeScreen;
 		if (cinematic == null)
 			cinematic = (Cinematic)FindObjectOfType(typeof(Cinematic));
 		if (BottomPanel.GetInstance() != null)

@@ -94,11 +94,11 @@ public class BuildingTests
 			enemy.attackable.Hit(100000, DamageEffect.None, null, local);
 		Host.Run("click " + barracks.name, "click SetRallyPointButton");
 		Assert.Equal(UIStatus.SetRallyPoint, The.ui.uiStatus);
-		EngineHost.MousePosition = The.camera.WorldToScreenPoint(new Vector3(4, 0, 0));
-		Host.Run("key Mouse0");
+		// A tap on the finish, beyond the barracks' range: the point nearest to it within the range.
+		Host.Run("click Finish");
 		Assert.Equal(UIStatus.Normal, The.ui.uiStatus);
-		Assert.Equal(4, barracks.RallyPoint.GetRealPosition().x, 1);
+		Assert.Equal(barracks.Range, barracks.RallyPoint.GetRealPosition().x, 1);
 		Host.Run("wait 2");
-		Assert.All(barracks.units, unit => Assert.Equal(4, unit.transform.position.x, 1));
+		Assert.All(barracks.units, unit => Assert.Equal(barracks.Range, unit.transform.position.x, 1));
 	}
 }

@@ -23,18 +23,18 @@ public class HeroTests
 	{
 		var local = Host.Play("level06", save => save.HeroSpellLevel[SpellKind.TeleportHero] = 1);
 		int exp = Exp();
-		Tap("SpawnHero", 6);
+		// Typed as a player taps the map: the spell, then a point of the path.
+		Host.Run("click SpawnHero", "click Finish");
 		var hero = local.Hero;
 		Assert.True(Monster.IsAlive(hero));
-		Assert.Equal(6, hero.transform.position.x, 0);
+		Assert.Equal(8, hero.transform.position.x, 0);
 		// Aimed again while the hero lives, the spell walks it to the new point.
-		Tap("SpawnHero", 2);
+		Host.Run("click SpawnHero", "click Gate");
 		Assert.Same(hero, local.Hero);
-		Assert.True(hero.transform.position.x > 3);
-		Host.Run("wait 2");
-		Assert.Equal(2, hero.transform.position.x, 0);
-		Tap("TeleportHero", -4);
-		Assert.Equal(-4, hero.transform.position.x, 0);
+		Assert.True(hero.transform.position.x > 0);
+		Host.RunUntil(() => hero.transform.position.x < -7.5f, 10);
+		Host.Run("click TeleportHero", "click Finish");
+		Assert.Equal(8, hero.transform.position.x, 0);
 		// The wave's Ent is taken away; a scorpion comes in at the gate and the hero fights it by itself.
 		foreach (var enemy in LevelTests.Enemies())
 			enemy.attackable.Hit(100000, DamageEffect.None, null, The.Players.Computer);

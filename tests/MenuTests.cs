@@ -42,4 +42,25 @@ public class MenuTests
 		Assert.Equal(new[] { "Loading", "UpgradeScreen" }, built);
 		Assert.Equal("UpgradeScreen", Application.loadedLevelName);
 	}
+
+	[Fact]
+	public void TheInLevelMenuOpensTheKeyBindingsAndTheSpellHintShowsARebindAfter()
+	{
+		Host.Play("level06");
+		var hint = GameObject.Find("SpawnHero").transform.FindChild("Shortcut").GetComponent<UILabel>();
+		Assert.Equal("Alpha1", hint.text);
+		Host.Run("click ConfigButton", "click ControlSettings");
+		Assert.NotNull(World.Open<KeyboardSettingsPopup>());
+		Host.Run("click Spell1: Alpha1", "key Q", "click Done");
+		Assert.Null(World.Open<KeyboardSettingsPopup>());
+		Assert.Equal("Q", hint.text);
+	}
+
+	[Fact]
+	public void TheSkirmishDifficultyChosenIsTheOneTheNextPopupShows()
+	{
+		Host.Start();
+		Host.Run("click Skirmish", "click NextDifficulty", "click Close", "click Skirmish");
+		Assert.Equal(DifficultyLevel.Hard, World.Open<DifficultyLevelSelector>().GetDifficulty());
+	}
 }
