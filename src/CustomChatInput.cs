@@ -15,6 +15,9 @@ public class CustomChatInput : MonoBehaviour {
     void Start() {
         mInput = GetComponent<UIInput>();
         Utils.Localize(mInput.label, "PressEnterToStartTyping");
+        // The room is named after the current language, so players chatting in one language share
+        // a room.
+        roomName = Localization.language;
     }
 
     void OnDisable() {
@@ -99,8 +102,6 @@ public class CustomChatInput : MonoBehaviour {
     }
 
     private void SendChat(string text, MsgType type) {
-        // The room is named after the current language, so players chatting in one language share
-        // a room.
         roomName = Localization.language;
         chatWindow.PlaySound(ChatWindow.SoundType.Send);
         Session.IntegrationService.SendChat(text, type, (List<ChatMsg> responses) => {

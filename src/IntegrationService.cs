@@ -104,7 +104,7 @@ public class IntegrationService : MonoBehaviour
 
     /// <summary>
     /// Called by the main menu: starts the payment service (which authorizes) the first time, and
-    /// makes the menu the callback.
+    /// makes the menu the callback; a later menu gets the friends already received.
     /// </summary>
     public void StartSystem(MainMenu mainMenu)
     {

@@ -453,7 +453,7 @@ public class SessionPlayer
     }
 
     /// <summary>
-    /// The first unlocked playable level of the current campaign not yet completed; null when all are.
+    /// The first unlocked level of the current campaign not yet completed; null when all are.
     /// </summary>
     public LevelConfig DetectNextUnlockedLevel()
     {
@@ -462,7 +462,7 @@ public class SessionPlayer
         LevelConfig result = null;
         foreach (var level in config.Levels)
         {
-            if (level.Index < config.Levels.Count && !IsLevelCompleted(level) && IsLevelUnlocked(level) && (result == null || level.Index < result.Index))
+            if (!IsLevelCompleted(level) && IsLevelUnlocked(level) && (result == null || level.Index < result.Index))
             {
                 result = level;
             }

@@ -13,7 +13,7 @@ public class DevTests
 		Host.Start();
 		Host.Run("wait 20", "key F2", "click Options");
 		Assert.False(Host.Shown("Tests"));
-		Assert.True(EngineHost.Drawn.Contains("label: GameVersionShort"));
+		Assert.Contains("label: Version " + GlobalSetup.GameVersion + " ", EngineHost.Drawn);
 		Host.Run(DeveloperKeys);
 		Assert.True(GlobalSetup.Developer && GlobalSetup.Cheats);
 		Assert.True(Host.Shown("Tests"));

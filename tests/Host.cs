@@ -16,7 +16,7 @@ static class Host
 
 	/// <summary>
 	/// The game started with the state a new process has (session, no developer flags, no tampering seen,
-	/// time at normal speed, key bindings to set up), on a new data folder unless keepData, as the device given when one is;
+	/// time at normal speed, key bindings to set up, the language read from the settings), on a new data folder unless keepData, as the device given when one is;
 	/// given an input, the whole program runs on it as typed commands, to their end.
 	/// </summary>
 	public static void Start(bool keepData = false, string device = null, string input = null)
@@ -29,6 +29,8 @@ static class Host
 		// The Resources stand-in keeps its blank prefabs past EngineHost.Reset, which destroys them.
 		((IDictionary)typeof(Resources).GetField("s_Assets", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		Session.Save = Session.sessionPlayer = null;
+		Session.CurrentLanguage = Session.CurrentAudioLanguage = Language.English;
+		typeof(Localization).GetField("mLanguage", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Session.CurrentLevel = null;
 		Session.GameType = GameType.None;
 		if (!keepData)

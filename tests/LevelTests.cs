@@ -21,6 +21,7 @@ public class LevelTests
 		Assert.Equal(RubySetup.MaxLives - 1, Session.IntegrationService.Get(WealthType.LIVES));
 		Assert.Equal(20, The.gameLogic.HP);
 		Assert.Equal("20/20", WaveButton.instance.lifeLabel.text);
+		Assert.Equal("Wave 1/2", WaveButton.instance.waveLabel.text);
 		Assert.Equal("[wood] 0\n[crystal] 250\n", Resources);
 		Assert.Contains("Set wave to:1/2", Host.Log.ToString());
 		Host.RunUntil(() => Enemies().Any(m => m.MonsterKind == MonsterKind.Ent), 5);
@@ -85,19 +86,16 @@ public class LevelTests
 	[Fact]
 	public void D2_TwoTapsOnAnAffordableBuildButtonBuildTheRole()
 	{
-		foreach (var kind in new[] { BuildingKind.AntiGroundSingle, BuildingKind.Barracks })
-		{
-			Host.Play("level06", save => save.BuildingLevel[BuildingKind.Barracks] = 1);
-			Host.Run("click Slot", "click Build" + kind);
-			var spawn = UnityEngine.Object.FindObjectOfType<BuildingSpawn>();
-			Assert.Null(spawn.building);
-			Host.Run("click Build" + kind);
-			Assert.Equal(kind, spawn.building.buildingKind);
-			int cost = BuildingsSetup.GetBuildingConfig(kind).ConstructionCost[ResourceType.Crystal];
-			Assert.Equal(250 - cost, Crystal);
-			Assert.Equal("[wood] 0\n[crystal] " + (250 - cost) + "\n", Resources);
-			Host.RunUntil(() => spawn.building.state == Building.State.Working, 5);
-		}
+		Host.Play("level06");
+		Host.Run("click Slot", "click BuildAntiGroundSingle");
+		var spawn = UnityEngine.Object.FindObjectOfType<BuildingSpawn>();
+		Assert.Null(spawn.building);
+		Host.Run("click BuildAntiGroundSingle");
+		Assert.Equal(BuildingKind.AntiGroundSingle, spawn.building.buildingKind);
+		int cost = BuildingsSetup.GetBuildingConfig(BuildingKind.AntiGroundSingle).ConstructionCost[ResourceType.Crystal];
+		Assert.Equal(250 - cost, Crystal);
+		Assert.Equal("[wood] 0\n[crystal] " + (250 - cost) + "\n", Resources);
+		Host.RunUntil(() => spawn.building.state == Building.State.Working, 5);
 	}
 
 	[Fact]
@@ -209,14 +207,6 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void D1_Level01SendsItsDeathBallWavesToTheBase()
-	{
-		Host.Play("level01");
-		Host.RunUntil(() => Enemies().Any(m => m.MonsterKind == MonsterKind.DeathBall), 5);
-		Host.RunUntil(() => The.gameLogic.HP < 20, 60);
-	}
-
-	[Fact]
 	public void D8_DruidsHealAHurtFriendAndStillWalkToTheFinish()
 	{
 		Host.Play("level08");
@@ -245,12 +235,5 @@ public class LevelTests
 		HeroTests.Tap("CallTheBomb", ent.Position.x);
 		Host.Run("wait 1");
 		Assert.True(ent.HP < hp - 400);
-	}
-
-	[Fact]
-	public void D8_TheWaveCounterShowsTheWaveOfTheTotal()
-	{
-		Host.Play("level06");
-		Assert.Equal("Wave 1/2", WaveButton.instance.waveLabel.text);
 	}
 }

@@ -38,10 +38,10 @@ public class ProgressTests : System.IDisposable
 		return local.Hero;
 	}
 
-	static void Kill(MonsterKind kind, PlayerClass killer)
+	static void Kill(MonsterKind kind, PlayerClass killer, int level = 1)
 	{
 		var node = Object.FindObjectOfType<Slot>().GetComponent<Node>();
-		var enemy = The.gameLogic.AddMonster(The.Players.Computer, kind, node, null, false, 1);
+		var enemy = The.gameLogic.AddMonster(The.Players.Computer, kind, node, null, false, level);
 		enemy.attackable.Hit(1000000, DamageEffect.None, null, killer);
 		Host.Run("wait 0.5");
 		Assert.False(enemy.IsAlive());
@@ -86,7 +86,9 @@ public class ProgressTests : System.IDisposable
 		Assert.Equal(0, player.Experience[hero].GetValue());
 		var heroUnit = SpawnHero(local);
 		Kill(MonsterKind.Scorpion, local);
-		int exp = ExpSetup.RewardForKillMonster[MonsterKind.Scorpion].GetIntValue(1);
+		// The first levels' monsters, as level01's DeathBalls at level -10, give as much.
+		Kill(MonsterKind.DeathBall, local, -10);
+		int exp = 2 * ExpSetup.RewardForKillMonster[MonsterKind.Scorpion].GetIntValue(1);
 		Assert.Equal(exp, player.Experience[hero].GetValue());
 		Assert.Equal(1, player.CurrentHeroLevel);
 		var bar = BottomPanel.GetInstance().ExpBar;
@@ -265,18 +267,5 @@ public class ProgressTests : System.IDisposable
 		Assert.Null(World.Open<SellPopup>());
 		Assert.Equal(Localization.Get("CannotSell"), Header<ArtifactPopup>());
 		Assert.True(player.OwnsArtifact(ruby));
-	}
-
-	[Fact]
-	public void E5_KillsOfTheFirstLevelsLowLevelMonstersGiveExperience()
-	{
-		var local = Host.Play("level01");
-		SpawnHero(local);
-		Host.RunUntil(() => LevelTests.Enemies().Length > 0, 5);
-		var ball = LevelTests.Enemies()[0];
-		Assert.True(ball.level < 0);
-		ball.attackable.Hit(1000000, DamageEffect.None, null, local);
-		Host.Run("wait 0.5");
-		Assert.True(Session.sessionPlayer.Experience[Session.sessionPlayer.HeroMonster].GetValue() > 0);
 	}
 }

@@ -1,20 +1,11 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 /// <summary>Settings (jobs I1 to I5), from the main menu's corner buttons and Options, and the in-game menu.</summary>
-public class SettingsTests : IDisposable
+public class SettingsTests
 {
-	/// <summary>The once-per-run state back as a new process has it, so the next test starts from its own data.</summary>
-	public void Dispose()
-	{
-		LanguageUtils.SetLanguage(Language.English);
-		Localization.language = "English";
-	}
-
 	/// <summary>level01 as a new profile reaches it from the menu: Singleplayer, then Play in the difficulty popup.</summary>
 	static void Level()
 	{
@@ -78,9 +69,6 @@ public class SettingsTests : IDisposable
 		{
 			Accounts.Start(device: "a");
 			Host.Run("click Language", "click Latvian");
-			// A new process: the game's language back to English, NGUI's read again from its setting.
-			LanguageUtils.SetLanguage(Language.English);
-			typeof(Localization).GetField("mLanguage", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			Accounts.Start(true, "a");
 			Assert.Equal(Language.Latvian, Session.CurrentLanguage);
 			Assert.Equal(Language.Russian, Session.CurrentAudioLanguage);

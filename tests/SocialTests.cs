@@ -188,7 +188,7 @@ public class SocialTests
 			Host.Run("click JoinChat", "wait 2");
 			var lines = World.Open<ChatWindow>().textList.GetComponent<UILabel>().text.Split('\n');
 			Assert.Equal(3, lines.Length);
-			Assert.Equal("PlayerJoined", lines[0]);
+			Assert.Equal("Player 1 joined the chat", lines[0]);
 			Assert.EndsWith("[-] hello all", lines[1]);
 		}
 	}

@@ -118,7 +118,7 @@ public class WorldTests
 	{
 		World.UpgradeScreen();
 		Host.Run("click TeleportHero");
-		Assert.Contains("CooldownDelay", World.Open<SmallSpellPopup>().transform.FindChild("Stats").GetComponent<UILabel>().text);
+		Assert.Contains("Cooldown: 30 s", World.Open<SmallSpellPopup>().transform.FindChild("Stats").GetComponent<UILabel>().text);
 		Host.Run("click Close", "click HeroButton");
 		Assert.Contains("SteamShot", World.Open<SmallUnitPopup>().transform.FindChild("Stats").GetComponent<UILabel>().text);
 	}
