@@ -6,7 +6,7 @@ using UnityEngine;
 /// seconds it researches the units its save unlocks, raises its tier up to the CampaignAiSetup limit,
 /// calls its hero back as CampaignAiSetup allows, and builds units: an answer from TacticSetup when
 /// the enemy's air force or its own army has grown to the number given there, else its strongest
-/// affordable unit. With no army, nothing affordable and a weaker economy it surrenders.
+/// affordable unit. With no army, nothing affordable and a weaker economy or no income it surrenders.
 /// </summary>
 public class ComputerAi : MonoBehaviour
 {
@@ -79,7 +79,7 @@ public class ComputerAi : MonoBehaviour
 			.FirstOrDefault();
 		if (choice != MonsterKind.None)
 			computer.BuildMonster(choice);
-		else if (playTime >= SurrenderAfter && army == 0 && computer.LosingEconomics
+		else if (playTime >= SurrenderAfter && army == 0 && (computer.LosingEconomics || PlayerClass.NormResource(computer.ResourceGeneratedLastFrame) == 0)
 			&& !researched.Any(k => computer.Fits(computer.GetMonsterBuyCost(k))))
 			computer.Surrender();
 	}

@@ -195,10 +195,9 @@ public class IntegrationService : MonoBehaviour
         yield return StartCoroutine(SendPostRequest(new GetWealthRequest(), request =>
         {
             if (GetUnreportedTransactionsCount() > 0) return;
-            foreach (var w in WWWRequestEncoder.DecodeResponseArray<W>(request))
-            {
-                if (w.type == WealthType.RUBIES.ToString()) SetLocally(WealthType.RUBIES, w.balance);
-            }
+            // A balance the server does not list is none (a new account has no rubies yet).
+            W rubies = WWWRequestEncoder.DecodeResponseArray<W>(request).Find(w => w.type == WealthType.RUBIES.ToString());
+            SetLocally(WealthType.RUBIES, rubies != null ? rubies.balance : 0);
         }));
         yield return StartCoroutine(SendPostRequest(new GetFriendsRequest(), request =>
         {

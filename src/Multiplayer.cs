@@ -196,8 +196,8 @@ public class Multiplayer : MonoBehaviour
     }
 
     /// <summary>
-    /// In the main menu: the invite with Accept and Deny, the challenge waiting for its answer, or
-    /// a Duel button for each friend.
+    /// In the main menu: the invite with Accept and Deny, the challenge waiting for its answer (with
+    /// Cancel), or a Duel button for each friend.
     /// </summary>
     void OnGUI()
     {
@@ -211,6 +211,11 @@ public class Multiplayer : MonoBehaviour
         else if (challenged != null)
         {
             GUILayout.Label(string.Format(Localization.Get("DuelWaiting"), challenged));
+            if (GUILayout.Button(Localization.Get("Cancel")))
+            {
+                challenged = null;
+                Session.IntegrationService.Send(new DuelCancel());
+            }
         }
         else
         {

@@ -100,10 +100,14 @@ public class AccountTests
 			Accounts.Register("ann@example.com", "pass", "pass");
 			string uid = Session.IntegrationService.GetClientUid();
 			Assert.True(Host.Shown("LogoutButton"));
+			Session.IntegrationService.Add(WealthType.RUBIES, 150, TransactionType.BonusIncome);
+			Session.IntegrationService.ReportTransactions();
 
-			// Once the device has signed in again, the profile offers to register or log in.
-			Host.Run("click Logout", "wait 1");
+			// Once the device has signed in again, the profile offers to register or log in; the
+			// new device account has none of the rubies.
+			Host.Run("wait 1", "click Logout", "wait 1");
 			Accounts.ClosePopups();
+			Assert.Equal(0, Session.IntegrationService.Get(WealthType.RUBIES));
 			Assert.False(Session.IntegrationService.HasCredintials());
 			Assert.NotEqual(uid, Session.IntegrationService.GetClientUid());
 			Assert.False(Host.Shown("Logout"));

@@ -45,6 +45,16 @@ public class MultiplayerTests
 	}
 
 	[Fact]
+	public void H1_WithATowerBuiltAComputerThatCanNeverActAgainStillGivesUp()
+	{
+		Host.Start();
+		Host.Run("click Skirmish", "click ComputerRace", "click ComputerRace", "click Small", "wait 4");
+		Host.Run("click Slot", "click BuildAntiGroundSingle", "click BuildAntiGroundSingle");
+		Host.RunUntil(() => The.gameLogic.GameEnded, 120);
+		Assert.Equal("Victory", Label("Header"));
+	}
+
+	[Fact]
 	public void H1_TheComputersUnitsAtTheFinishLoseTheSkirmish()
 	{
 		StartSkirmish();
@@ -113,7 +123,7 @@ public class MultiplayerTests
 	}
 
 	/// <summary>The friend's device signs in first; then the challenger's, who sees it among its friends and challenges it.</summary>
-	static void Challenge()
+	static string Wait()
 	{
 		Session.MessageBoxes.Clear();
 		Environment.SetEnvironmentVariable("PROGRAM_NETWORK_PORT", Server.FreePort().ToString());
@@ -122,14 +132,20 @@ public class MultiplayerTests
 		var friend = Session.IntegrationService.GetFriends().Single();
 		Host.Run("click Duel " + friend.name);
 		Until(() => EngineHost.Drawn.Contains("label: Waiting for " + friend.name), 5);
-		// The friend's next ping brings the invite.
+		return friend.name;
+	}
+
+	/// <summary>The challenge waits, and the friend's next ping brings the invite.</summary>
+	static void Challenge()
+	{
+		Wait();
 		Accounts.Start(device: "duel-friend");
 		Until(() => EngineHost.Drawn.Contains("button: Accept"), 30);
 		Assert.Contains(EngineHost.Drawn, line => line.EndsWith("invites you to a duel"));
 	}
 
 	[Fact]
-	public void H3_AFriendWhoDeniesTheDuelHasTheChallengerTold()
+	public void H3_AFriendWhoDeniesTheDuelHasTheChallengerToldAndTheNextDuelIsTheFriendsGame()
 	{
 		using (new Server())
 		{
@@ -141,6 +157,26 @@ public class MultiplayerTests
 			Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
 			Host.Run("click OK");
 			Assert.Empty(Session.MessageBoxes);
+			// A second challenge, accepted: the friend's pings keep to it, not to the denied one.
+			Host.Run("click Duel " + Session.IntegrationService.GetFriends().Single().name, "wait 1");
+			Accounts.Start(device: "duel-friend");
+			Until(() => EngineHost.Drawn.Contains("button: Accept"), 30);
+			Host.Run("click Accept", "wait 45");
+			Assert.Equal(DuelStatus.Accepted, Session.IntegrationService.LastDuelCommand.duelStatus);
+		}
+	}
+
+	[Fact]
+	public void H3_AChallengerWhoCancelsTheWaitGetsTheDuelButtonsBackAndTheFriendNoInvite()
+	{
+		using (new Server())
+		{
+			string friend = Wait();
+			Host.Run("click Cancel", "wait 1");
+			Assert.Contains("button: Duel " + friend, EngineHost.Drawn);
+			Accounts.Start(device: "duel-friend");
+			Host.Run("wait 1");
+			Assert.DoesNotContain("button: Accept", EngineHost.Drawn);
 		}
 	}
 

@@ -410,7 +410,7 @@ static class Program
     }
 
     /// <summary>
-    /// Hands out the queued gifts, a duel whose state the player has not seen yet, and
+    /// Hands out the queued gifts, the player's newest duel once a state, and
     /// the seconds since the duel partner last pinged.
     /// </summary>
     static object Ping(Account me)
@@ -420,10 +420,9 @@ static class Program
         me.Gifts.Clear();
         object command = null;
         int silence = 0;
-        Duel d = duels.LastOrDefault(x => (x.Host == me.Uid || x.Guest == me.Uid) && !x.Notified.Contains(me.Uid));
-        if (d != null)
+        Duel d = duels.LastOrDefault(x => x.Host == me.Uid || x.Guest == me.Uid);
+        if (d != null && d.Notified.Add(me.Uid))
         {
-            d.Notified.Add(me.Uid);
             bool host = d.Host == me.Uid;
             command = new { gameId = d.GameId, duelStatus = d.Status, isHost = host, friendUid = host ? d.Guest : d.Host };
         }
