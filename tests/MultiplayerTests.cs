@@ -352,6 +352,8 @@ public class MultiplayerTests
 				Until(() => EngineHost.Drawn.Contains("button: Accept"), 60);
 				Host.Run("click Accept");
 				Until(() => Application.loadedLevelName == "LoadingVersus", 600);
+				// The scene's script fills the cards a frame after the load.
+				Host.Run("wait 1");
 				var card = UnityEngine.Object.FindObjectOfType<VersusScreen>().RightPlayer.transform.FindChild("Name");
 				Assert.Equal("Player 2", card.GetComponent<UILabel>().text);
 			}
