@@ -123,7 +123,7 @@ public class MultiplayerTests
 	}
 
 	/// <summary>The friend's device signs in first; then the challenger's, who sees it among its friends and challenges it.</summary>
-	static string Wait()
+	static string ChallengeAndWait()
 	{
 		Session.MessageBoxes.Clear();
 		Environment.SetEnvironmentVariable("PROGRAM_NETWORK_PORT", Server.FreePort().ToString());
@@ -138,7 +138,7 @@ public class MultiplayerTests
 	/// <summary>The challenge waits, and the friend's next ping brings the invite.</summary>
 	static void Challenge()
 	{
-		Wait();
+		ChallengeAndWait();
 		Accounts.Start(device: "duel-friend");
 		Until(() => EngineHost.Drawn.Contains("button: Accept"), 30);
 		Assert.Contains(EngineHost.Drawn, line => line.EndsWith("invites you to a duel"));
@@ -171,7 +171,7 @@ public class MultiplayerTests
 	{
 		using (new Server())
 		{
-			string friend = Wait();
+			string friend = ChallengeAndWait();
 			Host.Run("click Cancel", "wait 1");
 			Assert.Contains("button: Duel " + friend, EngineHost.Drawn);
 			Accounts.Start(device: "duel-friend");
