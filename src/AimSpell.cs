@@ -103,9 +103,9 @@ public abstract class AimSpell : Spell
 
     protected override IEnumerator SpellAction(Attackable target)
     {
-        // Without a marker nothing was aimed and graphPosition may be stale, so the cast is
+        // Without an aimed position nothing was aimed and graphPosition may be stale, so the cast is
         // abandoned.
-        if (aimPoint == null) {
+        if (!aimPosition.HasValue) {
             Debug.LogError("Aimpoint is null when calling callTheBomb. Are you X-root?");             
             yield break;
         }
