@@ -101,8 +101,8 @@ public class Barracks : Building
 
             // The whole squad is refilled only after every unit is gone and 5 seconds have passed.
             yield return new WaitForSeconds(5);
-            yield return StartCoroutine(SpawnUnit());
-            yield return null;
+            StartCoroutine(SpawnUnit());
+            yield break;
         }
     }
 
@@ -137,7 +137,7 @@ public class Barracks : Building
                     currentSpellTouchCount = touch;
                 }
 
-                if (currentSpellTouchCount != null &&
+                if (currentSpellTouchCount != null && touch == currentSpellTouchCount &&
                     currentSpellTouchCount.usage == TouchUsage.SetRallyPoint)
                 {
                     // Candidate positions are limited to Range around the building's position.
