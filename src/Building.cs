@@ -347,8 +347,10 @@ public class Building: Script
 			return false;
 		}
 		
-		// The coroutine waits one frame before replacing upgradeProcess, so
-		// IsConstructionOrUpgrading stays false for that frame.
+		// The timer is set here so IsConstructionOrUpgrading is true at once; the coroutine
+		// replaces upgradeProcess after waiting one frame.
+		upgradeProcess = new Timer(BuildingsSetup.GetBuildingLevelConfig(buildingKind, level + 1).UpgradeTime);
+		constructionProcess = false;
 		StartCoroutine(Upgrade(level + 1));
 	
 		OnUpgradeStart();
@@ -488,9 +490,8 @@ public class Building: Script
 		BuildingConfig buildingConfig = BuildingsSetup.GetBuildingConfig((BuildingKind)newBuildingKind);
 		BuildingLevelConfig buildingLevelConfig = BuildingsSetup.GetBuildingLevelConfig((BuildingKind)newBuildingKind, startLevel);
 		
-		// Passes 1 as startLevel instead of startLevel, so remote buildings always start at level
-		// 1 even though the level config uses startLevel.
-		ConfigureBuilding(The.Players.GetPlayer (player), newName, prefabConfig, buildingConfig, buildingLevelConfig, offset, The.Graph.GetNode(nodeId), immediate, 1);
+		// Passes startLevel so remote buildings start at the same level as their level config.
+		ConfigureBuilding(The.Players.GetPlayer (player), newName, prefabConfig, buildingConfig, buildingLevelConfig, offset, The.Graph.GetNode(nodeId), immediate, startLevel);
 	}
 	
 	public void ConfigureBuilding(PlayerClass player, string newName, BuildingPrefabConfig buildingPrefabConfig, BuildingConfig buildingConfig, BuildingLevelConfig buildingLevelConfig, Vector3 offset, Node node, bool immediate, int startLevel = 1)
