@@ -77,12 +77,12 @@ public class DifficultySelector : IngamePopup {
         UnityEngine.Transform[] buttons = { easyButton, normalButton, hardButton, madButton };
         DifficultyLevel[] levels = { DifficultyLevel.Easy, DifficultyLevel.Normal, DifficultyLevel.Hard, DifficultyLevel.Insane };
 
-        int earnedStars = localPlayer.GetTotalStarsEarnedAndBought(localPlayer.CurrentCampaign);
-        int neededStars = CampaignSetup.Campaigns[localPlayer.CurrentCampaign].GetNeededStartForLevel(currentLevel.Index);
+        int earnedStars = currentPlayer.GetTotalStarsEarnedAndBought(currentPlayer.CurrentCampaign);
+        int neededStars = CampaignSetup.Campaigns[currentPlayer.CurrentCampaign].GetNeededStartForLevel(currentLevel.Index);
 
         // With enough stars, all difficulty buttons show. Without them, only the buy-stars button
         // shows.
-        if (localPlayer.IsStarsEnoughtForLevel(levelName, localPlayer.CurrentCampaign)) {
+        if (currentPlayer.IsStarsEnoughtForLevel(levelName, currentPlayer.CurrentCampaign)) {
             starsCountLabel.text = "[00dd00]" + earnedStars + "[-] / " + neededStars + " [star]";
             foreach (UnityEngine.Transform button in buttons) {
                 NGUITools.SetActive(button.gameObject, true);
