@@ -72,6 +72,7 @@ public class DifficultySelectorPopupNew : IngamePopup {
             star1.spriteName = DisabledStarSprite;
         } else {
             gotStars = 1;
+            NGUITools.SetActive(easyButton.check.gameObject, true);
             star1.spriteName = StarSprite;
             // Completing Easy keeps the default Normal. Each later tier moves the preselection one
             // step up, stopping at Insane.
@@ -83,6 +84,7 @@ public class DifficultySelectorPopupNew : IngamePopup {
             star2.spriteName = DisabledStarSprite;
         } else {
             gotStars = 2;
+            NGUITools.SetActive(normalButton.check.gameObject, true);
             star1.spriteName = StarSprite;
             star2.spriteName = StarSprite;
             selectedDifficulty = DifficultyLevel.Hard;
@@ -93,6 +95,7 @@ public class DifficultySelectorPopupNew : IngamePopup {
             star3.spriteName = DisabledStarSprite;
         } else {
             gotStars = 3;
+            NGUITools.SetActive(hardButton.check.gameObject, true);
             star1.spriteName = StarSprite;
             star2.spriteName = StarSprite;
             star3.spriteName = StarSprite;
@@ -104,6 +107,7 @@ public class DifficultySelectorPopupNew : IngamePopup {
             star4.spriteName = DisabledStarSprite;
         } else {
             gotStars = 4;
+            NGUITools.SetActive(madButton.check.gameObject, true);
             star1.spriteName = StarSprite;
             star2.spriteName = StarSprite;
             star3.spriteName = StarSprite;
