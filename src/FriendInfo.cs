@@ -52,7 +52,10 @@ public class FriendInfo
         }
         else
         {
-            GetFriendInfoCallback(null);
+            if (additionalCallback != null)
+            {
+                additionalCallback(null, this);
+            }
         }
     }
 
