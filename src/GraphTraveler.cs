@@ -536,7 +536,9 @@ public class GraphTraveler : Script {
 	/// Marks the shadow as replaced so Die destroys the aura's object along with the unit.
 	/// </summary>
 	public void ReplaceShadow(Transform aura) {
-		GameObject.Destroy(shadow);
+		if (shadow != null) {
+			GameObject.Destroy(shadow.gameObject);
+		}
 		shadowReplaced = true;
 		shadow = aura.GetComponent<Shadow>();
 		aura.parent = transform;
