@@ -1133,21 +1133,20 @@ public class GuiBase : MonoBehaviour {
 	/// <summary>
 	/// Starts the queue only when this call makes the count exactly one. When the queue was empty
 	/// the action runs at once; otherwise it waits behind the entry still at index 0. A null action
-	/// is not stored, but if the queue already holds exactly one entry, the call still runs that
-	/// entry.
+	/// is not stored and starts nothing.
 	/// </summary>
 	public static void AddPopupQueue(Action showPopupAction)
 	{
 		if (showPopupAction != null)
 			PopupQueue.Add(showPopupAction);
-		if (PopupQueue != null && PopupQueue.Count == 1)	
-			RunPopupQueue();
+		if (showPopupAction != null && PopupQueue != null && PopupQueue.Count == 1)	
+			PopupQueue[0]();
 		
 	}
 	
 	/// <summary>
-	/// Runs only the head of the queue, and removes it after the call returns. The shown action
-	/// therefore stays at index 0 while it runs, so an AddPopupQueue call made from inside it sees
+	/// Removes the head, which is the popup that has just closed, and runs the next entry. The shown
+	/// action stays at index 0 while its popup is open, so an AddPopupQueue call made meanwhile sees
 	/// a count above one and does not start a second popup. Whoever closes the shown popup must
 	/// call RunPopupQueue again to reach the next entry.
 	/// </summary>
@@ -1155,11 +1154,12 @@ public class GuiBase : MonoBehaviour {
 	{
 		if (PopupQueue != null && PopupQueue.Count > 0)
 		{
-			PopupQueue[0]();
-			// Removal comes after the call on purpose: removing first would drop the count to zero
-			// while the popup is open, and the next AddPopupQueue would open a second popup on top
-			// of it.
+			// The head is removed only when its popup has closed: removing it earlier would drop the
+			// count to zero while the popup is open, and the next AddPopupQueue would open a second
+			// popup on top of it.
 			PopupQueue.RemoveAt(0);
+			if (PopupQueue.Count > 0)
+				PopupQueue[0]();
 		}
 	}
 	

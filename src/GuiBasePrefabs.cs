@@ -23,6 +23,8 @@ public class GuiBasePrefabs : MonoBehaviour
 	private void Awake()
 	{
 		ManualAwake();
+		// A popup still holding the popup queue went with the last scene, so the queue goes on here.
+		GuiBase.RunPopupQueue();
 	}
 
 	/// <summary>

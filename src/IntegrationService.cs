@@ -852,7 +852,7 @@ public class IntegrationService : MonoBehaviour
     }
 
     /// <summary>
-    /// Queues the popup of one bonus; closing it queues the next.
+    /// Queues the popup of one bonus; closing it frees the popup queue and queues the next.
     /// </summary>
     private static void ShowBonuses(List<BonusResponse> bonuses, int index, Action onClose)
     {
@@ -861,7 +861,7 @@ public class IntegrationService : MonoBehaviour
             if (onClose != null) onClose();
             return;
         }
-        GuiBase.AddPopupQueue(() => ShowBonus(bonuses[index], () => ShowBonuses(bonuses, index + 1, onClose)));
+        GuiBase.AddPopupQueue(() => ShowBonus(bonuses[index], () => { GuiBase.RunPopupQueue(); ShowBonuses(bonuses, index + 1, onClose); }));
     }
 
     private static void ShowBonus(BonusResponse bonus, Action next)
