@@ -134,6 +134,8 @@ public class HealthBar : Script
         {
             if (leftPlane != null) UnityEngine.Object.Destroy(leftPlane);
             if (rightPlane != null) UnityEngine.Object.Destroy(rightPlane);
+            leftPlane = null;
+            rightPlane = null;
             healthBar = newHealthBar;
         }
 
