@@ -949,7 +949,7 @@ public class MainMenu : Script, IntegrationCallback
     private void SaveQuality()
     {
         QualityDetection.SetAutotuneQuality(autodetectQuality);
-        QualityDetection.SetQuality(selectedQualityButton, false, true);
+        QualityDetection.SetQuality((int)qualityLevels[selectedQualityButton], false, true);
     }
 
     private void LoadQuality()
