@@ -18,7 +18,14 @@ class MobAnimatorEnableObject : MobAnimatorAbstractEffect
 		// Delays at or below 0.0001 seconds count as zero and activate in the same frame.
 		if (this.startDelay > 0.0001f)
 		{
-			base.StartCoroutine(this.StartDelayed());
+			if (base.gameObject.activeInHierarchy)
+			{
+				base.StartCoroutine(this.StartDelayed());
+			}
+			else
+			{
+				parent.StartCoroutine(this.StartDelayed());
+			}
 		}
 		else
 		{
