@@ -314,9 +314,13 @@ public static class PrefabLibrary
                 }
             }
 
-            // Unlike other lists, null damage effect entries are not skipped and would throw here.
+            // Like other lists, null damage effect entries are skipped.
             foreach (var damageEffectPrefab in prefabConfig.DamageEffects)
             {
+                if (damageEffectPrefab == null)
+                {
+                    continue;
+                }
                 if (damageEffectSet.Contains(damageEffectPrefab.DamageEffect))
                 {
                     Debug.Log("Damage effect already exists " + damageEffectPrefab.name + " " + damageEffectPrefab.DamageEffect);
@@ -342,17 +346,25 @@ public static class PrefabLibrary
                     dialogFaces[icon.name] = icon;
                 }
             }
-            // Replaced, not appended, on every config, so only the last config's rank icons
-            // survive.
-            humanRanks = new List<Texture2D>();
+            // Replaced, not appended, by each config that has rank icons, so only the last such
+            // config's rank icons survive.
+            List<Texture2D> newHumanRanks = new List<Texture2D>();
             foreach (var humanRank in prefabConfig.HumanRanks)
             {
-                humanRanks.Add(humanRank);
+                newHumanRanks.Add(humanRank);
             }
-            natureRanks = new List<Texture2D>();
+            if (newHumanRanks.Count > 0)
+            {
+                humanRanks = newHumanRanks;
+            }
+            List<Texture2D> newNatureRanks = new List<Texture2D>();
             foreach (var natureRank in prefabConfig.NatureRanks)
             {
-                natureRanks.Add(natureRank);
+                newNatureRanks.Add(natureRank);
+            }
+            if (newNatureRanks.Count > 0)
+            {
+                natureRanks = newNatureRanks;
             }
             
             foreach (var popup in prefabConfig.Popups)
