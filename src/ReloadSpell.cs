@@ -71,8 +71,8 @@ class ReloadSpell : Spell
 
     public override bool CheckCaster(bool isAutomatic = false)
     {      
-        // The caster is the first HeroAi found in the scene, assigned again on every check.
-        var hero = FindObjectOfType<HeroAi>();
+        // The caster must carry a HeroAi; it is resolved from the caster given at start.
+        var hero = caster != null ? caster.GetComponent<HeroAi>() : null;
         if (hero == null) {
             return false;
         }
