@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 
@@ -392,9 +393,9 @@ public class ShareObject {
 		jsonSb.Append("?type=steamdefense:" + GetOgObject());
 		if (type == ShareActionTypes.BuyVip || type == ShareActionTypes.BuyItem) {
 			var priceFloat = Session.IntegrationService.GetItemPriceFloat(itemType);
-			// The float goes in with the current culture's ToString, so the decimal separator
-			// follows the device locale.
-			jsonSb.Append("&price=" + priceFloat);
+			// The float goes in with the invariant culture's ToString, so the decimal separator
+			// is always a point.
+			jsonSb.Append("&price=" + priceFloat.ToString(CultureInfo.InvariantCulture));
 			jsonSb.Append("&currency=USD");
 		}
 		jsonSb.Append("&image=" + WWW.EscapeURL(imageUrl));
