@@ -820,7 +820,7 @@ public class SmallUpgradeButton : IBuildingStateListener
     private void UpdateResleft(bool checkResKoef = true)
     {
 
-        if (checkResKoef)
+        if (checkResKoef && buildingCurrentLevelConfig != null)
         {
             // Only the first generated resource is checked; the loop breaks after one entry.
             // Status is re-announced only when the flag flips.
