@@ -184,8 +184,13 @@ public abstract class Spell: MonoBehaviour {
 					triggeredCastsCount++;
 					AutoFireAccumulator -= castTime;
 					// Resets the cooldown to now so the next pass clears the idle check in
-					// CanCastIgnoringMoneyCheck.
-					NextAttackTime = Time.time;
+					// CanCastIgnoringMoneyCheck; the global cooldown is reset to now as well.
+					if (config.ColldownGroup == SpellCooldownGroup.None) {
+						delayTillNextAttack = Time.time;
+					} else {
+						spellContainer.SetDelayTillNextAttack(config.ColldownGroup, Time.time);
+					}
+					SetNextGlobalAttackTime(Time.time);
 					continue;
 				}
 			} else {
