@@ -796,14 +796,17 @@ public partial class UI : Script
             RenderTexture = new RenderTexture( (int)(Screen.width / scale), (int)(Screen.height / scale), 24);
             RenderTexture.name = "RenderTexture";
             The.camera.targetTexture = RenderTexture;
-            cameraFX.targetTexture = RenderTexture;
+            if (cameraFX != null)
+            {
+                cameraFX.targetTexture = RenderTexture;
+            }
             halfCameraTexture = NGUITools.AddChild<UITexture>(GuiBase.GuiCamera.gameObject);
             halfCameraTexture.mainTexture = RenderTexture;
             halfCameraTexture.transform.localPosition = new Vector2( 0, 0 );
             halfCameraTexture.transform.localScale = new Vector2( Screen.width, Screen.height );
             // In cinematic mode the FX camera renders straight to the screen instead of sharing
             // the texture.
-            if (The.gameLogic.gui.cinematic.cinematicEnabled)
+            if (The.gameLogic.gui.cinematic.cinematicEnabled && cameraFX != null)
             {
                 cameraFX.targetTexture = null;
             }
