@@ -7,6 +7,7 @@ public class MonsterTextureAlternative
 {
     public MonsterKind monsterKind;
     public UnityEngine.Texture2D main;
+    [UnityEngine.SerializeField]
     internal UnityEngine.Texture2D alternative;
 
 
