@@ -326,7 +326,7 @@ public class WorldMap : MonoBehaviour
         Debug.Log("AddFriendsToMap");
         Debug.Log("Session.GetPlayer() != null : " + (Session.GetPlayer() != null));
         Debug.Log("IntegrationService.IntegrationServiceExists() : " + IntegrationService.IntegrationServiceExists());
-        Debug.Log("Session.IntegrationService.IsFriendsSupported() : " + Session.IntegrationService.IsFriendsSupported());
+        Debug.Log("Session.IntegrationService.IsFriendsSupported() : " + (IntegrationService.IntegrationServiceExists() && Session.IntegrationService.IsFriendsSupported()));
 
         if (Session.GetPlayer() != null && IntegrationService.IntegrationServiceExists() && Session.IntegrationService.IsFriendsSupported())
         {
