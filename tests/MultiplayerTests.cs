@@ -55,6 +55,24 @@ public class MultiplayerTests
 	}
 
 	[Fact]
+	public void H1_AUnitTheOtherSideLostIsReusedForThePlayerWithItsHealthBar()
+	{
+		Host.Start();
+		Host.Run("click Skirmish", "click ComputerRace", "click Small", "wait 4");
+		var computer = The.Players.Computer;
+		Host.RunUntil(() => computer.GetResearchedMonsters().Count > 0, 5);
+		var kind = computer.GetResearchedMonsters().First();
+		var lost = The.gameLogic.AddMonster(computer, kind);
+		// At the finish a unit is hidden, to be handed out again.
+		The.gameLogic.OnDamage(lost);
+		Host.Run("wait 1");
+		var unit = The.gameLogic.AddMonster(The.Players.Local, kind);
+		Assert.Same(lost, unit);
+		Host.Run("wait 1");
+		Assert.Contains(EngineHost.SceneObjects, bar => bar.name == unit.name + " Green");
+	}
+
+	[Fact]
 	public void H1_TheComputersUnitsAtTheFinishLoseTheSkirmish()
 	{
 		StartSkirmish();
