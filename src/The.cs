@@ -53,14 +53,14 @@ public static class The {
 	/// <summary>
 	/// Sets all attributes above.
 	/// </summary>
-	public static void Set(GameLogic gl, NetworkLogic nl, PrefabConfigList plist, List<PrefabConfig> pc, Graph g, PlayerGraph ag, UI ui1){
+	public static void Set(GameLogic gl, NetworkLogic nl, PrefabConfigList plist, List<PrefabConfig> pc, Graph g, PlayerGraph ag, UI userInterface){
 		gameLogic = gl;
 		networkLogic = nl;
 		PrefabLibrary.Add (plist, pc);
 		Graph = g;
 		AllGraph = ag;
 		Cells = new UnitContainer ();
-		ui = ui1;
+		ui = userInterface;
 		// Needs a camera tagged MainCamera, because Camera.main is null otherwise and the next
 		// line would throw.
 		camera = Camera.main;
