@@ -212,9 +212,9 @@ public class GraphTraveler : Script {
 			shadow.ManualUpdate(WorldPosition.y);
 		}
 	}
-	internal Vector3 GetRealPosition(GraphPosition graphPosition1) {
+	internal Vector3 GetRealPosition(GraphPosition position) {
 		
-		return offset + graphPosition1.GetRealPosition();
+		return offset + position.GetRealPosition();
 	}
 
 	void MoveForward() {
@@ -456,8 +456,8 @@ public class GraphTraveler : Script {
 	public Node GetNearestPath(Node targetNode) {
 		return graph.GetNearestPath(graphPosition.a, targetNode);
 	}
-	public void SetGraphPosition(GraphPosition graphPosition1) {
-		graphPosition = graphPosition1;
+	public void SetGraphPosition(GraphPosition newGraphPosition) {
+		graphPosition = newGraphPosition;
 		UpdatePosition();
 		if (moveAutomatic) {
 			StartMove();
