@@ -20,7 +20,6 @@ class MobAnimatorMecanimSimple : MobAnimatorEmpty
 		}
 		// Copies one float from the parent's animator onto this animator each frame; paramName
 		// must not be empty.
-		float num = this.parent.GetFloat(this.paramName);
-		this.animator.SetFloat(this.paramName, num);
+		this.animator.SetFloat(this.paramName, this.parent.GetFloat(this.paramName));
 	}
 }
