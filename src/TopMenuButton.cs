@@ -14,7 +14,7 @@ public class TopMenuButton : MonoBehaviour {
   /// </summary>
   public void NormalDesign()
   {
-    TweenColor tween = IconColor.tweenTarget.GetComponent<TweenColor>() as TweenColor;
+    TweenColor tween = IconColor.tweenTarget.GetComponent<TweenColor>();
     if (tween != null)
     {
       tween.enabled = false;
@@ -27,7 +27,7 @@ public class TopMenuButton : MonoBehaviour {
 
   public void ActiveDesign()
   {
-    TweenColor tween = IconColor.tweenTarget.GetComponent<TweenColor>() as TweenColor;
+    TweenColor tween = IconColor.tweenTarget.GetComponent<TweenColor>();
     if (tween != null)
     {
       tween.enabled = false;
