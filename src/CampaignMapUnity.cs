@@ -309,7 +309,7 @@ public class CampaignMapUnity : MonoBehaviour
             foreach (var loader in
                     Campaign5Copy.GetComponentsInChildren<LevelButtonNewLoaderUnity>())
             {
-                loader.levelIndex = ((EnumHelper.CampaignToInt(loader.campaign) - 1) * 25) + loader.levelIndex;
+                loader.levelIndex = ((EnumHelper.CampaignToInt(loader.campaign) - 1) * CampaignLevelIndex.LevelsPerCampaign) + loader.levelIndex;
             }
 		    Campaign5Copy = null;
         }
