@@ -265,11 +265,11 @@ public class SpellUnlockButton : DefaultUnlockButton
   {
     var lst = new List<SpellUnlockButton>();
     SpellUnlockButton[] objs = (SpellUnlockButton[])GameObject.FindObjectsOfType(typeof(SpellUnlockButton));
-    foreach (SpellUnlockButton UnitButton in objs)
+    foreach (SpellUnlockButton button in objs)
     {
-      if (UnitButton.spellKind == spellKind)
+      if (button.spellKind == spellKind)
       {
-        lst.Add(UnitButton);
+        lst.Add(button);
       }
     }
     return lst;
