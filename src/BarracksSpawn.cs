@@ -57,8 +57,8 @@ public class BarracksSpawn : Spell
         return false;
     }
 
-    public void SetBarracks(Barracks barracks1)
+    public void SetBarracks(Barracks barracks)
     {
-        barracks = barracks1;
+        this.barracks = barracks;
     }
 }

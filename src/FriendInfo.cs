@@ -59,12 +59,12 @@ public class FriendInfo
         }
     }
 
-    private void GetFriendInfoCallback(FriendInfoResponse obj)
+    private void GetFriendInfoCallback(FriendInfoResponse response)
     {
-        friendInfoResponse = obj;
+        friendInfoResponse = response;
         if (additionalDataCallback != null)
         {
-            additionalDataCallback(obj, this);
+            additionalDataCallback(response, this);
         }
     }
     

@@ -59,19 +59,19 @@ public class PlayerClass : IGameResources {
 		get { return 4; }
 	}
 	
-	public PlayerClass(SessionPlayer sessionPlayerPlayer, PlayerControl _control, Player player1, GameResources initialResources, Color color1, List<Player> _friends, List<Player> _enemies, bool useCampaignProgress)
+	public PlayerClass(SessionPlayer _sessionPlayer, PlayerControl _control, Player _player, GameResources initialResources, Color _color, List<Player> _friends, List<Player> _enemies, bool useCampaignProgress)
 	{
 		UseCampaignProgress = useCampaignProgress;
-		sessionPlayerPlayer.CheckHero();
-                sessionPlayer = sessionPlayerPlayer;
+		_sessionPlayer.CheckHero();
+                sessionPlayer = _sessionPlayer;
                 sessionPlayer.player = this;
                 sessionPlayer.gameInfo = new GameInfo();
                 Name = sessionPlayer.Name;
                 Race = sessionPlayer.Race;
                 Control = _control;
-                player = player1;
+                player = _player;
                 Resources = new ProtectedResources(initialResources);
-                Color = color1;
+                Color = _color;
 
                 if (Race == Race.None) Debug.LogWarning("Race is not set in CampaignSetup! Control: " + Control + ". Level:" + Session.GetCurrentLevelName());
 
@@ -98,7 +98,7 @@ public class PlayerClass : IGameResources {
                 enemies = new bool[9];
                 // The owning player always counts as its own friend, and is never marked as its
                 // own enemy here.
-                friends[(int)player1] = true;
+                friends[(int)_player] = true;
                 foreach (Player p in _friends) friends[(int)p] = true;
                 foreach (Player p in _enemies) enemies[(int)p] = true;
 
@@ -908,14 +908,14 @@ public class PlayerClass : IGameResources {
             return nick;
 	}
 
-        public bool IsFriend(PlayerClass player1) {
+        public bool IsFriend(PlayerClass other) {
             // Indexed by the other player's slot, so both checks assume that slot fits in the
             // 9-entry arrays.
-            return friends[(int)player1.player];
+            return friends[(int)other.player];
         }
 
-        public bool IsEnemy(PlayerClass player1) {
-            return enemies[(int)player1.player];
+        public bool IsEnemy(PlayerClass other) {
+            return enemies[(int)other.player];
         }
 
 	/// <summary>

@@ -298,25 +298,25 @@ public class SmallBuildButton : MonoBehaviour
         }
     }
 
-    private void SetLifeAmount(float p0)
+    private void SetLifeAmount(float amount)
     {
         if (Life!=null)
-        {Life.fillAmount = p0;}
+        {Life.fillAmount = amount;}
         else if (LifeXml!=null)
         {
-            LifeXml.fillAmount = p0;
+            LifeXml.fillAmount = amount;
         }
     }
 
-    private void SetLifeColor(Color p0)
+    private void SetLifeColor(Color color)
     {
         if (Life != null)
         {
-            Life.color = p0;
+            Life.color = color;
         }
         else if (LifeXml != null)
         {
-            LifeXml.color = p0;
+            LifeXml.color = color;
         }
     }
 
