@@ -160,8 +160,8 @@ public class GuiBase : MonoBehaviour {
 	/// </summary>
 	public static void CheckOrAddUIRoot() {
 		List<UIRoot> list = new List<UIRoot>();
-        foreach (UIRoot mif in UnityEngine.Object.FindObjectsOfType(typeof(UIRoot))) {
-			list.Add(mif);
+        foreach (UIRoot root in UnityEngine.Object.FindObjectsOfType(typeof(UIRoot))) {
+			list.Add(root);
 		}
 		if (list.Count == 0) {
 			Transform uiTrans = NGUITools.AddChild(null, Resources.Load("ui/UIRoot") as GameObject).transform;
@@ -180,8 +180,8 @@ public class GuiBase : MonoBehaviour {
 	internal static GuiBasePrefabs GuiPrefabs {
 		get{
 			if (guiPrefabs == null)
-				foreach (GuiBasePrefabs mif in UnityEngine.Object.FindObjectsOfType(typeof(GuiBasePrefabs)))
-                    GuiPrefabs = mif;
+				foreach (GuiBasePrefabs prefabs in UnityEngine.Object.FindObjectsOfType(typeof(GuiBasePrefabs)))
+                    GuiPrefabs = prefabs;
 			
 			return guiPrefabs;
 		}
@@ -230,15 +230,15 @@ public class GuiBase : MonoBehaviour {
 	/// </summary>
 	public static void StartPreload(Action onAnimationCompleted)
 	{
-		PreloadScreen bclass = PreloadScreen.instance;
+		PreloadScreen preloadScreen = PreloadScreen.instance;
 				
 		if (PreloadScreen.instance == null)
 		{
-			bclass = NGUITools.AddChild(GuiBase.UIRoot2D.gameObject, guiPrefabs.preloadScreen.gameObject).GetComponent<PreloadScreen>();
+			preloadScreen = NGUITools.AddChild(GuiBase.UIRoot2D.gameObject, guiPrefabs.preloadScreen.gameObject).GetComponent<PreloadScreen>();
 		}
 		
-		bclass.onAnimationCompleted = onAnimationCompleted;
-		bclass.StartAnimation();
+		preloadScreen.onAnimationCompleted = onAnimationCompleted;
+		preloadScreen.StartAnimation();
 	}
 	
 	/// <summary>
@@ -247,7 +247,7 @@ public class GuiBase : MonoBehaviour {
 	/// </summary>
 	public static void StopPreload(Action onAnimationCompleted = null)
 	{
-		PreloadScreen bclass = PreloadScreen.instance;
+		PreloadScreen preloadScreen = PreloadScreen.instance;
 		
 		if (PreloadScreen.instance == null)
 		{
@@ -258,8 +258,8 @@ public class GuiBase : MonoBehaviour {
 		else
 		{
 			Debug.Log("StopPreload");		
-			bclass.onAnimationFinishCompleted = onAnimationCompleted;
-			bclass.SetEndTimeout(0.1f);
+			preloadScreen.onAnimationFinishCompleted = onAnimationCompleted;
+			preloadScreen.SetEndTimeout(0.1f);
 		}
 	}
 	#endregion

@@ -12,9 +12,9 @@ public class MobAnimatorInstantiateEffect : MobAnimatorAbstractEffect
 	/// </summary>
 	public override void Play(MobAnimator parent, Attackable target)
 	{
-		Transform transform = (Transform)UnityEngine.Object.Instantiate(this.effectPrefab);
-		transform.position = target.transform.position;
-		UnityEngine.Object.Destroy(transform.gameObject, this.duration);
+		Transform effect = (Transform)UnityEngine.Object.Instantiate(this.effectPrefab);
+		effect.position = target.transform.position;
+		UnityEngine.Object.Destroy(effect.gameObject, this.duration);
 	}
 
 	public override void Stop(MobAnimator parent, Attackable target)

@@ -884,7 +884,7 @@ public class PlayerClass : IGameResources {
 	
 	public string GetResourceGenerationString()
 	{
-            string nick = string.Empty;
+            string text = string.Empty;
             string Wood = string.Empty;
             string Crystal = string.Empty;
 
@@ -902,10 +902,10 @@ public class PlayerClass : IGameResources {
             if (Math.Abs(speedCrystal) > 0.0001f)
                 Crystal += " [008000](+" + speedCrystalString + ")[-]";
 
-            nick += "[wood] " + Wood + "\n";
-            nick += "[crystal] " + Crystal + "\n";
+            text += "[wood] " + Wood + "\n";
+            text += "[crystal] " + Crystal + "\n";
 
-            return nick;
+            return text;
 	}
 
         public bool IsFriend(PlayerClass other) {

@@ -410,14 +410,14 @@ public class Players
                 return;
         }
 
-        var c = new PlayerClass(humanPlayerData, humanControl, humanPlayer, humanStartResources, Color.green, humanAllies, computerEnemies, dev);
-        var d = new PlayerClass(computerPlayerData, computerControl, computerPlayer, computerStartResources, Color.red, computerAllies, humanEnemies, dev);
+        var human = new PlayerClass(humanPlayerData, humanControl, humanPlayer, humanStartResources, Color.green, humanAllies, computerEnemies, dev);
+        var computer = new PlayerClass(computerPlayerData, computerControl, computerPlayer, computerStartResources, Color.red, computerAllies, humanEnemies, dev);
 
         // Enemy links are set before registration.
-        c.Enemy = d;
-        d.Enemy = c;
-        AddPlayer(c);
-        AddPlayer(d);
+        human.Enemy = computer;
+        computer.Enemy = human;
+        AddPlayer(human);
+        AddPlayer(computer);
 
         // Runs only after every side, including the extra campaign sides, is registered.
         foreach (var k in The.Players.players)
@@ -558,8 +558,8 @@ public class Players
         // Placeholder name for the remote side.
         remoteSession.Name = "(Unknown)";
         // Each side gets its own GameResources built from the same multiplayer start values.
-        var startResources2 = new GameResources(MultiplayerSetup.InitialResources);
-        var remote = new PlayerClass(remoteSession, remoteControl, remotePlayer, startResources2, Color.red, new List<Player>(), new List<Player>() { localPlayer }, dev);
+        var remoteStartResources = new GameResources(MultiplayerSetup.InitialResources);
+        var remote = new PlayerClass(remoteSession, remoteControl, remotePlayer, remoteStartResources, Color.red, new List<Player>(), new List<Player>() { localPlayer }, dev);
 
         local.Enemy = remote;
         remote.Enemy = local;
