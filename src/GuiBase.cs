@@ -1073,15 +1073,15 @@ public class GuiBase : MonoBehaviour {
 	}
 	
 	
-	public static void ShowSpecialOfferPopup(OfferSetup.Offer getOffer)
+	public static void ShowSpecialOfferPopup(OfferSetup.Offer offer)
 	{
-		if (getOffer == null || getOffer.OfferKind == OfferKind.None)
+		if (offer == null || offer.OfferKind == OfferKind.None)
 		{
 			return;
 		}
 		IngamePopup prefab = PrefabLibrary.GetPopup(typeof(SpecialOfferPopup));
 		SpecialOfferPopup popup = NGUITools.AddChild(GuiBase.PopupPanel, prefab.gameObject).GetComponent<SpecialOfferPopup>();
-		popup.SetOffer(getOffer);
+		popup.SetOffer(offer);
 		popup.StartAnimation();
 	}
 	
