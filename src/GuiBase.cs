@@ -273,8 +273,7 @@ public class GuiBase : MonoBehaviour {
 	{
 		screenHeight = Screen.height;
 		screenWidth = Screen.width;
-		float tempKoef =  Math.Min((screenWidth / 1280.0f), (((screenHeight)) / 720.0f));
-		resizeKoef = tempKoef;
+		resizeKoef = Math.Min((screenWidth / 1280.0f), (((screenHeight)) / 720.0f));
 		FriendList friendList = FriendList.GetInstance();
 		if (friendList != null)
 		{

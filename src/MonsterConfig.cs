@@ -35,13 +35,12 @@ public class MonsterConfig
 
 	public MonsterLevelConfig MakeLevel(int level)
 	{
-		var buildTime = BuildTime;
 		// Costs are copied so that changes to one level's resources leave this template unchanged.
 		return new MonsterLevelConfig(
 			UnitConfig.MakeLevel(level, MaxLevel, GoldSetup.MonsterDrop[MonsterKind]),
 			new GameResources(BuyCost),
 			new GameResources(ResearchCost),
-			ShowBullets, buildTime, BuildCooldown, 
+			ShowBullets, BuildTime, BuildCooldown, 
 			GetUpgradeCost(level),
 			FinishAttackDamage.GetIntValue(level));
 	}

@@ -1317,8 +1317,7 @@ public class PlayerClass : IGameResources {
     public void ApplySpellConfigs() {
         foreach (var spell in heroSpells.allSpells) {
             // Rebuilds every hero spell's config so that skill and artifact changes take effect.
-            var heroSpellLevel = GetHeroSpellLevelConfig(spell.spellKind, HeroSpellLevel[spell.spellKind], GetHeroLevelSpecial());
-            spell.config = heroSpellLevel;
+            spell.config = GetHeroSpellLevelConfig(spell.spellKind, HeroSpellLevel[spell.spellKind], GetHeroLevelSpecial());
         }
     }
 

@@ -14,8 +14,7 @@ class ReloadSpell : Spell
     public override void ManualStart(SpellContainer spellContainer, PlayerClass player, Attackable caster, MobAnimator animator)
     {
         base.ManualStart(spellContainer, player, caster, animator);
-        Spell shot = spellContainer.Get(SpellKind.SteamShot);
-        var steamShotSpell = (SteamShot) shot;
+        var steamShotSpell = (SteamShot) spellContainer.Get(SpellKind.SteamShot);
         if (steamShotSpell != null) {
             steamShotSpell.reloadSpell = this;
         }
@@ -92,8 +91,7 @@ class ReloadSpell : Spell
             } else {
                 var shot = attackable.monster.SpellContainer.Get(SpellKind.SteamShot);
                 if (shot != null){
-                    var result = attackable.Energy + 0.0001f < shot.CastCost[ResourceType.Energy];
-                    return result;
+                    return attackable.Energy + 0.0001f < shot.CastCost[ResourceType.Energy];
                 }
             }
         }
