@@ -530,8 +530,8 @@ public class GameLogic : Script
                 }
             }
             The.Players.Local.UnlockAll();
-            The.Players.Local.ResearchSpells(TiersSetup.GetSpells(The.Players.Local.Race, 4));
-            The.Players.Local.ResearchMonsters(TiersSetup.GetMonsters(The.Players.Local.Race, 4));
+            The.Players.Local.ResearchSpells(TiersSetup.GetSpells(The.Players.Local.Race, The.Players.Local.MaxTier));
+            The.Players.Local.ResearchMonsters(TiersSetup.GetMonsters(The.Players.Local.Race, The.Players.Local.MaxTier));
         }
 
         // Shifted F10 also boosts the hero; plain F10 then sets base HP too.
