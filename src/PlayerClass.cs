@@ -59,19 +59,19 @@ public class PlayerClass : IGameResources {
 		get { return 4; }
 	}
 	
-	public PlayerClass(SessionPlayer sessionPlayerPlayer, PlayerControl _control, Player player1, GameResources initialResources, Color color1, List<Player> _friends, List<Player> _enemies, bool useCampaignProgress)
+	public PlayerClass(SessionPlayer _sessionPlayer, PlayerControl _control, Player _player, GameResources initialResources, Color _color, List<Player> _friends, List<Player> _enemies, bool useCampaignProgress)
 	{
 		UseCampaignProgress = useCampaignProgress;
-		sessionPlayerPlayer.CheckHero();
-                sessionPlayer = sessionPlayerPlayer;
+		_sessionPlayer.CheckHero();
+                sessionPlayer = _sessionPlayer;
                 sessionPlayer.player = this;
                 sessionPlayer.gameInfo = new GameInfo();
                 Name = sessionPlayer.Name;
                 Race = sessionPlayer.Race;
                 Control = _control;
-                player = player1;
+                player = _player;
                 Resources = new ProtectedResources(initialResources);
-                Color = color1;
+                Color = _color;
 
                 if (Race == Race.None) Debug.LogWarning("Race is not set in CampaignSetup! Control: " + Control + ". Level:" + Session.GetCurrentLevelName());
 
@@ -98,7 +98,7 @@ public class PlayerClass : IGameResources {
                 enemies = new bool[9];
                 // The owning player always counts as its own friend, and is never marked as its
                 // own enemy here.
-                friends[(int)player1] = true;
+                friends[(int)_player] = true;
                 foreach (Player p in _friends) friends[(int)p] = true;
                 foreach (Player p in _enemies) enemies[(int)p] = true;
 
@@ -884,7 +884,7 @@ public class PlayerClass : IGameResources {
 	
 	public string GetResourceGenerationString()
 	{
-            string nick = string.Empty;
+            string text = string.Empty;
             string Wood = string.Empty;
             string Crystal = string.Empty;
 
@@ -902,20 +902,20 @@ public class PlayerClass : IGameResources {
             if (Math.Abs(speedCrystal) > 0.0001f)
                 Crystal += " [008000](+" + speedCrystalString + ")[-]";
 
-            nick += "[wood] " + Wood + "\n";
-            nick += "[crystal] " + Crystal + "\n";
+            text += "[wood] " + Wood + "\n";
+            text += "[crystal] " + Crystal + "\n";
 
-            return nick;
+            return text;
 	}
 
-        public bool IsFriend(PlayerClass player1) {
+        public bool IsFriend(PlayerClass other) {
             // Indexed by the other player's slot, so both checks assume that slot fits in the
             // 9-entry arrays.
-            return friends[(int)player1.player];
+            return friends[(int)other.player];
         }
 
-        public bool IsEnemy(PlayerClass player1) {
-            return enemies[(int)player1.player];
+        public bool IsEnemy(PlayerClass other) {
+            return enemies[(int)other.player];
         }
 
 	/// <summary>
@@ -1317,8 +1317,7 @@ public class PlayerClass : IGameResources {
     public void ApplySpellConfigs() {
         foreach (var spell in heroSpells.allSpells) {
             // Rebuilds every hero spell's config so that skill and artifact changes take effect.
-            var heroSpellLevel = GetHeroSpellLevelConfig(spell.spellKind, HeroSpellLevel[spell.spellKind], GetHeroLevelSpecial());
-            spell.config = heroSpellLevel;
+            spell.config = GetHeroSpellLevelConfig(spell.spellKind, HeroSpellLevel[spell.spellKind], GetHeroLevelSpecial());
         }
     }
 
