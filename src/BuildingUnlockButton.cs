@@ -343,12 +343,12 @@ public class BuildingUnlockButton : DefaultUnlockButton
 	// Those are workarounds, becouse we can't use prefabs properly
 	
 	// Looks for all UnlockButtons in hierarchy, with Kind = kind
-	public static List<BuildingUnlockButton> FindButton (BuildingKind buildingKind1)
+	public static List<BuildingUnlockButton> FindButton (BuildingKind buildingKind)
 	{
 		var buttons = new List<BuildingUnlockButton>();
 		foreach (BuildingUnlockButton butt in UnityEngine.Object.FindObjectsOfType(typeof(BuildingUnlockButton)))
 		{
-			if (butt.buildingKind == buildingKind1)
+			if (butt.buildingKind == buildingKind)
 			{
 				buttons.Add(butt);
 			}
@@ -357,12 +357,12 @@ public class BuildingUnlockButton : DefaultUnlockButton
 	}
 	
 	// Looks for all UnlockButtons popups in hierarchy, with Kind = kind
-	public static List<SmallBuildingPopup> FindPopup (BuildingKind buildingKind1)
+	public static List<SmallBuildingPopup> FindPopup (BuildingKind buildingKind)
 	{
 		var popups = new List<SmallBuildingPopup>();
 		foreach (SmallBuildingPopup butt in UnityEngine.Object.FindObjectsOfType(typeof(SmallBuildingPopup)))
 		{
-			if (butt.buildingKind == buildingKind1)
+			if (butt.buildingKind == buildingKind)
 			{
 				popups.Add(butt);
 			}

@@ -389,15 +389,15 @@ public class HealthBar : Script
     /// <summary>
     /// The listener is given the current value at once, so it does not wait for the next change.
     /// </summary>
-    public void SetListener(HPListener hpListener1)
+    public void SetListener(HPListener listener)
     {
-        hpListener = hpListener1;
+        hpListener = listener;
         hpListener.updateHp(attackable.HpPercent);
     }
 
-    public void SetEnergyListener(EnergyListener energyListener1)
+    public void SetEnergyListener(EnergyListener listener)
     {
-        energyListener = energyListener1;
+        energyListener = listener;
         energyListener.updateEnergy(attackable.EnergyPercent);
     }
 }

@@ -153,9 +153,9 @@ class MobAnimatorNetworkDefault : MobAnimatorNetwork
 		}
 	}
 
-	public override void ManualStart(Monster monster, Attackable attackable1, MobAnimator parent)
+	public override void ManualStart(Monster monster, Attackable attackable, MobAnimator parent)
 	{
-		base.ManualStart(monster, attackable1, parent);
+		base.ManualStart(monster, attackable, parent);
 		// Already set by the base class; this assigns it again.
 		this.monster = monster;
 	}

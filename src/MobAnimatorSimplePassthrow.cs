@@ -203,11 +203,11 @@ public class MobAnimatorSimplePassthrow : MobAnimator
 		}
 	}
 
-	public override void ManualStart(Monster monster1, Attackable attackable1, MobAnimator parent1)
+	public override void ManualStart(Monster monster, Attackable attackable, MobAnimator parent)
 	{
-		this.monster = monster1;
-		this.parent = parent1;
-		this.attackable = attackable1;
+		this.monster = monster;
+		this.parent = parent;
+		this.attackable = attackable;
 		// Only children are searched, so an animator on this object itself is never gathered or
 		// made its own child.
 		for (int i = 0; i < base.gameObject.transform.childCount; i++)
@@ -218,7 +218,7 @@ public class MobAnimatorSimplePassthrow : MobAnimator
 			{
 				// Nested animators are started by this pass as well, and may be started again by
 				// an intermediate animator, so ManualStart can run more than once on one child.
-				mobAnimator.ManualStart(monster1, attackable1, this);
+				mobAnimator.ManualStart(monster, attackable, this);
 			}
 			this.childAnimators.AddRange(componentsInChildren);
 		}

@@ -439,12 +439,12 @@ public class SmallUnitPopup : DefaultSmallPopup
 
         // Locked units at the cap leave both lists null; the code expects at least one level
         // config to exist.
-        int count2 = spellStats != null ? spellStats.Count : spellUpgradeStats.Count;
-        if (count2 == 0)
+        int spellStatCount = spellStats != null ? spellStats.Count : spellUpgradeStats.Count;
+        if (spellStatCount == 0)
           continue;
 
         sb.Append("[ffff00]").Append(Localization.Get(spellKind.ToString())).Append("[-]\n");
-        for (int i = 0; i < count2; i++)
+        for (int i = 0; i < spellStatCount; i++)
         {
           if (spellStats == null)
           {

@@ -428,11 +428,11 @@ public partial class UI : Script
             && (touch.type == TouchType.None || touch.type == TouchType.MouseLeft) && touch.usage == TouchUsage.Free
             || touch.usage == usage || (touch.usage == TouchUsage.Spell && (touch.position.x < Screen.width*0.05f || touch.position.x > Screen.width*0.95f)))
         {
-            Ray ray8 = The.camera.ScreenPointToRay(SdUtils.ScreenToCamera(touch.position));
-            RaycastHit hitGUI8;
+            Ray ray = The.camera.ScreenPointToRay(SdUtils.ScreenToCamera(touch.position));
+            RaycastHit hit;
             // A hit on a CustomTouch collider claims the touch for that object and refuses it for
             // movement.
-            if ( Physics.Raycast(ray8, out hitGUI8) && hitGUI8.collider.gameObject.tag == "CustomTouch" )
+            if ( Physics.Raycast(ray, out hit) && hit.collider.gameObject.tag == "CustomTouch" )
             {
                 InputManager.SetTouchUsage(touch, TouchUsage.CustomTouch );
                 return false;
@@ -460,10 +460,10 @@ public partial class UI : Script
 
     public bool IsOnGuiElement(Vector3 position)
     {
-        Ray ray8 = GuiBase.GuiCamera.ScreenPointToRay(position);
-        RaycastHit hitGUI8;
+        Ray ray = GuiBase.GuiCamera.ScreenPointToRay(position);
+        RaycastHit hit;
         // Any collider hit by the GUI camera's ray counts as a GUI element.
-        if ( Physics.Raycast( ray8, out hitGUI8) )
+        if ( Physics.Raycast( ray, out hit) )
         {
             return true;
         }

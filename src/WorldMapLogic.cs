@@ -250,11 +250,11 @@ public class WorldMapLogic : Script, IntegrationCallback
         {
             FriendInfo myInfo = Session.IntegrationService.GetMyInfo();
 
-            CampaignLevelIndex maxUnlockedLevelAndCampaign2 = Session.sessionPlayer.GetMaxUnlockedLevelAndCampaign();
+            CampaignLevelIndex maxUnlockedLevelAndCampaign = Session.sessionPlayer.GetMaxUnlockedLevelAndCampaign();
 
             // The player's own marker is placed at once with MapMePrefab. Friends are placed only
             // as their data arrives.
-            AddFriendToLevel(myInfo, maxUnlockedLevelAndCampaign2, true);
+            AddFriendToLevel(myInfo, maxUnlockedLevelAndCampaign, true);
 
             Debug.Log("trying to add " + Friends.GetFriends().Count + " friends on map");
             foreach (FriendInfo friend in Friends.GetFriends())
@@ -332,12 +332,12 @@ public class WorldMapLogic : Script, IntegrationCallback
             CampaignInfo value = current.Value;
             if (value.levelScores != null && value.levelScores.Count > 0)
             {
-                System.Collections.Generic.Dictionary<int, int>.Enumerator enumerator2 = value.levelScores.GetEnumerator();
-                while (enumerator2.MoveNext())
+                System.Collections.Generic.Dictionary<int, int>.Enumerator scoreEnumerator = value.levelScores.GetEnumerator();
+                while (scoreEnumerator.MoveNext())
                 {
-                    System.Collections.Generic.KeyValuePair<int, int> current2 = enumerator2.Current;
-                    int value2 = current2.Value;
-                    if (value2 > 0 && result != key)
+                    System.Collections.Generic.KeyValuePair<int, int> scoreEntry = scoreEnumerator.Current;
+                    int score = scoreEntry.Value;
+                    if (score > 0 && result != key)
                     {
                         result = (Campaign)Math.Max((int)key, (int)result);
                     }
