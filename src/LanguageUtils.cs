@@ -100,8 +100,8 @@ public static class LanguageUtils
         // Parse errors are logged and not rethrown, so the callback below still runs.
         try
         {
-            Language dota = (Language)Enum.Parse(typeof(Language), language);
-            SetLanguage(dota);
+            Language parsedLanguage = (Language)Enum.Parse(typeof(Language), language);
+            SetLanguage(parsedLanguage);
         }
         catch (Exception ex)
         {

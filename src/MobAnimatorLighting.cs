@@ -21,9 +21,9 @@ public class MobAnimatorLighting : MobAnimatorAbstractEffect
 		// One bolt is kept and reused for repeated shots while it is alive.
 		if (this.boltScript == null)
 		{
-			Transform transform = (Transform)UnityEngine.Object.Instantiate(this.LightningBolt.transform, base.transform.position, Quaternion.identity);
-			transform.parent = base.transform;
-			this.boltScript = transform.GetComponent<LightningBolt>();
+			Transform boltTransform = (Transform)UnityEngine.Object.Instantiate(this.LightningBolt.transform, base.transform.position, Quaternion.identity);
+			boltTransform.parent = base.transform;
+			this.boltScript = boltTransform.GetComponent<LightningBolt>();
 		}
 		// When the target is the owner itself, the bolt is raised 20 units.
 		this.boltScript.ManualStart(target.hitTarget.transform, (!(target == parent.GetAttackable())) ? Vector3.zero : new Vector3(0f, 20f, 0f));

@@ -90,8 +90,8 @@ internal static class MultiplayerSetup
         MultiplayerTypeStrings = new string[GlobalSetup.MultiplayerTypes.Length];
         for (int i = 0; i < GlobalSetup.MultiplayerTypes.Length; i++)
         {
-            var job = GlobalSetup.MultiplayerTypes[i];
-            MultiplayerTypeStrings[i] = Localization.Get(job.ToString());
+            var multiplayerKind = GlobalSetup.MultiplayerTypes[i];
+            MultiplayerTypeStrings[i] = Localization.Get(multiplayerKind.ToString());
         }
     }
 

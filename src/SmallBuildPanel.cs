@@ -227,14 +227,14 @@ public class SmallBuildPanel : MonoBehaviour
         int buttonIndex = 0;
        
         
-		var keyvalues = buildingSpawn.GetAllowedBuildings();
-        foreach (var buildingRole in keyvalues)
+		var allowedRoles = buildingSpawn.GetAllowedBuildings();
+        foreach (var buildingRole in allowedRoles)
         {
-            var newbutton = GetSmallBuildButton(buildingRole);
+            var existingButton = GetSmallBuildButton(buildingRole);
 
             // Null roles and roles that already have a button are skipped, so redrawing adds only
             // missing buttons and indices stay dense.
-            if (buildingRole != BuildingRole.Null && newbutton == null)
+            if (buildingRole != BuildingRole.Null && existingButton == null)
             {
                 AddSmallBuildButton(buildingRole, buttonIndex);
                 buttonIndex++;

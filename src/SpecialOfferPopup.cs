@@ -271,9 +271,9 @@ public class SpecialOfferPopup : IngamePopup
     Durability.enabled = false;
   }
 
-  public void SetOffer(OfferSetup.Offer getOffer)
+  public void SetOffer(OfferSetup.Offer offer)
   {
-    this.offer = getOffer;
+    this.offer = offer;
     switch (offer.OfferKind)
     {
       case OfferSetup.OfferKind.None:

@@ -238,12 +238,12 @@ public partial class UI : Script
         for(;currentSpell != null && !currentSpell.ActionIsAllowed && currentSpell.CheckCaster(false);) {
             // Finds the touch already claimed for this spell. If several carry the claim, the last
             // one wins.
-            InputManager.Touch currentSpellTouchCount = null;
+            InputManager.Touch currentSpellTouch = null;
             foreach (var touch in The.gameLogic.inputManager.Touches)
             {
                 if (touch.usage == TouchUsage.Spell)
                 {
-                    currentSpellTouchCount = touch;
+                    currentSpellTouch = touch;
                 }
             }
             bool targetSelected = false;
@@ -256,7 +256,7 @@ public partial class UI : Script
                         // Only the claimed touch, or any touch while none is claimed, may set the
                         // target. A claimed touch that stops giving a valid target loses its
                         // claim.
-                        if ((currentSpellTouchCount == touch || currentSpellTouchCount == null) && ProcessTouchInput(spell, touch.position))
+                        if ((currentSpellTouch == touch || currentSpellTouch == null) && ProcessTouchInput(spell, touch.position))
                         {
                             touch.usage = TouchUsage.Spell;
                         }
