@@ -59,7 +59,7 @@ public class BuildingUnlockButton : DefaultUnlockButton
 		if (nextLevel <= maxLevel)
 		{
 			buildingLevelConfig = BuildingsSetup.GetBuildingLevelConfig(buildingKind, nextLevel);
-			upgradeCost = (int)buildingLevelConfig.ResearchUnlockCost;
+			upgradeCost = buildingLevelConfig.ResearchUnlockCost;
 		}
 		
 		if (currentLevel > 0)

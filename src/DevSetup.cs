@@ -16,15 +16,15 @@ public static class DevSetup
         {
             HeroSpellLevel = new Dictionary<SpellKind, pint>
             {
-                { SpellKind.SpawnHero, (pint)1 },
-                { SpellKind.TeleportHero, (pint)1 },
-                { SpellKind.Reinforce, (pint)1 },
-                { SpellKind.VolcanoEruption, (pint)1 },
-                { SpellKind.CallTheBomb, (pint)1 }
+                { SpellKind.SpawnHero, 1 },
+                { SpellKind.TeleportHero, 1 },
+                { SpellKind.Reinforce, 1 },
+                { SpellKind.VolcanoEruption, 1 },
+                { SpellKind.CallTheBomb, 1 }
             },
             MonsterLevel = new Dictionary<MonsterKind, pint>
             {
-                { MonsterKind.Atara, (pint)1 },
+                { MonsterKind.Atara, 1 },
             }
         }
     };
@@ -40,23 +40,23 @@ public static class DevSetup
         {
             HeroSpellLevel = new Dictionary<SpellKind, pint>
             {
-                { SpellKind.Lightning, (pint)1 },
-                { SpellKind.ChainLightning, (pint)1 },
-                { SpellKind.BallLightning, (pint)1 },
-                { SpellKind.Tornado, (pint)1 },
-                { SpellKind.VolcanoEruption, (pint)1 },
-                { SpellKind.Blizzard, (pint)1 },
-                { SpellKind.Earthquake, (pint)1 }
+                { SpellKind.Lightning, 1 },
+                { SpellKind.ChainLightning, 1 },
+                { SpellKind.BallLightning, 1 },
+                { SpellKind.Tornado, 1 },
+                { SpellKind.VolcanoEruption, 1 },
+                { SpellKind.Blizzard, 1 },
+                { SpellKind.Earthquake, 1 }
             },
             MonsterLevel = new Dictionary<MonsterKind, pint>
             {
-                { MonsterKind.Scorpion, (pint)1 },
-                { MonsterKind.Druid, (pint)1 },
-                { MonsterKind.Mastadont, (pint)1 },
-                { MonsterKind.Dragon, (pint)1 },
-                { MonsterKind.Eagle, (pint)1 },
-                { MonsterKind.ElfArcher, (pint)1 },
-                { MonsterKind.Ent, (pint)1 }
+                { MonsterKind.Scorpion, 1 },
+                { MonsterKind.Druid, 1 },
+                { MonsterKind.Mastadont, 1 },
+                { MonsterKind.Dragon, 1 },
+                { MonsterKind.Eagle, 1 },
+                { MonsterKind.ElfArcher, 1 },
+                { MonsterKind.Ent, 1 }
             }
         }
     };

@@ -340,7 +340,7 @@ public class HealthBar : Script
     bool ShowHealthbar()
     {
         return attackable != null && attackable.IsAlive() &&
-            (totalCount > 1 || (((float)attackable.HP) > 0f && attackable.HpPercent < 0.9999f) || attackable.EnergyPercent < 0.9999f || attackable.IsHero());
+            (totalCount > 1 || (attackable.HP > 0f && attackable.HpPercent < 0.9999f) || attackable.EnergyPercent < 0.9999f || attackable.IsHero());
     }
 
     /// <summary>

@@ -508,12 +508,12 @@ public class LevelButtonNewUnity : MonoBehaviour
 		}
 		UIUtils.SetEnabled(transform, true);
 		icon.enabled = true;
-		Collider collider = transform.GetComponent<Collider>() as Collider;
+		Collider collider = transform.GetComponent<Collider>();
 		if (collider != null)
 		{
 			collider.enabled = true;
 		}
-		Collider2D collider2D = transform.GetComponent<Collider2D>() as Collider2D;
+		Collider2D collider2D = transform.GetComponent<Collider2D>();
 		if (collider2D != null)
 		{
 			collider2D.enabled = true;
@@ -535,12 +535,12 @@ public class LevelButtonNewUnity : MonoBehaviour
 		DisableStars();
 		UIUtils.SetEnabled(transform, true);
 
-		Collider collider = transform.GetComponent<Collider>() as Collider;
+		Collider collider = transform.GetComponent<Collider>();
 		if (collider != null)
 		{
 			collider.enabled = false;
 		}
-		Collider2D collider2D = transform.GetComponent<Collider2D>() as Collider2D;
+		Collider2D collider2D = transform.GetComponent<Collider2D>();
 		if (collider2D != null)
 		{
 			collider2D.enabled = false;

@@ -247,7 +247,7 @@ public class SpecialOfferPopup : IngamePopup
     lvlLabel.text = nextLevel + " [level]";
     BuyButtonLabel.text = string.Format(
       Localization.Get("SpecialOfferPrice"),
-      IntegrationService.GetGoldCostInRubies((int)cost) + " [ruby]");
+      IntegrationService.GetGoldCostInRubies(cost) + " [ruby]");
     Header.text = Localization.Get(buildingKind.ToString());
     Descr.text = Localization.Get(buildingKind + "DescriptionMedium");
     Durability.fillAmount = 0f;

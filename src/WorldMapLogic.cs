@@ -358,7 +358,7 @@ public class WorldMapLogic : Script, IntegrationCallback
         while (enumerator.MoveNext())
         {
             Campaign current = enumerator.Current;
-            if ((int)current > (int)result)
+            if (current > result)
             {
                 result = current;
             }
