@@ -148,8 +148,7 @@ public class LevelButtonNewUnity : MonoBehaviour
 						continue;
 					}
 				}
-				UnityEngine.Vector3 tweenVector3 = tweenPos;
-				TweenPosition.Begin(componentFriendButton.gameObject, time, tweenVector3).method = UITweener.Method.EaseOut;
+				TweenPosition.Begin(componentFriendButton.gameObject, time, tweenPos).method = UITweener.Method.EaseOut;
 				TweenScale.Begin(componentFriendButton.gameObject, 0.5f, localFriendLeft * Vector3.one);
 
 

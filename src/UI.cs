@@ -65,10 +65,9 @@ public partial class UI : Script
         // main camera itself can be picked. The first camera whose culling mask includes
         // SpriteSheetFX becomes cameraFX, which stays null when none does.
         childCameras = Camera.main.GetComponentsInChildren<Camera>();
-        var children = childCameras;
         var sfx = 1 << LayerMask.NameToLayer( "SpriteSheetFX" );
         Camera childWithSFX = null;
-        foreach ( var c in children )
+        foreach ( var c in childCameras )
         {
             if ( (c.cullingMask & sfx) == sfx )
             {
