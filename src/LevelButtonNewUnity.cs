@@ -370,7 +370,7 @@ public class LevelButtonNewUnity : MonoBehaviour
                     NGUITools.SetActive(line.gameObject, true);
 
 					float sinus = (thisPos.y-prevPos.y)/dist;
-					float angle = Mathf.Asin(sinus)*57.29578f;
+					float angle = Mathf.Asin(sinus)*Mathf.Rad2Deg;
 					if(thisPos.x<prevPos.x)
 					{
 						angle = -angle;
