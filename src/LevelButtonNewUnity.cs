@@ -148,8 +148,7 @@ public class LevelButtonNewUnity : MonoBehaviour
 						continue;
 					}
 				}
-				UnityEngine.Vector3 tweenVector3 = tweenPos;
-				TweenPosition.Begin(componentFriendButton.gameObject, time, tweenVector3).method = UITweener.Method.EaseOut;
+				TweenPosition.Begin(componentFriendButton.gameObject, time, tweenPos).method = UITweener.Method.EaseOut;
 				TweenScale.Begin(componentFriendButton.gameObject, 0.5f, localFriendLeft * Vector3.one);
 
 
@@ -371,7 +370,7 @@ public class LevelButtonNewUnity : MonoBehaviour
                     NGUITools.SetActive(line.gameObject, true);
 
 					float sinus = (thisPos.y-prevPos.y)/dist;
-					float angle = Mathf.Asin(sinus)*57.29578f;
+					float angle = Mathf.Asin(sinus)*Mathf.Rad2Deg;
 					if(thisPos.x<prevPos.x)
 					{
 						angle = -angle;
@@ -508,12 +507,12 @@ public class LevelButtonNewUnity : MonoBehaviour
 		}
 		UIUtils.SetEnabled(transform, true);
 		icon.enabled = true;
-		Collider collider = transform.GetComponent<Collider>() as Collider;
+		Collider collider = transform.GetComponent<Collider>();
 		if (collider != null)
 		{
 			collider.enabled = true;
 		}
-		Collider2D collider2D = transform.GetComponent<Collider2D>() as Collider2D;
+		Collider2D collider2D = transform.GetComponent<Collider2D>();
 		if (collider2D != null)
 		{
 			collider2D.enabled = true;
@@ -535,12 +534,12 @@ public class LevelButtonNewUnity : MonoBehaviour
 		DisableStars();
 		UIUtils.SetEnabled(transform, true);
 
-		Collider collider = transform.GetComponent<Collider>() as Collider;
+		Collider collider = transform.GetComponent<Collider>();
 		if (collider != null)
 		{
 			collider.enabled = false;
 		}
-		Collider2D collider2D = transform.GetComponent<Collider2D>() as Collider2D;
+		Collider2D collider2D = transform.GetComponent<Collider2D>();
 		if (collider2D != null)
 		{
 			collider2D.enabled = false;

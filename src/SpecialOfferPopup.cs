@@ -247,7 +247,7 @@ public class SpecialOfferPopup : IngamePopup
     lvlLabel.text = nextLevel + " [level]";
     BuyButtonLabel.text = string.Format(
       Localization.Get("SpecialOfferPrice"),
-      IntegrationService.GetGoldCostInRubies((int)cost) + " [ruby]");
+      IntegrationService.GetGoldCostInRubies(cost) + " [ruby]");
     Header.text = Localization.Get(buildingKind.ToString());
     Descr.text = Localization.Get(buildingKind + "DescriptionMedium");
     Durability.fillAmount = 0f;
@@ -271,9 +271,9 @@ public class SpecialOfferPopup : IngamePopup
     Durability.enabled = false;
   }
 
-  public void SetOffer(OfferSetup.Offer getOffer)
+  public void SetOffer(OfferSetup.Offer offer)
   {
-    this.offer = getOffer;
+    this.offer = offer;
     switch (offer.OfferKind)
     {
       case OfferSetup.OfferKind.None:

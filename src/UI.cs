@@ -65,10 +65,9 @@ public partial class UI : Script
         // main camera itself can be picked. The first camera whose culling mask includes
         // SpriteSheetFX becomes cameraFX, which stays null when none does.
         childCameras = Camera.main.GetComponentsInChildren<Camera>();
-        var children = childCameras;
         var sfx = 1 << LayerMask.NameToLayer( "SpriteSheetFX" );
         Camera childWithSFX = null;
-        foreach ( var c in children )
+        foreach ( var c in childCameras )
         {
             if ( (c.cullingMask & sfx) == sfx )
             {
@@ -238,12 +237,12 @@ public partial class UI : Script
         for(;currentSpell != null && !currentSpell.ActionIsAllowed && currentSpell.CheckCaster(false);) {
             // Finds the touch already claimed for this spell. If several carry the claim, the last
             // one wins.
-            InputManager.Touch currentSpellTouchCount = null;
+            InputManager.Touch currentSpellTouch = null;
             foreach (var touch in The.gameLogic.inputManager.Touches)
             {
                 if (touch.usage == TouchUsage.Spell)
                 {
-                    currentSpellTouchCount = touch;
+                    currentSpellTouch = touch;
                 }
             }
             bool targetSelected = false;
@@ -256,7 +255,7 @@ public partial class UI : Script
                         // Only the claimed touch, or any touch while none is claimed, may set the
                         // target. A claimed touch that stops giving a valid target loses its
                         // claim.
-                        if ((currentSpellTouchCount == touch || currentSpellTouchCount == null) && ProcessTouchInput(spell, touch.position))
+                        if ((currentSpellTouch == touch || currentSpellTouch == null) && ProcessTouchInput(spell, touch.position))
                         {
                             touch.usage = TouchUsage.Spell;
                         }
@@ -428,11 +427,11 @@ public partial class UI : Script
             && (touch.type == TouchType.None || touch.type == TouchType.MouseLeft) && touch.usage == TouchUsage.Free
             || touch.usage == usage || (touch.usage == TouchUsage.Spell && (touch.position.x < Screen.width*0.05f || touch.position.x > Screen.width*0.95f)))
         {
-            Ray ray8 = The.camera.ScreenPointToRay(SdUtils.ScreenToCamera(touch.position));
-            RaycastHit hitGUI8;
+            Ray ray = The.camera.ScreenPointToRay(SdUtils.ScreenToCamera(touch.position));
+            RaycastHit hit;
             // A hit on a CustomTouch collider claims the touch for that object and refuses it for
             // movement.
-            if ( Physics.Raycast(ray8, out hitGUI8) && hitGUI8.collider.gameObject.tag == "CustomTouch" )
+            if ( Physics.Raycast(ray, out hit) && hit.collider.gameObject.tag == "CustomTouch" )
             {
                 InputManager.SetTouchUsage(touch, TouchUsage.CustomTouch );
                 return false;
@@ -460,10 +459,10 @@ public partial class UI : Script
 
     public bool IsOnGuiElement(Vector3 position)
     {
-        Ray ray8 = GuiBase.GuiCamera.ScreenPointToRay(position);
-        RaycastHit hitGUI8;
+        Ray ray = GuiBase.GuiCamera.ScreenPointToRay(position);
+        RaycastHit hit;
         // Any collider hit by the GUI camera's ray counts as a GUI element.
-        if ( Physics.Raycast( ray8, out hitGUI8) )
+        if ( Physics.Raycast( ray, out hit) )
         {
             return true;
         }
