@@ -34,9 +34,9 @@ public class Curve
     /// <summary>
     /// Example: from 3, add 10, addPerLevel 2 gives 14 at level 5; outside the range it adds 0.
     /// </summary>
-    public float GetValue(int level, DifficultyLevel difficultyLevel1)
+    public float GetValue(int level, DifficultyLevel currentDifficulty)
     {
-        if (from <= level && level <= to && (!difficultyLevel.HasValue || difficultyLevel.Value == difficultyLevel1))
+        if (from <= level && level <= to && (!difficultyLevel.HasValue || difficultyLevel.Value == currentDifficulty))
         {
             return add + (level - from) * addPerLevel;
         }
@@ -46,9 +46,9 @@ public class Curve
     /// <summary>
     /// Truncates toward zero rather than rounding; null means this curve does not apply.
     /// </summary>
-    public int? GetNullableValue(int level, DifficultyLevel difficultyLevel1)
+    public int? GetNullableValue(int level, DifficultyLevel currentDifficulty)
     {
-        if (from <= level && level <= to && (!difficultyLevel.HasValue || difficultyLevel.Value == difficultyLevel1))
+        if (from <= level && level <= to && (!difficultyLevel.HasValue || difficultyLevel.Value == currentDifficulty))
         {
             return (int)(add + (level - from) * addPerLevel);
         }

@@ -29,10 +29,10 @@ public abstract class MobAnimator : Script
     public abstract void AimAt(Vector3?target);
     public abstract bool FitsFloat(string paramName, float value);
 
-    public virtual void ManualStart(Monster monster, Attackable attackable1, MobAnimator parent1)
+    public virtual void ManualStart(Monster monster, Attackable ownerAttackable, MobAnimator parentAnimator)
     {
-        parent = parent1;
-        attackable = attackable1;
+        parent = parentAnimator;
+        attackable = ownerAttackable;
     }
 
     /// <summary>

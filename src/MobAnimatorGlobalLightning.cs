@@ -15,13 +15,13 @@ class MobAnimatorGlobalLightning : MobAnimatorAbstractEffect
 	/// </summary>
 	public override void Play(MobAnimator parent, Attackable target)
 	{
-		Transform transform = (Transform)UnityEngine.Object.Instantiate(this.Explosion, target.Position, Quaternion.identity);
-		UnityEngine.Object.Destroy(transform.gameObject, this.duration);
-		Transform transform2 = (Transform)UnityEngine.Object.Instantiate(this.LightningBolt.transform, target.Position, Quaternion.identity);
-		LightningBolt component = transform2.GetComponent<LightningBolt>();
+		Transform explosion = (Transform)UnityEngine.Object.Instantiate(this.Explosion, target.Position, Quaternion.identity);
+		UnityEngine.Object.Destroy(explosion.gameObject, this.duration);
+		Transform boltTransform = (Transform)UnityEngine.Object.Instantiate(this.LightningBolt.transform, target.Position, Quaternion.identity);
+		LightningBolt bolt = boltTransform.GetComponent<LightningBolt>();
 		// The bolt's start point is 20 units above the target.
-		component.ManualStart(target.transform, new Vector3(0f, 20f, 0f));
-		UnityEngine.Object.Destroy(transform2.gameObject, this.duration);
+		bolt.ManualStart(target.transform, new Vector3(0f, 20f, 0f));
+		UnityEngine.Object.Destroy(boltTransform.gameObject, this.duration);
 	}
 
 	public override void Stop(MobAnimator parent, Attackable target)

@@ -80,9 +80,9 @@ public class MobAnimatorMecanim : MobAnimatorNetwork
 		this.randomCast.Init();
 	}
 
-	public override void ManualStart(Monster monster, Attackable attackable1, MobAnimator parent)
+	public override void ManualStart(Monster monster, Attackable ownerAttackable, MobAnimator parent)
 	{
-		base.ManualStart(monster, attackable1, parent);
+		base.ManualStart(monster, ownerAttackable, parent);
 		// An extra layer, when present, gets full weight.
 		if (this.anim.layerCount > 1)
 		{

@@ -48,11 +48,11 @@ public class MobAnimatorParticles : MobAnimatorAbstractEffect
 		{
 			global::UnityEngine.Debug.LogError("Pochemu-to particle system = null in " + base.name);
 			// Logs every ancestor so the object missing a particle system can be found.
-			Transform transform = base.transform.parent;
-			while (transform != null)
+			Transform ancestor = base.transform.parent;
+			while (ancestor != null)
 			{
-				global::UnityEngine.Debug.LogError("in " + transform.name);
-				transform = transform.parent;
+				global::UnityEngine.Debug.LogError("in " + ancestor.name);
+				ancestor = ancestor.parent;
 			}
 		}
 	}

@@ -337,13 +337,13 @@ public class UnitUnlockButton : DefaultUnlockButton
     /// Scans all loaded objects, so cost grows with scene size; several buttons can share a kind,
     /// hence a list.
     /// </summary>
-    public static List<UnitUnlockButton> FindButton(MonsterKind monsterKind1)
+    public static List<UnitUnlockButton> FindButton(MonsterKind monsterKind)
     {
         var buttons = new List<UnitUnlockButton>();
         UnityEngine.Object[] list = FindObjectsOfType(typeof(UnitUnlockButton));
         foreach (UnitUnlockButton ub in list)
         {
-            if (ub.monsterKind == monsterKind1)
+            if (ub.monsterKind == monsterKind)
             {
                 buttons.Add(ub);
             }
@@ -352,13 +352,13 @@ public class UnitUnlockButton : DefaultUnlockButton
         return buttons;
     }
 
-    public static List<SmallUnitPopup> FindPopup(MonsterKind monsterKind1)
+    public static List<SmallUnitPopup> FindPopup(MonsterKind monsterKind)
     {
         var popups = new List<SmallUnitPopup>();
         UnityEngine.Object[] list = FindObjectsOfType(typeof(SmallUnitPopup));
         foreach (SmallUnitPopup ub in list)
         {
-            if (ub.monsterKind == monsterKind1)
+            if (ub.monsterKind == monsterKind)
             {
                 popups.Add(ub);
             }
