@@ -123,7 +123,7 @@ public class Barracks : Building
     {
         The.ui.uiStatus = UIStatus.SetRallyPoint;
         GameObject aimPoint = Instantiate(AimPrefab, RallyPoint.GetRealDirection(), Quaternion.identity) as GameObject;
-        InputManager.Touch currentSpellTouchCount = null;
+        InputManager.Touch rallyTouch = null;
         GraphPosition graphPosition = default(GraphPosition);
         bool finished = false;
         do
@@ -134,11 +134,11 @@ public class Barracks : Building
                     touch.usage == TouchUsage.UI)
                 {
                     touch.usage = TouchUsage.SetRallyPoint;
-                    currentSpellTouchCount = touch;
+                    rallyTouch = touch;
                 }
 
-                if (currentSpellTouchCount != null && touch == currentSpellTouchCount &&
-                    currentSpellTouchCount.usage == TouchUsage.SetRallyPoint)
+                if (rallyTouch != null && touch == rallyTouch &&
+                    rallyTouch.usage == TouchUsage.SetRallyPoint)
                 {
                     // Candidate positions are limited to Range around the building's position.
                     List<KeyValuePair<GraphPosition, float>> closestEdges = attackable.player.MobGraph.GetNearesetPositionToRay(The.camera.ScreenPointToRay(touch.position), attackable.Position, Range);

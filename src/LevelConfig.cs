@@ -106,11 +106,11 @@ public class LevelConfig
 	/// </summary>
 	public static void SetStarsActive(LevelConfig currentLevel, SpriteRenderer star)
 	{
-		var starLink = CampaignMapUnity.instance.StarMap0;
-		var starLink2 = CampaignMapUnity.instance.StarMap1;
-		var starLink3 = CampaignMapUnity.instance.StarMap2;
-		var starLink4 = CampaignMapUnity.instance.StarMap3;
-		var starLink5 = CampaignMapUnity.instance.StarMap4;
+		var starMap0 = CampaignMapUnity.instance.StarMap0;
+		var starMap1 = CampaignMapUnity.instance.StarMap1;
+		var starMap2 = CampaignMapUnity.instance.StarMap2;
+		var starMap3 = CampaignMapUnity.instance.StarMap3;
+		var starMap4 = CampaignMapUnity.instance.StarMap4;
 		if (currentLevel != null)
 		{
 			var stars = 0;
@@ -128,31 +128,31 @@ public class LevelConfig
 				{
 					if (stars >= 4)
 					{
-						star.sprite = starLink5;
+						star.sprite = starMap4;
 					}
 					else
 					{
-						star.sprite = starLink4;
+						star.sprite = starMap3;
 					}
 				}
 				else
 				{
-					star.sprite = starLink3;
+					star.sprite = starMap2;
 				}
 				}
 				else
 				{
-					star.sprite = starLink2;
+					star.sprite = starMap1;
 				}
 			}
 			else
 			{
-				star.sprite = starLink;
+				star.sprite = starMap0;
 			}
 		}
 		else
 		{
-			star.sprite = starLink;
+			star.sprite = starMap0;
 		}
 	}
 

@@ -478,8 +478,8 @@ public class SmallUpgradeButton : IBuildingStateListener
             // conversion to a world point.
             target.x = GuiBase.ScreenWidthDiv2 + target.x;
             target.y = GuiBase.screenHeight + target.y;
-            Vector3 polle = The.gameLogic.gui.ScreenToWorldPoint(target);
-			buildingSpawn.listener.OnDestroyBuilding(buildingKind, polle);
+            Vector3 worldPoint = The.gameLogic.gui.ScreenToWorldPoint(target);
+			buildingSpawn.listener.OnDestroyBuilding(buildingKind, worldPoint);
 
             Destroy(gameObject);
         }

@@ -127,9 +127,9 @@ public abstract class StandalonePaymentService : AbstractPaymentService
             DateTime nextIncreasetime =
                 lastHeartIncrease.AddSeconds(RubySetup.LifeIncomeDelay*(1 + livesForIncrease));
             Debug.LogWarning("Next increase at: " + nextIncreasetime);
-            long oldTime = (long) nextIncreasetime.Subtract(DateTime.UtcNow).TotalSeconds;
-            Debug.LogWarning("Next income in: " + oldTime);
-            Session.IntegrationService.SetSecondsTilNextIncome(WealthType.LIVES, oldTime);
+            long secondsTillIncome = (long) nextIncreasetime.Subtract(DateTime.UtcNow).TotalSeconds;
+            Debug.LogWarning("Next income in: " + secondsTillIncome);
+            Session.IntegrationService.SetSecondsTilNextIncome(WealthType.LIVES, secondsTillIncome);
         }
     }
 

@@ -30,12 +30,12 @@ public class TopMenu : MonoBehaviour {
   {
 	}
 
-  public void VisuallyActivateMenu(TopMenuButton networkButton)
+  public void VisuallyActivateMenu(TopMenuButton button)
   {
-    networkButton.ActiveDesign();
+    button.ActiveDesign();
 
     Vector3 lampPosition = TopMenuButonLamp.transform.localPosition;
-    lampPosition.y = networkButton.transform.localPosition.y;
+    lampPosition.y = button.transform.localPosition.y;
     // Only the y of the lamp follows the button; x and z keep their current values.
     TweenPosition tp = TweenPosition.Begin(TopMenuButonLamp, 0.3f, lampPosition);
     tp.method = UITweener.Method.EaseOut;
