@@ -48,17 +48,17 @@ public class CampaignBarSmall : MonoBehaviour
 	
 		playerPic.spriteName = CampaignSetup.Campaigns[campaign].InitialHumanPlayer.HeroMonster + "-hero-face";
 		
-		pint point = (pint) 0 ;
+		pint point = 0 ;
 		// A hero with no level entry shows zeros; one with an entry is assumed to have Experience
 		// and SkillPoints entries too.
 		if (progress.HeroLevel.TryGetValue(CampaignSetup.Campaigns[campaign].InitialHumanPlayer.HeroMonster, out point))
 		{
 			UpdateExpData(
-				(int) progress.Experience[CampaignSetup.Campaigns[campaign].InitialHumanPlayer.HeroMonster],
-				ExpSetup.ExpForLevel.GetIntValue((int) point), 
-				ExpSetup.ExpForLevel.GetIntValue((int) point + 1), 
-				(int) point, 
-				(int) progress.SkillPoints[CampaignSetup.Campaigns[campaign].InitialHumanPlayer.HeroMonster]);
+				progress.Experience[CampaignSetup.Campaigns[campaign].InitialHumanPlayer.HeroMonster],
+				ExpSetup.ExpForLevel.GetIntValue(point), 
+				ExpSetup.ExpForLevel.GetIntValue(point + 1), 
+				point, 
+				progress.SkillPoints[CampaignSetup.Campaigns[campaign].InitialHumanPlayer.HeroMonster]);
 		}
 		else {
 			UpdateExpData(0, 0, 0, 0, 0);

@@ -16,7 +16,7 @@ public class MobAnimatorSoundEffect : MobAnimatorAbstractEffect
 	{
 		// MaxRate limits plays per real second: 30 allows one every 1/30, about 0.033, seconds;
 		// faster calls are dropped.
-		if (!base.gameObject.activeInHierarchy || (double)this.lastPlay + 1.0 / (double)this.MaxRate > (double)Time.realtimeSinceStartup)
+		if (!base.gameObject.activeInHierarchy || this.lastPlay + 1.0 / this.MaxRate > Time.realtimeSinceStartup)
 		{
 			return;
 		}

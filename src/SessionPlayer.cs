@@ -644,7 +644,7 @@ public class SessionPlayer
 
     public int GetNextBuildingUpgradeCost(BuildingKind kind, int level)
     {
-        return (int)BuildingsSetup.GetBuildingLevelConfig(kind, level).ResearchUnlockCost;
+        return BuildingsSetup.GetBuildingLevelConfig(kind, level).ResearchUnlockCost;
     }
 
     public bool UpgradeMonster(MonsterKind kind, int rubyCost)

@@ -73,7 +73,7 @@ public abstract class StandalonePaymentService : AbstractPaymentService
             else if (txType == TransactionType.LifeIncomeByTimer ||
                     txType == TransactionType.SpendLife && (newValue - delta) >= RubySetup.MaxLives)
             {
-                DateTime nextIncomeTime = updateTime.AddSeconds((double)RubySetup.LifeIncomeDelay);
+                DateTime nextIncomeTime = updateTime.AddSeconds(RubySetup.LifeIncomeDelay);
                 TimeSpan timeLeft = nextIncomeTime - DateTime.UtcNow;                
                 Session.IntegrationService.SetSecondsTilNextIncome(WealthType.LIVES, (long)timeLeft.TotalSeconds);
                 Debug.Log("Current lives: " + newValue + " next:" +

@@ -20,7 +20,7 @@ public class TutorialHole : MonoBehaviour
 	void Start()
 	{
 
-		meshCollider = tutorialMesh.GetComponent<MeshCollider>() as MeshCollider;
+		meshCollider = tutorialMesh.GetComponent<MeshCollider>();
 		theMesh = tutorialMesh.sharedMesh;
 		theColliderMesh  = meshCollider.sharedMesh;
 		verts = theMesh.vertices;
@@ -33,9 +33,9 @@ public class TutorialHole : MonoBehaviour
 	/// </summary>
 	void fixSizes()
 	{
-		radius = (float)Mathf.Abs(radius);
-		width = (float)Mathf.Max(width, radius);
-		height = (float)Mathf.Max(height, radius);
+		radius = Mathf.Abs(radius);
+		width = Mathf.Max(width, radius);
+		height = Mathf.Max(height, radius);
 	}
 
 	/// <summary>
