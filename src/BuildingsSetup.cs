@@ -391,8 +391,6 @@ internal static class BuildingsSetup
 
     public static int GetMaxLevel(BuildingKind buildingKind)
     {
-        var config = Buildings[buildingKind];
-        var result = config.MaxLevel;
-        return result;
+        return Buildings[buildingKind].MaxLevel;
     }
 }

@@ -26,10 +26,9 @@ public class MobAnimatorLaunchProjectile : MobAnimatorAbstractEffect
 		if (target != null)
 		{
 			Projectile projectile = (Projectile)UnityEngine.Object.Instantiate(this.rocketPrefab);
-			Vector3 position = base.transform.position;
 			// The initial velocity is given in the owner's local space and rotated into world
 			// space here.
-			projectile.ManualStart(position, target.hitTarget, this.speed, target, this.hitSound.GetRandomSound(), this.keepProjectile, this.spell, parent.GetAttackable().transform.rotation * this.initialProjectileSpeed);
+			projectile.ManualStart(base.transform.position, target.hitTarget, this.speed, target, this.hitSound.GetRandomSound(), this.keepProjectile, this.spell, parent.GetAttackable().transform.rotation * this.initialProjectileSpeed);
 		}
 	}
 

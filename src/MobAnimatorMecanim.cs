@@ -187,8 +187,7 @@ public class MobAnimatorMecanim : MobAnimatorNetwork
 			// so the transition sees it.
 			if (this.randomDeath != null && this.randomDeath.type != RandomParam.RandomType.Disabled && value)
 			{
-				float value2 = this.randomDeath.GetValue();
-				this.anim.SetFloat(this.randomDeath.paramName, value2);
+				this.anim.SetFloat(this.randomDeath.paramName, this.randomDeath.GetValue());
 			}
 			this.anim.SetBool("Death", value);
 		}
@@ -297,8 +296,7 @@ public class MobAnimatorMecanim : MobAnimatorNetwork
 		// Each random parameter is re-rolled whenever its own interval runs out.
 		if (this.randomIdle != null && this.randomIdle.type != RandomParam.RandomType.Disabled && this.randomIdle.updateTimer.IsEnded())
 		{
-			float value = this.randomIdle.GetValue();
-			this.anim.SetFloat(this.randomIdle.paramName, value);
+			this.anim.SetFloat(this.randomIdle.paramName, this.randomIdle.GetValue());
 			this.randomIdle.updateTimer = new Timer(this.randomIdle.interval);
 		}
 		if (this.randomCast != null && this.randomCast.type != RandomParam.RandomType.Disabled && this.randomCast.updateTimer.IsEnded())

@@ -431,8 +431,7 @@ public abstract class Spell: MonoBehaviour {
 	}
 
 	public bool IsInRangeAndVision(Attackable someTarget, float distancek = 1) {
-		float distanceKoef = distancek;
-		return IsInRange(someTarget, 0, distanceKoef);
+		return IsInRange(someTarget, 0, distancek);
 	}
 
 	public float GetDistanceToTarget(Attackable someTarget, float predictTime = 0) {
