@@ -17,9 +17,9 @@ public class SmallPopupButton
     internal ButtonType buttonType;
 
     /// <summary>
-    /// Optional attributes give defaults of "Close" and Blue to callers that leave them out.
+    /// Callers that leave out the text and type get "Close" and Blue.
     /// </summary>
-    public SmallPopupButton([System.Runtime.InteropServices.Optional, System.Runtime.InteropServices.DefaultParameterValue("Close")] string text, [System.Runtime.InteropServices.Optional, System.Runtime.InteropServices.DefaultParameterValue(ButtonType.Blue)] ButtonType buttonType, Action action = null)
+    public SmallPopupButton(string text = "Close", ButtonType buttonType = ButtonType.Blue, Action action = null)
     {
         smallPopupButton = Resources.Load("ui/Popup/SmallPopupButton", typeof(Transform)) as Transform;
         // The loaded prefab is only a template; the button used is the instance added under the
