@@ -25,11 +25,10 @@ public class MobAnimatorLaunchProjectile : MobAnimatorAbstractEffect
 	{
 		if (target != null)
 		{
-			Projectile component = (Projectile)UnityEngine.Object.Instantiate(this.rocketPrefab);
-			Vector3 position = base.transform.position;
+			Projectile projectile = (Projectile)UnityEngine.Object.Instantiate(this.rocketPrefab);
 			// The initial velocity is given in the owner's local space and rotated into world
 			// space here.
-			component.ManualStart(position, target.hitTarget, this.speed, target, this.hitSound.GetRandomSound(), this.keepProjectile, this.spell, parent.GetAttackable().transform.rotation * this.initialProjectileSpeed);
+			projectile.ManualStart(base.transform.position, target.hitTarget, this.speed, target, this.hitSound.GetRandomSound(), this.keepProjectile, this.spell, parent.GetAttackable().transform.rotation * this.initialProjectileSpeed);
 		}
 	}
 
