@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>A player's own buildings in a campaign level (jobs D3, D4, D5): upgrade, destroy, rally point.</summary>
+/// <summary>A player's own buildings in a campaign level: upgrade, destroy, rally point.</summary>
 public class BuildingTests
 {
 	/// <summary>Builds the kind on the level's slot with the build buttons (two taps) and waits until it works.</summary>

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Locked campaigns and levels (C4) and resetting the campaign (C6).</summary>
+/// <summary>Locked campaigns and levels and resetting the campaign.</summary>
 public class CampaignTests
 {
 	/// <summary>The shown map's button for the level of that index.</summary>

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The developer mode, test scenes, save stress test, cheats, admin page, bot mode and error console (jobs K1 to K6).</summary>
+/// <summary>The developer mode, test scenes, save stress test, cheats, admin page, bot mode and error console.</summary>
 public class DevTests
 {
 	const string DeveloperKeys = "key LeftShift+LeftControl+LeftAlt+F2";

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The hero in a campaign level (job D7): spawn, move, teleport, fight and experience.</summary>
+/// <summary>The hero in a campaign level: spawn, move, teleport, fight and experience.</summary>
 public class HeroTests
 {
 	/// <summary>A tap on the map at x while a spell waits for its target.</summary>

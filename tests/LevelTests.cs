@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Playing a level (jobs D1, D2, D6, D8 to D11) in the host's plainest level: gate, slot, finish.</summary>
+/// <summary>Playing a level in the host's plainest level: gate, slot, finish.</summary>
 public class LevelTests
 {
 	internal static int Crystal { get { return The.Players.Local.Resources[ResourceType.Crystal]; } }

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Multiplayer (jobs H1 to H5): skirmish, versus screen, leagues, duels and the network match.</summary>
+/// <summary>Multiplayer: skirmish, versus screen, leagues, duels and the network match.</summary>
 public class MultiplayerTests
 {
 	static string Label(string name)

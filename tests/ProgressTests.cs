@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Progression (jobs E4 to E7): skills, experience, level rewards and artifacts.</summary>
+/// <summary>Progression: skills, experience, level rewards and artifacts.</summary>
 public class ProgressTests : System.IDisposable
 {
 	// The setup's one artifact kind works by being owned and has no slot: the artifact tests add a
@@ -30,7 +30,7 @@ public class ProgressTests : System.IDisposable
 		return The.Players.Local;
 	}
 
-	/// <summary>The hero spell cast on the map, as D6 casts it.</summary>
+	/// <summary>The hero spell cast on the map.</summary>
 	static Monster SpawnHero(PlayerClass local)
 	{
 		HeroTests.Tap("SpawnHero", -4);

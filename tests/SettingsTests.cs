@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Settings (jobs I1 to I5), from the main menu's corner buttons and Options, and the in-game menu.</summary>
+/// <summary>Settings, from the main menu's corner buttons and Options, and the in-game menu.</summary>
 public class SettingsTests
 {
 	/// <summary>level01 as a new profile reaches it from the menu: Singleplayer, then Play in the difficulty popup.</summary>

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The shop, purchases, offers and lives (jobs F1 to F7) against the server stand-in. The store answers
+/// The shop, purchases, offers and lives against the server stand-in. The store answers
 /// unpaid: only a test's own Unibiller.CompleteNextPurchaseForTest lets one purchase complete.
 /// </summary>
 public class ShopTests
