@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static class Program
 {
-	const float CommandFrames = 0.5f;
+	const float CommandSeconds = 0.5f;
 
 	public static int Main(string[] args)
 	{
@@ -28,7 +28,7 @@ public static class Program
 		EngineHost.SceneExists = Scenes.Exists;
 		EngineHost.BuildScene = Scenes.Build;
 		EngineHost.LoadScene(Scenes.First);
-		EngineHost.Run(CommandFrames);
+		EngineHost.Run(CommandSeconds);
 	}
 
 	/// <summary>Runs one typed command; false when the host should stop.</summary>
@@ -50,7 +50,7 @@ public static class Program
 			case "quit": return false;
 			default: Console.WriteLine("unknown command: " + verb); return true;
 		}
-		EngineHost.Run(CommandFrames);
+		EngineHost.Run(CommandSeconds);
 		return true;
 	}
 
