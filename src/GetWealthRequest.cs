@@ -1,5 +1,5 @@
 /// <summary>
-/// Asks for the account's wealth balances (a list of W).
+/// Asks for the account's wealth balances (a list of WealthResponse).
 /// </summary>
 public class GetWealthRequest : Request
 {

@@ -196,7 +196,7 @@ public class IntegrationService : MonoBehaviour
         {
             if (GetUnreportedTransactionsCount() > 0) return;
             // A balance the server does not list is none (a new account has no rubies yet).
-            W rubies = WWWRequestEncoder.DecodeResponseArray<W>(request).Find(w => w.type == WealthType.RUBIES.ToString());
+            WealthResponse rubies = WWWRequestEncoder.DecodeResponseArray<WealthResponse>(request).Find(w => w.type == WealthType.RUBIES.ToString());
             SetLocally(WealthType.RUBIES, rubies != null ? rubies.balance : 0);
         }));
         yield return StartCoroutine(SendPostRequest(new GetFriendsRequest(), request =>
@@ -782,11 +782,11 @@ public class IntegrationService : MonoBehaviour
     /// Pings the server: gifts are received, bonuses credited and queued to be shown, a duel
     /// command kept.
     /// </summary>
-    internal void SendPing(Action<P> onAnswer)
+    internal void SendPing(Action<PingResponse> onAnswer)
     {
         Send(new PingRequest(), request =>
         {
-            var p = WWWRequestEncoder.DecodeResponse<P>(request);
+            var p = WWWRequestEncoder.DecodeResponse<PingResponse>(request);
             if (p == null) return;
             if (p.gifts != null)
             {

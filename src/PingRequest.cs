@@ -18,7 +18,7 @@ public class PingRequest : Request
     #endregion
 }
 
-public class P
+public class PingResponse
 {
     /// <summary>
     /// Координаты подарков и бонусов.

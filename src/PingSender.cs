@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Pings the server every few seconds during a network game. The opponent has timed out when the
-/// network connection is gone or the server has not heard from it (P.sl seconds) for too long.
+/// network connection is gone or the server has not heard from it (PingResponse.sl seconds) for too long.
 /// </summary>
 public class PingSender : MonoBehaviour
 {

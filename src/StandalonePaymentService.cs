@@ -27,7 +27,7 @@ public abstract class StandalonePaymentService : AbstractPaymentService
             {
                 try
                 {
-                    List<W> wLocals = WWWRequestEncoder.DecodeResponseArray<W>(request);
+                    List<WealthResponse> wLocals = WWWRequestEncoder.DecodeResponseArray<WealthResponse>(request);
                     foreach (var w in wLocals)
                     {
                         WealthType wealthType = (WealthType)Enum.Parse(typeof(WealthType), w.type);

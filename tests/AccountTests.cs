@@ -34,7 +34,7 @@ static class Accounts
 	public static Dictionary<string, int> ServerWealth()
 	{
 		Dictionary<string, int> wealth = null;
-		Session.IntegrationService.Send(new GetWealthRequest(), request => wealth = WWWRequestEncoder.DecodeResponseArray<W>(request).ToDictionary(w => w.type, w => w.balance));
+		Session.IntegrationService.Send(new GetWealthRequest(), request => wealth = WWWRequestEncoder.DecodeResponseArray<WealthResponse>(request).ToDictionary(w => w.type, w => w.balance));
 		Host.Run("wait 0.2");
 		return wealth;
 	}

@@ -1,4 +1,4 @@
-public class W
+public class WealthResponse
 {
     public string type;
     public int balance;
