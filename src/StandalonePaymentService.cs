@@ -73,7 +73,7 @@ public abstract class StandalonePaymentService : AbstractPaymentService
             else if (txType == TransactionType.LifeIncomeByTimer ||
                     txType == TransactionType.SpendLife && (newValue - delta) >= RubySetup.MaxLives)
             {
-                DateTime nextIncomeTime = updateTime.AddSeconds(RubySetup.LifeIncomeDelay);
+                DateTime nextIncomeTime = updateTime.AddSeconds((double)RubySetup.LifeIncomeDelay);
                 TimeSpan timeLeft = nextIncomeTime - DateTime.UtcNow;                
                 Session.IntegrationService.SetSecondsTilNextIncome(WealthType.LIVES, (long)timeLeft.TotalSeconds);
                 Debug.Log("Current lives: " + newValue + " next:" +
@@ -127,9 +127,9 @@ public abstract class StandalonePaymentService : AbstractPaymentService
             DateTime nextIncreasetime =
                 lastHeartIncrease.AddSeconds(RubySetup.LifeIncomeDelay*(1 + livesForIncrease));
             Debug.LogWarning("Next increase at: " + nextIncreasetime);
-            long secondsTillIncome = (long) nextIncreasetime.Subtract(DateTime.UtcNow).TotalSeconds;
-            Debug.LogWarning("Next income in: " + secondsTillIncome);
-            Session.IntegrationService.SetSecondsTilNextIncome(WealthType.LIVES, secondsTillIncome);
+            long oldTime = (long) nextIncreasetime.Subtract(DateTime.UtcNow).TotalSeconds;
+            Debug.LogWarning("Next income in: " + oldTime);
+            Session.IntegrationService.SetSecondsTilNextIncome(WealthType.LIVES, oldTime);
         }
     }
 
