@@ -314,6 +314,12 @@ public class MultiplayerTests
 		return rating;
 	}
 
+	static System.Collections.IEnumerator NextFrame(System.Action action)
+	{
+		yield return null;
+		action();
+	}
+
 	[Fact]
 	public void H2_ADuelIsPlayedBetweenTwoGamesUntilABaseFalls()
 	{
@@ -338,12 +344,12 @@ public class MultiplayerTests
 				// A unit made here is made there too, for this player.
 				var unit = The.gameLogic.AddMonster(The.Players.Local, MonsterKind.Hammer, null, null, false, 1);
 				friend.Until("Configure remote " + unit.name, 10);
-				// So is a building: the copy there is found and set up without a fault.
+				// So is a building, put up in a frame as a tap does: the copy there is found and set up without a fault.
 				friend.Clear();
 				var spawn = UnityEngine.Object.FindObjectOfType<BuildingSpawn>();
-				spawn.Build(BuildingRole.GroundSingle, The.Players.Local, true);
-				Assert.NotNull(spawn.building);
+				spawn.StartCoroutine(NextFrame(() => spawn.Build(BuildingRole.GroundSingle, The.Players.Local, true)));
 				Host.Run("wait 1");
+				Assert.NotNull(spawn.building);
 				friend.Until("button: ChangeSpeed", 5);
 				Assert.False(friend.Saw("Exception") || friend.Saw("not found") || friend.Saw("RPC call failed"));
 				// This base falls: the match ends for both, and the server gets the result.

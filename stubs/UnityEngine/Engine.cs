@@ -88,6 +88,7 @@ namespace UnityEngine
 			}
 			afterGUI = false;
 			inFrame = false;
+			NetworkTransport.EndFrame();
 			LoadPending();
 			Time.Advance();
 		}

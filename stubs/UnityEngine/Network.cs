@@ -4,7 +4,8 @@
 // server is player 0, its client player 1. Incoming RPCs, instantiations, destructions and the
 // connection messages (OnServerInitialized, OnPlayerConnected, OnConnectedToServer,
 // OnFailedToConnect, OnPlayerDisconnected, OnDisconnectedFromServer) are handled at the start of
-// each frame, and while connected a frame takes at least its time step of real time, as in Unity.
+// each frame (what one frame of the other game sent, all in the same frame), and while connected
+// a frame takes at least its time step of real time, as in Unity.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

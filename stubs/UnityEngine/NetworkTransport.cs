@@ -1,6 +1,8 @@
 // Stand-in for the transport under Unity 4's legacy networking (Unity engine, not available here):
-// TCP on this machine, one framed message at a time. The server numbers its clients from 1; each
-// connection has a reader thread that queues what arrives for Network.Poll on the main thread.
+// TCP on this machine. The server numbers its clients from 1; each connection has a reader thread
+// that queues what arrives for Network.Poll on the main thread. As in Unity, the RPCs and
+// destructions one frame sends are handled together: each frame's messages end with a FrameEnd
+// mark, and the reader queues them all at once when it comes.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -14,7 +16,7 @@ namespace UnityEngine
 {
 	internal static class NetworkTransport
 	{
-		internal enum Kind : byte { Connected, Failed, Closed, RPC, Destroy, Bye }
+		internal enum Kind : byte { Connected, Failed, Closed, RPC, Destroy, Bye, FrameEnd }
 
 		internal class Message
 		{
@@ -31,6 +33,7 @@ namespace UnityEngine
 			public TcpClient client;
 			public BinaryWriter writer;
 			public bool bye;
+			public bool sent;
 		}
 
 		static TcpListener s_Listener;
@@ -44,7 +47,25 @@ namespace UnityEngine
 				return s_Peers.Select(p => p.player).ToList();
 		}
 
-		internal static bool Receive(out Message message) { return s_Queue.TryDequeue(out message); }
+		internal static bool Receive(out Message message)
+		{
+			var queue = s_Queue;
+			lock (queue)
+				return queue.TryDequeue(out message);
+		}
+
+		/// <summary>Marks the end of what this frame sent, on each connection that was sent something (EngineHost.Frame).</summary>
+		internal static void EndFrame()
+		{
+			List<Peer> peers;
+			lock (s_Peers)
+				peers = s_Peers.Where(p => p.sent).ToList();
+			foreach (var peer in peers)
+			{
+				peer.sent = false;
+				Write(peer, w => w.Write((byte)Kind.FrameEnd));
+			}
+		}
 
 		internal static bool Listen(int port)
 		{
@@ -110,6 +131,12 @@ namespace UnityEngine
 		{
 			new Thread(() => {
 				var reader = new BinaryReader(peer.client.GetStream());
+				var frame = new List<Message>();
+				Action flush = () => {
+					lock (queue)
+						frame.ForEach(queue.Enqueue);
+					frame.Clear();
+				};
 				try
 				{
 					while (true)
@@ -118,20 +145,23 @@ namespace UnityEngine
 						switch (message.kind)
 						{
 							case Kind.Connected: message.player = reader.ReadInt32(); break;
-							case Kind.Bye: peer.bye = true; continue;
-							case Kind.Destroy: message.view = reader.ReadString(); break;
+							case Kind.Bye: peer.bye = true; flush(); continue;
+							case Kind.FrameEnd: flush(); continue;
+							case Kind.Destroy: message.view = reader.ReadString(); frame.Add(message); continue;
 							case Kind.RPC:
 								message.view = reader.ReadString();
 								message.name = reader.ReadString();
 								message.args = new object[reader.ReadByte()];
 								for (int i = 0; i < message.args.Length; i++)
 									message.args[i] = ReadValue(reader);
-								break;
+								frame.Add(message);
+								continue;
 						}
 						queue.Enqueue(message);
 					}
 				}
 				catch (Exception) { }
+				flush();
 				bool known;
 				lock (s_Peers)
 					known = s_Peers.Remove(peer);
@@ -184,7 +214,13 @@ namespace UnityEngine
 			lock (s_Peers)
 				peers = s_Peers.ToList();
 			foreach (var peer in peers)
+			{
 				Write(peer, write);
+				peer.sent = true;
+			}
+			// Sent between frames (by the host), it goes out as a frame of its own.
+			if (!EngineHost.inFrame)
+				EndFrame();
 		}
 
 		static void Write(Peer peer, Action<BinaryWriter> write)
