@@ -150,9 +150,9 @@ public abstract class Comix : MonoBehaviour {
             if (onFinish != null) {
                 onFinish();
             }
+            // Stops all other page scripts after finishing.
+            StopAllCoroutines();
         }
-        // Stops all other page scripts after finishing.
-        StopAllCoroutines();
     }
 
     /// <summary>
@@ -189,6 +189,7 @@ public abstract class Comix : MonoBehaviour {
             NGUITools.SetActive(comixPages[pageNr].gameObject, true);
         }
         activePage = pageNr;
+        lastPage = pageNr == comixPages.Count - 1;
         OnCheckSkipStepButton();
         while ((tweenPos != null && tweenPos.enabled) || (tweenAlpha != null && tweenAlpha.enabled) || waitingTime) {
             yield return null;

@@ -73,15 +73,23 @@ public class StoryTests
 		Assert.Equal(0, comix.activePage);
 		var text = comix.dialogBaloons[0].GetComponentInChildren<UILabel>();
 		Assert.NotEqual("Page 0 says hello", text.text);
-		// The first tap ends the typing, the next ones the slide and the wait: page 1 comes long before its 4.6 s.
+		// The first tap ends the typing, the next one the slide and the wait: page 1 comes long before its 4.6 s.
 		Host.Run("click NextButton");
 		Assert.Equal("Page 0 says hello", text.text);
-		Host.Run("click NextButton", "click NextButton");
+		Host.Run("click NextButton");
 		Assert.Equal(1, comix.activePage);
-		for (int i = 0; i < 4 && Application.loadedLevelName != "level01"; i++)
-			Host.Run("click NextButton");
+		// A tap on the last page ends the comix, without its balloon.
+		Host.Run("click NextButton", "wait 1");
 		Assert.Equal("level01", Application.loadedLevelName);
 		Assert.Contains("Loading level01 with hints", Host.Log.ToString());
+
+		// The last balloon's taps finish the comix while its script finishes it too: the level still loads.
+		Session.LoadScene("level01comix");
+		Host.Run("wait 7");
+		comix = UnityEngine.Object.FindObjectOfType<PagesComix>();
+		Assert.Equal(1, comix.activePage);
+		Host.Run("click NextButton", "click NextButton", "wait 1");
+		Assert.Equal("level01", Application.loadedLevelName);
 
 		Session.LoadScene("level01comix");
 		Host.Run("wait 0.5");
